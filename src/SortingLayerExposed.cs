@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// An empty component with no members or behaviour.
+/// </summary>
+public class SortingLayerExposed : MonoBehaviour
+{
+}
