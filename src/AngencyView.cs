@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Cambrian.UI;
-using Cambrian.Model;
 
 /// <summary>
 /// Popup where a player enters a referral agent code, sends it to the server and shows the bonus

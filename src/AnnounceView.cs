@@ -2,8 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Cambrian.UI;
-using NBCJson;
 
 /// <summary>
 /// Ticker for pushed messages: direct messages play first, and the queued hall announcements play

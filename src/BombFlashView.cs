@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Extends;
 using Hashtable = System.Collections.Hashtable;
 
 /// <summary>

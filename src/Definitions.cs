@@ -155,15 +155,6 @@ public enum RxTransferState {
 	READ_PAYLOAD,  // 读包体
 }
 
-// TCP接收自定义协议
-public enum RxState {
-	/// <summary>
-	/// Same numbering as RxTransferState but a separate type; the two are not interchangeable
-	/// without a cast.
-	/// </summary>
-	READ_HEAD = 1, // 读包头
-	READ_PAYLOAD,  // 读包体
-};
 
 // 排行榜类型
 public enum RankType {

@@ -1,4 +1,3 @@
-using ObjectPool;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using System.Collections;
-using QFramework;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using com.maple.game.protocol.common;
 /// <summary>
 /// Model for notices (with per-user read state kept in PlayerPrefs) and sponsor messages. PostInit
 /// must run before any other member, since it creates all three collections.
