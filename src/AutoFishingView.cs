@@ -530,7 +530,7 @@ public class AutoFishingView : ViewBase
         // "Item 0" to "Item 24", matching positions in currentPageFishList.
         int i = int.Parse(obj.name.GetValue("Item "));
         int id = _model.currentPageFishList[i];
-        _ctrl.SetTargetFish(id);
+        _ctrl.SetTargetFish(id, 0, true);
     }
 
     void OverloadingBtnOnClick()

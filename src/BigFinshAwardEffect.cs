@@ -87,7 +87,7 @@ public class BigFinshAwardEffect : MonoBehaviour
         spriteAnimation.Reset();
         TurntableObj.gameObject.SetActive(false);
 		if (isShake) {
-			CameraShake.GetInstance().BeginShake(0.5f);
+			CameraShake.GetInstance().BeginShake(0.5f, false);
 		}
 
 		if (coinClip != null) {

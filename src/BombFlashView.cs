@@ -21,7 +21,7 @@ public class BombFlashView : ViewBase
 	private RoomModel _roomModel;            								// 房间数据。
 	private ActiveFishModel _activeFishModel;
 	private HuntingCtrl _huntingCtrl;
-    private ShakeCamera _shankeAnim;        //＂摇晃＂动画
+    private CameraShake _shankeAnim;        //＂摇晃＂动画
 	private PlayerModel _playerModel;
 	private Transform _moneyObj;
 	

@@ -43,16 +43,16 @@ public class Cannon_U3D : MonoBehaviour
 		{
 			yield return null;
 		}
-		this._autoFishingCtrl = ControlMgr.GetControl<AutoFishingCtrl>(-1);
+		this._autoFishingCtrl = ControlMgr.GetControl<AutoFishingCtrl>();
 		this._playerModel = ModelMgr.GetModel<PlayerModel>();
 		this._roomModel = ModelMgr.GetModel<RoomModel>();
 		this._cannonModel = ModelMgr.GetModel<CannonModel>();
-		this._noticeCtrl = ControlMgr.GetControl<NoticeCtrl>(-1);
-		this._timerCtrl = ControlMgr.GetControl<TimerCtrl>(-1);
-		this._cannonCtrl = ControlMgr.GetControl<CannonCtrl>(-1);
+		this._noticeCtrl = ControlMgr.GetControl<NoticeCtrl>();
+		this._timerCtrl = ControlMgr.GetControl<TimerCtrl>();
+		this._cannonCtrl = ControlMgr.GetControl<CannonCtrl>();
 		this._autoFishModel = ModelMgr.GetModel<AutoFishingModel>();
-		this._huntingCtrl = ControlMgr.GetControl<HuntingCtrl>(-1);
-		this._activeFishCtrl = ControlMgr.GetControl<ActiveFishCtrl>(-1);
+		this._huntingCtrl = ControlMgr.GetControl<HuntingCtrl>();
+		this._activeFishCtrl = ControlMgr.GetControl<ActiveFishCtrl>();
 		this._cannon = this._cannonModel.GetCannon(ModelMgr.GetModel<RoomModel>().betX);
 		this._gamblingModel = ModelMgr.GetModel<GamblingModel>();
 		while (this._cannon == null)

@@ -46,7 +46,7 @@ public class GamblingCtrl : ControlBase {
 		}
 		else
 		{
-			tbl = Packing.GamblingQuit();
+			tbl = Packing.GamblingQuit(false);
 		}
 		
 		Utils.GetNetwork().SendPacket(tbl);

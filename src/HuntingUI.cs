@@ -37,7 +37,7 @@ public class HuntingUI : MonoBehaviour, EventManager.EventProcessInterface
         Reminding,
         Counting,
     };
-    public static CannonTimeoutState cannonTimeoutState = CannonTimeoutState.Counting;
+    public static global::CannonTimeoutState cannonTimeoutState = global::CannonTimeoutState.Counting;
 
     //statistic chart
     public const int NUM_OF_POINT = 16;

@@ -1517,7 +1517,7 @@ public class InvestView : ViewBase
         // 最大 - 最小购买额的显示//
         _maxMoney = _fastBuyFish.transform.FindChild("Message/Lable-max").GetComponent<UILabel>();
         _minMoney = _fastBuyFish.transform.FindChild("Message/Lable-min").GetComponent<UILabel>();
-        float maxMoney = _playerModel.Money;
+        float maxMoney = (float)_playerModel.Money;
         _maxMoney.text = "$" + maxMoney;
         _minMoney.text = "$" + _fishModel.FetchFish(0).cost * _model.BetX * 0.1f;
 

@@ -18,7 +18,7 @@ public class NoticeCtrl : ControlBase
     /// <summary>
     /// 显示公告文本信息
     /// </summary>
-    public void ShowNoticeText(string str, bool canReplace, int timeout, string BackGroundName = null)
+    public void ShowNoticeText(string str, bool canReplace = false, float timeout = 3, string BackGroundName = null)
     {
         Notice argsNotice = _model.currentNotice;
         if (argsNotice != null && argsNotice.canReplace == false)
@@ -30,7 +30,7 @@ public class NoticeCtrl : ControlBase
         notice.canReplace = canReplace;
         notice.text = str;
         notice.type = NoticeType.NOTICE_TEXT;
-        notice.timeout = timeout;
+        notice.timeout = (int)timeout;
         notice.param = BackGroundName;
         _model.currentNotice = notice;
         EventManager.PostEvent(Evt.SHOW_NOTICE, null);

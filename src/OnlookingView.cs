@@ -693,7 +693,7 @@ public class OnlookingView : ViewBase
                 ViewMgr.GetView<CannonView>().RemoveOtherBullet();
                 GetControl<ActiveFishCtrl>().ClearAllFishs();
                 Hashtable ht = Packing.EnterHall(0);
-                NetWork network = Utils.GetNetwork();
+                Network network = Utils.GetNetwork();
                 network.SendPacket(ht);
                 EventManager.PostEvent(Evt.CMD_DISABLE_CURTAIN, null);
                 ControlMgr.GetControl<HallCtrl>().setOnlook(true);

@@ -55,7 +55,7 @@ public class PopUpCoinView : ViewBase
     private const float COINFLYTIME = 0.9f;
     private const float COINEFFECTIONTIME = 1f;
     private const int COUNTOFCANONO = 4;
-    private ShakeCamera _shakeCamera;
+    private CameraShake _shakeCamera;
     private Transform[] _tranformMoneyBG = new Transform[COUNTOFCANONO];
     /// <summary>
     /// 金币位置偏移  拉伸动画时用大鱼，低速飞行动画时用小鱼
@@ -111,7 +111,7 @@ public class PopUpCoinView : ViewBase
         //获取相机身上的ShakeCamera脚本
         if (_shakeCamera == null)
         {
-            _shakeCamera = Utils.GetCamera().GetComponent<ShakeCamera>();
+            _shakeCamera = Utils.GetCamera().GetComponent<CameraShake>();
         }
         _boomObj.SetActive(false);
         // Both scene paths must exist when the level starts, or Find returns null and the

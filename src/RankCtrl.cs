@@ -73,7 +73,7 @@ public class RankCtrl : ControlBase, EventManager.EventProcessInterface
         switch (evt)
         {
             case Evt.CMD_LEVEL_LOADED:
-                if ((int)param == PlayerScene.SCENE_HALL)
+                if ((int)param == (int)PlayerScene.SCENE_HALL)
                 {
                     // Entering the hall fetches right away and restarts the period, so Update does
                     // not fire a second request on the next frame.

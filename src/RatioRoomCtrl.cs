@@ -95,7 +95,7 @@ public class RatioRoomCtrl : ControlBase, EventManager.EventProcessInterface
                 if ((int)param == PlayerScene.SCENE_FISH)
                 {
                 } 
-                else if ((int)param == PlayerScene.SCENE_HALL)
+                else if ((int)param == (int)PlayerScene.SCENE_HALL)
                 {
                     _touchEvent = GameObject.Find("Fish_Scene/objScenes").transform.GetComponent<TouchEvent>();
                     _playerModel.returnHall = false;

@@ -472,14 +472,14 @@ public class TurnTableView : ViewBase
         {
             // Winnings are cut to 2 decimals by NoRoundEx, then cut to a whole number. For
             // "3000000.12" this gives 3000000.
-            preEarn = (int)double.Parse(Rennolia.Game.Utils.NoRoundEx(jpList[level].ToString(), 2));
+            preEarn = (int)double.Parse(Utils.NoRoundEx(jpList[level].ToString(), 2));
         }
 
         _winBombIntegralNum = float.Parse(inPkg["partbonus"].ToString());
 
         for (int i = 0; i < jpList.Count; i++)
         {
-            string showStr = Utils.FormatMoneyWithOutMoneyChar(((int)(double.Parse(Rennolia.Game.Utils.NoRoundEx(jpList[i].ToString(), 2)))).ToString());              //奖池对应金额
+            string showStr = Utils.FormatMoneyWithOutMoneyChar(((int)(double.Parse(Utils.NoRoundEx(jpList[i].ToString(), 2)))).ToString());              //奖池对应金额
 
             // Label names start at 1: jpList[0] goes to "JP1/Value".
             jpSubItem.transform.FindChild("JP" + (i + 1) + "/Value").GetComponent<UILabel>().text = showStr;
@@ -495,7 +495,7 @@ public class TurnTableView : ViewBase
             _awardInfo.userEarnList.Clear();
             // Same whole number as _preEarn; QuitTurnTabel posts this info with the coin award
             // event in onlooking mode.
-            _awardInfo.userEarnList.Add(curWinnerId, (float)((int)(double.Parse(Rennolia.Game.Utils.NoRoundEx(jpList[level].ToString(), 2)))));
+            _awardInfo.userEarnList.Add(curWinnerId, (float)((int)(double.Parse(Utils.NoRoundEx(jpList[level].ToString(), 2)))));
         }
 
         //中奖文字处理
@@ -886,7 +886,7 @@ public class TurnTableView : ViewBase
             Debug.Log("TurnTabe Earn Money:" + (money + _preEarn));
             UILabel m = go.transform.FindChild("Player/money").gameObject.GetComponent<UILabel>();
             // Shows the stored balance plus the jackpot, in NGUI color markup, cut to 2 decimals.
-            m.text = string.Format("[{0}]{1}[-]", textColor, Rennolia.Game.Utils.NoRoundEx(money + _preEarn, 2));
+            m.text = string.Format("[{0}]{1}[-]", textColor, Utils.NoRoundEx(money + _preEarn, 2));
         }
     }
 }

@@ -7,7 +7,7 @@ using UnityEngine;
 /// Base for every view. Constructing one registers it with ViewMgr under its runtime type name, so
 /// each concrete view type may exist only once at a time.
 /// </summary>
-public class ViewBase : EventManager.EventProcessInterface
+public class ViewBase : UnityEngine.Object, EventManager.EventProcessInterface
 {
 	public bool postInitDone;
 

@@ -35,7 +35,7 @@ namespace cn.sharesdk.unity3d
 		public int Authorize(PlatformType type)
 		{
 			string answer = Identity == null ? "AppUnInstalled" : "";
-			Engine.Post(() => GameObject.Find("GetAndroidMessage").SendMessage("OnWeChartAuthResult", answer));
+			Engine.NextFrame(() => GameObject.Find("GetAndroidMessage").SendMessage("OnWeChartAuthResult", answer));
 			return ++reqId;
 		}
 		public Hashtable GetAuthInfo(PlatformType type) { return Identity == null ? null : (Hashtable)Identity.Clone(); }

@@ -52,6 +52,9 @@ namespace UnityEngine
 			lock (fromThreads) fromThreads.Enqueue(a);
 		}
 
+		/// <summary>Runs an action at the start of the next frame, as a native callback arrives.</summary>
+		public static void NextFrame(Action a) { lock (fromThreads) fromThreads.Enqueue(a); }
+
 		public static void Boot(int firstScene)
 		{
 			mainThread = Thread.CurrentThread;
