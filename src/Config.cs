@@ -97,6 +97,7 @@ public class Config : MonoBehaviour
 	public const int LOADING_VIEW_LEVEL = 3;//视图
 	public const int BOUTRY_GOLD_COIN_VIEW_LEVEL = 4;//视图
 	public const int ONLOOKING_VIEW_LEVEL = 5;//视图
+	public enum SceneIndex { FishingIndex = FISHING_VIEW_LEVEL }
 
 	public const int NORMAL_FISHING_GAME_ID = 0;//普通房间
 	public const int PRIVATE_FISHING_GAME_ID = 1;//私人房间

@@ -90,6 +90,10 @@ public enum PlayerScene{
     /// </summary>
     SCENE_LOADING,
 
+    /// <summary>
+    /// 捕鱼场景（场景序号）
+    /// </summary>
+    SCENE_FISH = 2,
 }
 
 /// <summary>
@@ -140,6 +144,7 @@ public enum FishType
     normal,
     bombFish,
     big3Fish,
+    ENRAGE_3,
 };
 
 // TCP接收标准透传消息
@@ -651,4 +656,94 @@ public enum Evt {
 	/// This is the last member, so adding new events after it leaves all existing values unchanged.
 	/// </summary>
 	CMD_SHOW_EXCITGAME_HALL,		                // 刮奖界面
+}
+
+// 场景序号 (build indices: 0 登录, 1 大厅, 2 捕鱼房间, 3 加载, 4 挑战金币场, 5 观战)
+public enum SceneLevel
+{
+	LOGIN = 0,
+	HALL = 1,
+	Hall = 1,
+	Lv1 = 1,
+	Lv2 = 2,
+	Gambling = 2,
+	SingleHunting = 2,
+	TABLE = 2,
+	MATCH = 4,
+	Lv5 = 5,
+}
+
+public enum LEVEL
+{
+	MAIN = 1,
+	ROOM_LVL = 2,
+}
+
+public enum LevelEnum
+{
+	GAME_ROOM = 2,
+}
+
+public enum SceneIdx
+{
+	LOAD_COMMON_RESOURCE = 0,
+	MAIN_SCENE = 1,
+	LOADING_SCENE = 3,
+}
+
+public enum SceneStateType
+{
+	LoginScene = 0,
+	GameHall = 1,
+	MatchList = 2,
+}
+
+// 场景层: the scenes where fish live (room, loading, onlooking) and the hall
+public enum EnumLayerID
+{
+	Hall = 1,
+	Game = 2,
+	Error = 3,
+	Loser = 5,
+}
+
+// 服务器场景类型 (364 type: 1 普通, 2 博彩, 3 比赛)
+public enum SceneType
+{
+	DEVCLIENT_SCENETYPE_MATCHROOM = 3,
+}
+
+// 爆炸效果, one of ExplodeManager's types
+public enum EXPLODE_TYPE
+{
+	Bomb = 10,
+}
+
+public enum EnumRoomType
+{
+	TRAIN = 5,		// 体验房 (TryMoney)
+}
+
+// 进入房间返回码 (468 retCode)
+public enum Error
+{
+	ENTER_ROOM_NOFIND_OFFLINEKEY = 3,
+	ENTER_ROOM_SEAT_NOT_EMPTY = 4,
+}
+
+public enum FishGameType
+{
+	Fish = Config.PRIVATE_FISHING_GAME_ID,
+}
+
+public enum ItemID
+{
+	SLOTID_NUCLEAR_BOMB = Config.NUCBOMB_PROP_ID,
+}
+
+// 商城页签 (HALL_SHOPPING_SHOW: 0 钻石, 1 金币)
+public enum Shop
+{
+	GoldDiamonds = 0,
+	GoldCoints = 1,
 }

@@ -4,6 +4,9 @@ using System.Collections.Generic;
 
 public class Packing
 {
+    // 房间辅助类型: a fishing room seats four
+    public enum ROOM_ASSIST_TYPE { FISHER = 4 }
+
     /// <summary>
     /// Account creation request, op 501. The password goes into the message exactly as passed in.
     /// </summary>

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 /// </summary>
 public class PrivateRoomInfo
 {
+    public enum GAME_STATE { ROOM_CREATED = 1 }
     private int roomId;             //房间Id
     private string invateCode;      //邀约码
     private int roomType;           //房间类型

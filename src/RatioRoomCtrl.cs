@@ -92,7 +92,7 @@ public class RatioRoomCtrl : ControlBase, EventManager.EventProcessInterface
         switch (evt)
         {
             case Evt.CMD_LEVEL_LOADED:
-                if ((int)param == PlayerScene.SCENE_FISH)
+                if ((int)param == (int)PlayerScene.SCENE_FISH)
                 {
                 } 
                 else if ((int)param == (int)PlayerScene.SCENE_HALL)

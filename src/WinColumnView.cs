@@ -42,7 +42,7 @@ public class WinColumnView : ViewBase
             _winColumns[i] = _winColumnObj[i].AddComponent<WinColumn>();
             // Even-numbered seats shift left and odd-numbered seats shift right. Each column also
             // keeps its widget's depth.
-            _winColumns[i].InitData(i, i < 2 ? 1 : 1, i % 2 == 0 ? WinColumn.ShiftDirection.Left : WinColumn.ShiftDirection.Right, _winColumnObj[i].GetComponent<UIWidget>().depth, _iBetx);
+            _winColumns[i].InitData(i, i < 2 ? 1 : 1, i % 2 == 0 ? WinColumn.ShiftDirection.Right2Left : WinColumn.ShiftDirection.Left2Right, _winColumnObj[i].GetComponent<UIWidget>().depth, _iBetx);
         }
 
         this._initDone = true;

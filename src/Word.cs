@@ -271,4 +271,9 @@ public class Word
        public static string SCENECLIPS_MIDFISH_COIN_FALL =           "Audio/SceneClips/MidFish_CoinFall";
        public static string SCENECLIPS_SMALLFISH_COIN_FALL =         "Audio/SceneClips/SmaFish_CoinFall";
        public static string SCENECLIPS_CHANGEPROP_LEVEL =            "Audio/SceneClips/ChangePropLev";
+       public static string SINGLECENCH_I_PACKAGE =                  "全部";
+       public static string COLOR_FF_F0_00 =                         "FFF000";
+       public static string COLOR_FF_FF_FF =                         "FFFFFF";
+       public static string COLOR_F8_D2_47 =                         "F8D247";
+       public static string COLOR_70_A0_FF =                         "70A0FF";
 }
