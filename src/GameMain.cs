@@ -22,6 +22,10 @@ public class GameMain
 		new RatioRoomModel ();
 		new RankModel ();
 		new InvestHitDetailModel ();
+		new InvestModel ();
+		new InvestBuyDetailModel ();
+		new TournamentModel ();
+		new MatchNoticeModel ();
 		new CannonModel ();
 		new FishModel ();
 		new GameModel ();

@@ -802,4 +802,59 @@ public class Packing
     }
 
 	#endregion
+
+    #region 挑战金币场
+    // role: 1 出题, 2 猜题
+    public static Hashtable BoutryChooseGameType(int role)
+    {
+        Hashtable retHashtable = new Hashtable
+        {
+            {"op", 2841},
+            {"role", role}
+        };
+        return retHashtable;
+    }
+
+    // 出题: the bounty to guess
+    public static Hashtable BoutryCreateQuestion(int number)
+    {
+        Hashtable retHashtable = new Hashtable
+        {
+            {"op", 2843},
+            {"number", number}
+        };
+        return retHashtable;
+    }
+
+    // 猜题输入中: -1 clears the input
+    public static Hashtable BoutryAnswerQuestionIng(int number)
+    {
+        Hashtable retHashtable = new Hashtable
+        {
+            {"op", 2845},
+            {"number", number}
+        };
+        return retHashtable;
+    }
+
+    public static Hashtable BoutryAnswerQuestionEnd(int number)
+    {
+        Hashtable retHashtable = new Hashtable
+        {
+            {"op", 2847},
+            {"number", number}
+        };
+        return retHashtable;
+    }
+
+    // 下一局/认输
+    public static Hashtable BoutryStartSurrender()
+    {
+        Hashtable retHashtable = new Hashtable
+        {
+            {"op", 2849}
+        };
+        return retHashtable;
+    }
+    #endregion
 }

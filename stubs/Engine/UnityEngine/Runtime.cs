@@ -215,6 +215,8 @@ namespace UnityEngine
 			});
 		}
 		public bool isDone { get { return _done; } }
+		/// <summary>The picture the bytes hold; blank, since nothing decodes images here.</summary>
+		public Texture2D texture { get { return new Texture2D(4, 4) { name = url }; } }
 		public void Dispose() { }
 	}
 

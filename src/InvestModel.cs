@@ -1,0 +1,61 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// 投资: the fish the player buys (ops 481-484), the unhunted ones alive in rooms (ops 1714, 370)
+/// and the bought and hunted lists from the web. A new bought or hunted page is posted for the view.
+/// </summary>
+public class InvestModel : ModelBase
+{
+	/// <summary>
+	/// 实时鱼信息: the live state of the fish whose detail is open (op 370).
+	/// </summary>
+	public class FishRTInfo
+	{
+		public int fishId;
+		public bool hunted;
+		public float betx;
+		public int fishType;
+		public float bullet;
+		public int roomId;
+		public bool onLineCheck;
+	}
+
+	private BuyHistory _buyHistory = new BuyHistory();
+	private HuntedList _huntedList = new HuntedList();
+
+	public int BetX;
+	public int RoomGroupId;
+	public float PreOrderValue;
+	public List<int> FishNumList;
+	public int FishNums;
+	public int FishSumValue;
+	public List<FishBeyondMax> FishBeyondMax = new List<FishBeyondMax>();
+	public FishRTInfo FishRTInfoV = new FishRTInfo();
+	public Dictionary<int, List<Unhunted>> UnhuntedList = new Dictionary<int, List<Unhunted>>();
+	public float UnhuntedCostTotal;
+	public float UnhuntedEarnTotal;
+	public int TotalItems;
+	public int TotalPageNum;
+	public int CurPageNum;
+	public int CatchFishNum;
+
+	public BuyHistory BuyHistory
+	{
+		get { return _buyHistory; }
+		set
+		{
+			_buyHistory = value;
+			EventManager.PostEvent(Evt.CMD_SHOW_HALL_INVEST_BUY_HISTORY);
+		}
+	}
+
+	public HuntedList HuntedList
+	{
+		get { return _huntedList; }
+		set
+		{
+			_huntedList = value;
+			EventManager.PostEvent(Evt.CMD_SHOW_HALL_INVEST_HUNTED);
+		}
+	}
+}
