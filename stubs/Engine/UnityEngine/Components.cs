@@ -41,8 +41,8 @@ namespace UnityEngine
 		}
 		public Ray ScreenPointToRay(Vector3 s)
 		{
-			Vector3 w = ScreenToWorldPoint(new Vector3(s.x, s.y, 0));
-			return new Ray(new Vector3(w.x, w.y, transform.position.z - 1000f), Vector3.forward);
+			// From the near plane, as an orthographic camera's rays start.
+			return new Ray(ScreenToWorldPoint(new Vector3(s.x, s.y, 0.3f)), Vector3.forward);
 		}
 		public void Render() { }
 	}
@@ -146,6 +146,7 @@ namespace UnityEngine
 	public class RenderTexture : Texture
 	{
 		public static RenderTexture active;
+		RenderTexture() { }
 		public RenderTexture(int w, int h, int depth) { width = w; height = h; }
 	}
 	public class Sprite : Object { }
@@ -160,6 +161,7 @@ namespace UnityEngine
 		public Shader shader;
 		public Vector2 mainTextureScale = Vector2.one, mainTextureOffset;
 		readonly Dictionary<string, object> props = new Dictionary<string, object>();
+		Material() { }
 		public Material(Shader s) { shader = s; }
 		public Material(Material m) { shader = m.shader; color = m.color; }
 		public void SetTexture(string n, Texture t) { props[n] = t; }

@@ -34,7 +34,7 @@ namespace UnityEngine
 		static Thread mainThread;
 		static AsyncOperation pendingLoad;
 		static int pendingIndex;
-		static bool inEndOfFrame;
+		static bool inEndOfFrame, booted;
 
 		/// <summary>Per build index, what creates that scene's objects (the host registers it).</summary>
 		public static readonly Dictionary<int, Action> Scenes = new Dictionary<int, Action>();
@@ -88,6 +88,24 @@ namespace UnityEngine
 			if (!behaviours.Contains(mb)) behaviours.Add(mb);
 			if (!mb.awakened) { mb.awakened = true; Call(mb, "Awake", null); }
 			if (mb.enabled && !mb.enabledCalled && mb.gameObject.activeInHierarchy) { mb.enabledCalled = true; Call(mb, "OnEnable", null); }
+		}
+
+		/// <summary>
+		/// The references a prefab's behaviour has wired in the editor: a project behaviour's public
+		/// field of an engine or NGUI component (or GameObject) that is unset gets a blank child named
+		/// after the field, as a placeholder holds whatever the code asks of it.
+		/// </summary>
+		internal static void Wire(MonoBehaviour mb)
+		{
+			if (mb.GetType().Assembly == typeof(Engine).Assembly) return;
+			foreach (FieldInfo f in mb.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+			{
+				Type t = f.FieldType;
+				bool engineType = t.Assembly == typeof(Engine).Assembly && (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t));
+				if (!engineType || t.IsAbstract || f.IsDefined(typeof(HideInInspector), true) || f.GetValue(mb) != null) continue;
+				GameObject child = mb.transform.FindChild(f.Name).gameObject;
+				f.SetValue(mb, t == typeof(GameObject) ? (object)child : child.GetComponent(t));
+			}
 		}
 
 		internal static void ActiveChanged(GameObject go, bool nowActive)
@@ -278,8 +296,11 @@ namespace UnityEngine
 			Action build;
 			if (Scenes.TryGetValue(pendingIndex, out build)) build();
 			op.isDone = true; op.progress = 1f;
-			foreach (MonoBehaviour mb in behaviours.ToArray())
-				if (!mb.destroyed && mb.gameObject.activeInHierarchy) Call(mb, "OnLevelWasLoaded", pendingIndex);
+			// As Unity, the first scene of a run sends no OnLevelWasLoaded.
+			if (booted)
+				foreach (MonoBehaviour mb in behaviours.ToArray())
+					if (!mb.destroyed && mb.gameObject.activeInHierarchy) Call(mb, "OnLevelWasLoaded", pendingIndex);
+			booted = true;
 		}
 
 		// ---- the frame ----

@@ -113,6 +113,7 @@ namespace UnityEngine
 			Component c = (Component)Activator.CreateInstance(t, true);
 			c.Attach(this);
 			components.Add(c);
+			if (c is MonoBehaviour) Engine.Wire((MonoBehaviour)c);
 			if (inScene && activeInHierarchy) Engine.Awaken(c);
 			return c;
 		}
@@ -168,19 +169,38 @@ namespace UnityEngine
 
 		internal GameObject Clone(Transform parent, bool top)
 		{
+			return Clone(parent, top, new Dictionary<object, object>());
+		}
+
+		/// <summary>As Unity, the copies' references to objects of the original point at their copies.</summary>
+		GameObject Clone(Transform parent, bool top, Dictionary<object, object> map)
+		{
 			GameObject go = new GameObject(top ? name + "(Clone)" : name, false);
+			map[this] = go;
+			map[transform] = go.transform;
 			go._active = _active; go.layer = layer; go.tag = tag;
 			go.transform.CopyFrom(transform);
 			foreach (Component c in components)
 			{
 				if (c is Transform || c.destroyed) continue;
 				Component copy = c.CloneFor(go);
+				map[c] = copy;
 				go.components.Add(copy);
 			}
-			foreach (Transform ch in transform.children.ToArray()) ch.gameObject.Clone(go.transform, false);
+			foreach (Transform ch in transform.children.ToArray()) ch.gameObject.Clone(go.transform, false, map);
 			if (parent != null) go.transform.SetParentRaw(parent);
 			if (top)
 			{
+				foreach (object copy in map.Values)
+				{
+					if (!(copy is MonoBehaviour)) continue;
+					for (Type t = copy.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+						foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						{
+							object v, mapped;
+							if (typeof(Object).IsAssignableFrom(f.FieldType) && (v = f.GetValue(copy)) != null && map.TryGetValue(v, out mapped)) f.SetValue(copy, mapped);
+						}
+				}
 				go.MarkScene();
 				Engine.AddRoot(go);
 				if (go.activeInHierarchy) Engine.ActiveChanged(go, true);

@@ -77,7 +77,12 @@ namespace UnityEngine
 		public static void Log(object m) { Write("", m, LogType.Log); }
 		public static void LogWarning(object m) { Write("[warning] ", m, LogType.Warning); }
 		public static void LogError(object m) { Write("[error] ", m, LogType.Error); }
-		public static void LogException(Exception e) { Write("[exception] ", e, LogType.Exception); }
+		public static void LogException(Exception e)
+		{
+			// The exception and the frames of the game's own code, on one line.
+			string frames = string.Join(" < ", (e.StackTrace ?? "").Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith("at ") && !l.Contains(" System.") && !l.Contains("UnityEngine.Engine")).Take(4).Select(l => l.Substring(3).Split(" in ")[0]));
+			Write("[exception] ", e.GetType().Name + ": " + e.Message + " at " + frames, LogType.Exception);
+		}
 		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
 	}
 
@@ -133,6 +138,8 @@ namespace UnityEngine
 	public static class Resources
 	{
 		static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
+		/// <summary>What a prefab holds that the code expects of it, set by the host: by path, or by a prefix ending in '*'.</summary>
+		public static readonly Dictionary<string, Action<GameObject>> Contents = new Dictionary<string, Action<GameObject>>();
 		/// <summary>Untyped loads take the kind the project's Resources folders hold: Audio/ clips, animator Controllers/, else prefabs.</summary>
 		public static Object Load(string path)
 		{
@@ -145,7 +152,13 @@ namespace UnityEngine
 			Object o;
 			if (cache.TryGetValue(key, out o) && o != null) return o;
 			string name = path.TrimEnd('/').Split('/').Last();
-			if (t == typeof(GameObject) || t == typeof(Object)) o = new GameObject(name, false);
+			if (t == typeof(GameObject) || t == typeof(Object))
+			{
+				GameObject prefab = new GameObject(name, false);
+				foreach (KeyValuePair<string, Action<GameObject>> c in Contents)
+					if (c.Key == path || c.Key.EndsWith("*") && path.StartsWith(c.Key.TrimEnd('*'))) c.Value(prefab);
+				o = prefab;
+			}
 			else if (typeof(Component).IsAssignableFrom(t)) o = new GameObject(name, false).AddComponent(t);
 			else o = (Object)Activator.CreateInstance(t, true);
 			o.name = name;

@@ -1,0 +1,133 @@
+// Stand-in for the game server's account and hall side: logon, start, heartbeat, player info,
+// room groups and lists, fish types and the shop configuration; entering the hall pushes what the
+// hall shows.
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace Servers
+{
+	public partial class GameServer
+	{
+		void RegisterHall()
+		{
+			ops[3] = Logon;
+			ops[5] = (s, r) =>
+			{
+				Player p = s.Player;
+				p.UserToken = "ut" + p.UserId + "x" + p.Key;
+				JsonObject reply = Reply(6);
+				reply["usertoken"] = p.UserToken;
+				s.Send(reply);
+			};
+			ops[7] = (s, r) => { };
+			ops[115] = (s, r) => s.Send(new JsonObject { ["op"] = 116 });
+			ops[401] = (s, r) =>
+			{
+				Leave(s);
+				JsonObject reply = Reply(402);
+				reply["changeroom"] = Int(r, "changeroom");
+				s.Send(reply);
+			};
+			ops[407] = (s, r) => s.Send(new JsonObject { ["op"] = 408, ["ret"] = 0, ["userInfo"] = UserInfo(s.Player) });
+			ops[411] = (s, r) => HallPushes(s);
+			ops[459] = (s, r) => s.Send(new JsonObject { ["op"] = 460, ["top10Info"] = Top10() });
+			ops[463] = (s, r) =>
+			{
+				int group = Int(r, "roomGroupId");
+				JsonArray rooms = new JsonArray();
+				foreach (Room room in world.Rooms.Values.Where(x => x.GroupId == group)) rooms.Add(new JsonObject { ["roomId"] = room.Id });
+				s.Send(new JsonObject { ["op"] = 464, ["roomGroupId"] = group, ["roomList"] = rooms });
+			};
+			ops[2805] = (s, r) => s.Send(new JsonObject
+			{
+				["op"] = 2806, ["ret"] = 0,
+				["diamongsConf"] = new JsonArray(new JsonObject
+				{
+					["Ration"] = 0.1, ["BindProxy"] = 10,
+					["Type"] = new JsonArray(6, 30, 98, 198), ["TypeEx"] = new JsonArray(60, 300, 980, 1980)
+				})
+			});
+			ops[2807] = (s, r) => s.Send(new JsonObject
+			{
+				["op"] = 2808, ["ret"] = 0,
+				["propTypeConf"] = new JsonArray(
+					new JsonObject { ["Id"] = 0, ["PropName"] = "钻石", ["PropIconName"] = "icon_diamond", ["PropDesc"] = "钻石" },
+					new JsonObject { ["Id"] = 1, ["PropName"] = "代金券", ["PropIconName"] = "icon_cash", ["PropDesc"] = "代金券" },
+					new JsonObject { ["Id"] = 2, ["PropName"] = "核弹", ["PropIconName"] = "icon_nucbomb", ["PropDesc"] = "核弹" })
+			});
+			ops[2809] = (s, r) => s.Send(new JsonObject
+			{
+				["op"] = 2810, ["ret"] = 0, ["alms"] = AlmsAmount, ["presentCharge"] = 5,
+				["propGoodsConf"] = new JsonArray(ShopGoods.Select(g => (JsonNode)new JsonObject
+				{
+					["Id"] = g.Id, ["PopGoodsName"] = g.Name, ["PropGoodDetail"] = g.Detail, ["PriceType"] = g.PriceType,
+					["PriceGoodsPrice"] = g.Price, ["PropGoodDes"] = g.Name
+				}).ToArray())
+			});
+		}
+
+		public const int AlmsAmount = 2000;
+
+		/// <summary>The shop's goods: coin packs (price type 0, "x:coins") and props, paid in diamonds.</summary>
+		public class Goods { public int Id, PriceType, Price, Prop, Coins; public string Name, Detail; }
+		public static readonly Goods[] ShopGoods =
+		{
+			new Goods { Id = 1, Name = "金币x10000", Detail = "1:10000", PriceType = 0, Price = 10, Coins = 10000 },
+			new Goods { Id = 2, Name = "金币x60000", Detail = "2:60000", PriceType = 0, Price = 50, Coins = 60000 },
+			new Goods { Id = 3, Name = "核弹", Detail = "2:1", PriceType = 1, Price = 20, Prop = 2 },
+		};
+
+		void Logon(Session s, JsonObject r)
+		{
+			string error;
+			string password = r["dynToken"] != null ? Str(r, "dynToken") : Str(r, "password");
+			Player p = world.Logon(Str(r, "productId"), Str(r, "account"), password, out error);
+			if (p == null)
+			{
+				JsonObject fail = Reply(4, 1);
+				fail["msg"] = error;
+				s.Send(fail);
+				return;
+			}
+			if (p.Session != null && p.Session != s) { Leave(p.Session); p.Session.Player = null; }
+			p.Session = s;
+			s.Player = p;
+			JsonObject reply = Reply(4);
+			reply["userId"] = p.UserId;
+			reply["loginId"] = p.LoginId;
+			reply["key"] = p.Key;
+			s.Send(reply);
+		}
+
+		JsonObject UserInfo(Player p)
+		{
+			return new JsonObject
+			{
+				["id"] = p.UserId, ["proxy"] = p.Proxy, ["almsnumber"] = p.AlmsNumber, ["diamonds"] = p.Diamonds,
+				["presentpwd"] = p.PresentPwd, ["telnphone"] = p.Phone, ["photourl"] = p.PhotoUrl,
+				["bag"] = new JsonArray(p.Bag.Select(b => (JsonNode)new JsonObject { ["Id"] = b.Key, ["Num"] = b.Value }).ToArray()),
+				["cash"] = p.Money, ["name"] = p.Account, ["nick"] = p.Nick
+			};
+		}
+
+		void HallPushes(Session s)
+		{
+			s.Send(new JsonObject
+			{
+				["op"] = 462,
+				["roomGroup"] = new JsonArray(world.Groups.Select(g => (JsonNode)new JsonObject { ["groupId"] = g.Item1, ["roomBetX"] = g.Item2, ["roomType"] = g.Item3 }).ToArray())
+			});
+			s.Send(new JsonObject { ["op"] = 414, ["ret"] = 0, ["msg"] = "", ["fishTypes"] = world.FishTypes() });
+		}
+
+		/// <summary>The richest players by day, week and month (this stand-in keeps one standing).</summary>
+		JsonArray Top10()
+		{
+			JsonArray data = new JsonArray(world.Accounts.Values.OrderByDescending(p => p.Money).Take(10)
+				.Select(p => (JsonNode)new JsonObject { ["Sum"] = p.Money, ["UserName"] = p.Nick, ["Url"] = p.PhotoUrl }).ToArray());
+			JsonArray top = new JsonArray();
+			foreach (string type in new[] { "day", "week", "month" }) top.Add(new JsonObject { ["dataType"] = type, ["data"] = data.DeepClone() });
+			return top;
+		}
+	}
+}

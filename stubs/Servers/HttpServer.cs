@@ -1,0 +1,100 @@
+// Stand-in for the game's HTTP servers: the API (/api?act=..., answering {Result:{Code, Data}})
+// and the web paths (answering {errorCode: 10000, data}), built from the same state as the game
+// server. The pay order is a billing service: it takes orders and never reports one paid.
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Text.Json.Nodes;
+using System.Threading;
+using System.Web;
+
+namespace Servers
+{
+	public partial class HttpServer
+	{
+		readonly World world;
+		readonly HttpListener listener = new HttpListener();
+		readonly Dictionary<string, Func<NameValueCollection, JsonNode>> api = new Dictionary<string, Func<NameValueCollection, JsonNode>>();
+		readonly Dictionary<string, Func<NameValueCollection, JsonNode>> web = new Dictionary<string, Func<NameValueCollection, JsonNode>>(StringComparer.OrdinalIgnoreCase);
+		public readonly int ApiPort, WebPort;
+
+		public HttpServer(World world, string host, int apiPort, int webPort)
+		{
+			this.world = world;
+			ApiPort = apiPort;
+			WebPort = webPort;
+			listener.Prefixes.Add("http://" + host + ":" + apiPort + "/");
+			listener.Prefixes.Add("http://" + host + ":" + webPort + "/");
+			web["/hunter/index/getGameConfig"] = q => new JsonObject
+			{
+				["website_upgrade"] = Maintenance ? 1 : 0, ["login_type"] = 1, ["payment_platform"] = 0,
+				["upgrade_state"] = UpgradeLink == null ? 0 : 1, ["upgrade_link"] = UpgradeLink ?? "",
+				["contact"] = new JsonObject { ["wechat"] = "GAMEPUBLIC", ["qq"] = "123456789" }
+			};
+			api["clientbillgamehistory"] = q => new JsonObject { ["Total"] = 0, ["Bill"] = new JsonArray() };
+			api["clientusercashtop"] = q => new JsonArray(world.Accounts.Values.OrderByDescending(p => p.Money).Take(20)
+				.Select(p => (JsonNode)new JsonObject { ["UserName"] = p.Nick, ["Cach"] = p.Money, ["PhotoUrl"] = p.PhotoUrl }).ToArray());
+			api["clientgethuntedfishs"] = q => new JsonObject
+			{
+				["Total"] = 0, ["TotalEarn"] = 0, ["TotalNotRead"] = 0, ["TotalFishCost"] = 0, ["NumPage"] = 0, ["TotalProfit"] = 0, ["Bill"] = new JsonArray()
+			};
+			api["clientmatchhistory"] = q => new JsonObject { ["Bill"] = new JsonArray() };
+		}
+
+		/// <summary>What the version check answers: maintenance, or an upgrade to this link.</summary>
+		public bool Maintenance;
+		public string UpgradeLink;
+
+		public void Start()
+		{
+			listener.Start();
+			new Thread(() =>
+			{
+				while (listener.IsListening)
+				{
+					HttpListenerContext c;
+					try { c = listener.GetContext(); } catch (Exception) { return; }
+					ThreadPool.QueueUserWorkItem(_ => Serve(c));
+				}
+			}) { IsBackground = true }.Start();
+		}
+
+		public void Stop() { listener.Stop(); }
+
+		void Serve(HttpListenerContext c)
+		{
+			NameValueCollection q = HttpUtility.ParseQueryString(c.Request.Url.Query);
+			if (c.Request.HttpMethod == "POST")
+			{
+				using (var reader = new System.IO.StreamReader(c.Request.InputStream)) q.Add(HttpUtility.ParseQueryString(reader.ReadToEnd()));
+			}
+			string path = c.Request.Url.AbsolutePath.TrimEnd('/');
+			JsonNode answer = null;
+			int status = 200;
+			Func<NameValueCollection, JsonNode> f;
+			lock (world.Lock)
+			{
+				try
+				{
+					if (path == "/api" && q["act"] != null && api.TryGetValue(q["act"], out f))
+						answer = new JsonObject { ["Result"] = new JsonObject { ["Code"] = 0, ["Comment"] = "", ["Data"] = f(q) } };
+					else if (web.TryGetValue(path, out f))
+						answer = new JsonObject { ["errorCode"] = 10000, ["data"] = f(q) };
+					else status = 404;
+				}
+				catch (Exception e)
+				{
+					Console.WriteLine("[http] " + path + ": " + e.Message);
+					answer = new JsonObject { ["errorCode"] = 10001, ["Result"] = new JsonObject { ["Code"] = 1, ["Comment"] = e.Message } };
+				}
+			}
+			byte[] body = Encoding.UTF8.GetBytes(answer == null ? "" : answer.ToJsonString());
+			c.Response.StatusCode = status;
+			c.Response.ContentType = "application/json; charset=utf-8";
+			try { c.Response.OutputStream.Write(body, 0, body.Length); c.Response.Close(); } catch (Exception) { }
+		}
+	}
+}

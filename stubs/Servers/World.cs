@@ -1,0 +1,101 @@
+// Stand-in for the game servers' shared state: accounts, players, room groups and rooms, fish
+// types, mail and the web records, all in memory. One lock guards it; the servers take it per request.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace Servers
+{
+	public class Player
+	{
+		public int UserId, LoginId, Key, AlmsNumber = 3, Diamonds = 100;
+		public string ProductId, Account, Password, Nick, UserToken, Proxy = "", PresentPwd = "", Phone = "", PhotoUrl = "";
+		public double Money = 10000;
+		public readonly Dictionary<int, int> Bag = new Dictionary<int, int>();
+		public readonly HashSet<int> DrawnMail = new HashSet<int>();
+		public Session Session;
+		public Room Room;
+		public int Seat = -1;
+		public double Cost, Earn;
+	}
+
+	public class LiveFish
+	{
+		public uint Sid;
+		public int Type, Life = 10000;
+		public long Spawn, Expires;
+	}
+
+	public class Room
+	{
+		public int Id, GroupId, RoomType = 3, GameId;
+		public double BetX;
+		public readonly Player[] Seats = new Player[4];
+		public readonly Dictionary<uint, LiveFish> Fish = new Dictionary<uint, LiveFish>();
+		public readonly List<Player> Watchers = new List<Player>();
+		public long NextBatch;
+		public IEnumerable<Player> Players { get { return Seats.Where(p => p != null).Concat(Watchers); } }
+	}
+
+	public class World
+	{
+		public readonly object Lock = new object();
+		public readonly Dictionary<string, Player> Accounts = new Dictionary<string, Player>();
+		public readonly Dictionary<int, Room> Rooms = new Dictionary<int, Room>();
+		/// <summary>Room groups: id, bet multiple (roomBetX), room type.</summary>
+		public readonly List<Tuple<int, double, int>> Groups = new List<Tuple<int, double, int>>
+		{
+			Tuple.Create(0, 0.1, 3), Tuple.Create(1, 1.0, 3), Tuple.Create(2, 10.0, 3), Tuple.Create(3, 50.0, 3), Tuple.Create(4, 100.0, 3)
+		};
+		/// <summary>Fish types: name and multiple of the bet paid for a kill. 20 and up are bosses.</summary>
+		public static readonly string[] FishNames = { "小丑鱼", "神仙鱼", "河豚", "灯笼鱼", "海龟", "蝴蝶鱼", "魔鬼鱼", "剑鱼", "章鱼", "海马",
+			"比目鱼", "石斑鱼", "金枪鱼", "飞鱼", "电鳗", "鲨鱼", "锤头鲨", "蓝鲸", "金龙", "美人鱼", "金蟾", "龙王" };
+		public static int FishCost(int type) { return type < 10 ? 2 + type : 10 + (type - 9) * 5; }
+
+		/// <summary>The kill chance of a hit, in percent (a fixed rule the tests can count on).</summary>
+		public int KillChance = 34;
+		public readonly Random Rng = new Random(7);
+		int nextUserId = 10001, nextLogin = 1;
+		uint nextFish = 1;
+
+		public World()
+		{
+			foreach (var g in Groups)
+				for (int n = 1; n <= 3; n++)
+					Rooms[g.Item1 * 100 + n] = new Room { Id = g.Item1 * 100 + n, GroupId = g.Item1, BetX = g.Item2, RoomType = g.Item3 };
+		}
+
+		public static long NowNs() { return (DateTime.UtcNow.Ticks - DateTime.UnixEpoch.Ticks) * 100; }
+		public static int NowSeconds() { return (int)(NowNs() / 1000000000); }
+
+		/// <summary>The account under the product, created with this password on its first logon.</summary>
+		public Player Logon(string productId, string account, string password, out string error)
+		{
+			error = null;
+			if (string.IsNullOrEmpty(account)) { error = "account.invalid"; return null; }
+			if (string.IsNullOrEmpty(password)) { error = "password.error"; return null; }
+			Player p;
+			if (!Accounts.TryGetValue(productId + account, out p))
+			{
+				p = new Player { UserId = nextUserId++, ProductId = productId, Account = account, Password = password, Nick = account };
+				Accounts[productId + account] = p;
+			}
+			else if (p.Password != password && p.UserToken != password) { error = "password.error"; return null; }
+			p.LoginId = nextLogin++;
+			p.Key = Rng.Next(100000, 999999);
+			return p;
+		}
+
+		public Player ById(int userId) { return Accounts.Values.FirstOrDefault(p => p.UserId == userId); }
+
+		public uint NewFishId() { return nextFish++; }
+
+		public JsonArray FishTypes()
+		{
+			JsonArray a = new JsonArray();
+			for (int i = 0; i < FishNames.Length; i++) a.Add(new JsonObject { ["ID"] = i, ["Name"] = FishNames[i], ["Cost"] = FishCost(i) });
+			return a;
+		}
+	}
+}
