@@ -123,6 +123,7 @@ namespace UnityEngine
 			StringBuilder sb = new StringBuilder();
 			sb.AppendLine("[scene " + Application.loadedLevel + "]");
 			foreach (GameObject r in roots) Describe(r, 0, sb);
+			sb.AppendLine();
 			Out.Write(sb.ToString());
 		}
 

@@ -1,0 +1,111 @@
+using System.Collections;
+using System.Collections.Generic;
+using Xunit;
+
+/// <summary>The rules the hall, room, invest and tournament models hold.</summary>
+[Collection("statics")]
+public class ModelTests
+{
+	public ModelTests()
+	{
+		ModelMgr.Init();
+		ControlMgr.Init();
+	}
+
+	static Hashtable Fish(long st, int type, uint sid)
+	{
+		return new Hashtable { { "ST", st }, { "TID", type }, { "SID", sid }, { "TTL", 20000 }, { "LF", 10000 },
+			{ "CV3D", new ArrayList { new ArrayList { 0, 100, 0 }, new ArrayList { 1280, 600, 0 } } } };
+	}
+
+	[Fact]
+	public void PushedFishWaitInSpawnOrderUntilTheClockReachesThem()
+	{
+		FishModel fishModel = new FishModel();
+		new PlayerModel().PostInit();
+		TimerCtrl timer = new TimerCtrl();
+		FishCtrl fishCtrl = new FishCtrl();
+		timer.PostInit();
+		fishCtrl.PostInit();
+		fishModel.ClearFishsInQueue();
+		fishModel.InitFishData(new ArrayList { new Hashtable { { "ID", 0 }, { "Name", "a" }, { "Cost", 2 } }, new Hashtable { { "ID", 1 }, { "Name", "b" }, { "Cost", 5 } } });
+
+		fishCtrl.AddFish(new Hashtable { { "fishs", new ArrayList { Fish(300, 0, 3), Fish(100, 1, 1), Fish(200, 0, 2) } } }, false);
+		Assert.Equal(3, FishModel.dbgNumOfLists);
+		timer.ProcessEvent(Evt.TIMER_UPDATE, 150L);
+		List<Fish> due = fishCtrl.GetActiveFishs();
+		Assert.Equal(new uint[] { 1 }, due.ConvertAll(f => f.serialId));
+		Assert.Equal(5f, due[0].cost);
+		timer.ProcessEvent(Evt.TIMER_UPDATE, 300L);
+		Assert.Equal(new uint[] { 2, 3 }, fishCtrl.GetActiveFishs().ConvertAll(f => f.serialId));
+		Assert.Equal(0, FishModel.dbgNumOfFishs);
+	}
+
+	[Fact]
+	public void TheTryRoomJackpotIsKeptApart()
+	{
+		GameModel model = new GameModel();
+		model.SetReward(new ArrayList { 100.0, 250.0 }, false);
+		model.SetReward(new ArrayList { 7.0 }, true);
+		Assert.Equal(350, model.GetTotalReward(false));
+		Assert.Equal(7, model.GetTotalReward(true));
+		model.SetReward(new ArrayList { 1.0 }, false);
+		Assert.Equal(1, model.GetTotalReward(false));
+	}
+
+	[Fact]
+	public void AwardBillsAreNewestFirstAndTheWinnerStartsAtATopThreeBill()
+	{
+		RewardModel model = new RewardModel();
+		ArrayList bills = new ArrayList
+		{
+			new Hashtable { { "Time", 10 }, { "UserName", "old" }, { "Rank", 2 }, { "Money", 500 }, { "PhotoUrl", "" } },
+			new Hashtable { { "Time", 30 }, { "UserName", "new" }, { "Rank", 5 }, { "Money", 900 }, { "PhotoUrl", "" } },
+			new Hashtable { { "Time", 20 }, { "UserName", "mid" }, { "Rank", 1 }, { "Money", 100 }, { "PhotoUrl", "" } },
+		};
+		model.SetAwardBill(new Hashtable { { "Bill", bills } });
+		Assert.Equal(new[] { "new", "mid", "old" }, model.BulletBill.ConvertAll(b => b.name));
+		Assert.Equal("mid", model.CurAwardBillInfo.name);
+		model.SetAwardBill(null);
+		Assert.Empty(model.BulletBill);
+		Assert.Null(model.CurAwardBillInfo);
+	}
+
+	[Fact]
+	public void QuittingTheGamblingRoundFinishesItForThePlayerOnly()
+	{
+		GamblingModel model = new GamblingModel();
+		model.Start = true;
+		Assert.False(model.Finish);
+		model.Quit();
+		Assert.True(model.Start && model.Finish);
+		model.Start = false;
+		model.Start = true;
+		Assert.False(model.Finish);
+	}
+
+	[Fact]
+	public void InvestListsPageByFiveFromPageOne()
+	{
+		BuyHistory history = new BuyHistory { Count = 12, currPageNum = 1 };
+		Assert.Equal(3, history.pageAmount);
+		Assert.Equal(1, history.prevPageNum);
+		Assert.Equal(2, history.nextPageNum);
+		history.currPageNum = 3;
+		Assert.Equal(3, history.nextPageNum);
+		Assert.Equal(0, new HuntedList().pageAmount);
+	}
+
+	[Fact]
+	public void HitDetailPagesAreKeptPerFish()
+	{
+		InvestHitDetailModel model = new InvestHitDetailModel();
+		Assert.False(model.CheckHitDetail(7, 1));
+		model.SetHitDetail(7, 3, 1.5f, 1, 2, new List<HitDetail> { new HitDetail(1, "a", 101, 1.5f, 10, 9000, 1) });
+		model.SetHitDetail(7, 3, 1.5f, 2, 2, new List<HitDetail>());
+		Assert.True(model.CheckHitDetail(7, 1));
+		Assert.Equal("a", model.GetHitDetail()[0].shooter);
+		Assert.False(model.CheckHitDetail(8, 1));
+		Assert.Null(model.GetHitDetail());
+	}
+}
