@@ -10,6 +10,7 @@ public static class SceneTable
 {
 	public static void Register()
 	{
+		Prefabs();
 		Engine.Scenes[0] = () =>
 		{
 			Common();
@@ -36,10 +37,17 @@ public static class SceneTable
 			}
 			ring.AddComponent<TouchEvent>();
 		};
-		Engine.Scenes[2] = Common;
+		Engine.Scenes[2] = () =>
+		{
+			Common();
+			// The four seats: 1 and 2 at the bottom, 3 and 4 at the top (NGUI pixels).
+			Vector3[] seats = { new Vector3(-320, -330, 0), new Vector3(320, -330, 0), new Vector3(320, 330, 0), new Vector3(-320, 330, 0) };
+			for (int i = 0; i < seats.Length; i++)
+				Obj("UI Root/Panel-UI/Window-MultiHunting/Battery/Battery" + (i + 1)).transform.localPosition = seats[i];
+		};
 		Engine.Scenes[3] = () =>
 		{
-			Obj("UI Root", typeof(UIRoot));
+			Obj("UI Root", typeof(UIRoot)).transform.localScale = Vector3.one * (2f / 720);
 			Obj("UI Root/Camera", typeof(Camera), typeof(UICamera));
 			Obj("Loading", typeof(Loading));
 		};
@@ -47,11 +55,29 @@ public static class SceneTable
 		Engine.Scenes[5] = Common;
 	}
 
+	/// <summary>What prefabs hold that the code relies on: colliders to hit and behaviours it finds on them.</summary>
+	static void Prefabs()
+	{
+		Resources.Contents["Prefabs/Characters/Fish_*"] = fish =>
+		{
+			fish.tag = "Fish";
+			fish.AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.25f, 10);
+		};
+		Resources.Contents["Prefabs/Bullet/*"] = bullet => bullet.AddComponent<BoxCollider>().size = new Vector3(0.05f, 0.05f, 10);
+		Resources.Contents["Prefabs/UI/Room/TimeOutNotice"] = notice =>
+		{
+			GameObject seconds = notice.transform.FindChild("Seconds").gameObject;
+			seconds.AddComponent<UILabel>();
+			seconds.AddComponent<TimeOutNotice>();
+		};
+	}
+
 	/// <summary>What every scene but loading holds: the UI root and its camera, the reconnect
 	/// prompt, the keys, and the ShareSDK object.</summary>
 	static void Common()
 	{
-		Obj("UI Root", typeof(UIRoot));
+		// NGUI's root scales its pixels to world units: the screen is 2 units high.
+		Obj("UI Root", typeof(UIRoot)).transform.localScale = Vector3.one * (2f / 720);
 		Obj("UI Root/Camera", typeof(Camera), typeof(UICamera));
 		Obj("ReconnectTips", typeof(ReconnectTips));
 		Obj("KeyDownEvent", typeof(KeyDownEvent));

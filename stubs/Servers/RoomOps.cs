@@ -1,5 +1,8 @@
-// Stand-in for the game server's rooms: entering and leaving, the pushes a room gets, fish on a
-// timer, shots and hits.
+// Stand-in for the game server's rooms: entering (a seat, or watching) and leaving, the pushes a
+// room gets (cannons 304, fish 306 on a timer, room info 308, scene 364), shots that cost their bet
+// and hits that kill with a fixed chance and pay the fish's multiple of that bet. What happens in a
+// room is told to everyone in it.
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
 
@@ -7,8 +10,169 @@ namespace Servers
 {
 	public partial class GameServer
 	{
+		public const int Watcher = 99999;
+		public static readonly int[] Levers = { 1, 2, 3, 4, 5, 10 };
+		/// <summary>What each bullet in flight cost, by its serial, for paying its hits.</summary>
+		readonly Dictionary<uint, double> bullets = new Dictionary<uint, double>();
+
 		void RegisterRoom()
 		{
+			ops[469] = (s, r) =>
+			{
+				int gameId = r["GameId"] == null ? 0 : Int(r, "GameId");
+				if (gameId != 0)
+				{
+					EnterPrivate(s, Str(r, "offlinekey"), gameId);
+					return;
+				}
+				int group = Int(r, "roomGroupId");
+				Room room = world.Rooms.Values.Where(x => x.GroupId == group && x.GameId == 0).FirstOrDefault(x => x.Seats.Any(p => p == null));
+				if (room == null) { s.Send(EnterFailure(0, 4)); return; }
+				Enter(s, room, -1);
+			};
+			ops[467] = (s, r) =>
+			{
+				Room room;
+				if (!world.Rooms.TryGetValue(Int(r, "roomId"), out room)) { s.Send(EnterFailure(Int(r, "GameId"), 3)); return; }
+				Enter(s, room, (int)Num(r, "seatId"));
+			};
+			ops[601] = Shoot;
+			ops[603] = Hit;
+		}
+
+		static JsonObject EnterFailure(int gameId, int retCode)
+		{
+			JsonObject fail = Reply(468, 1);
+			fail["retCode"] = retCode;
+			fail["GameId"] = gameId;
+			return fail;
+		}
+
+		/// <summary>Seats the player (the first free seat when seat is -1), or lets them watch.</summary>
+		void Enter(Session s, Room room, int seat)
+		{
+			Player p = s.Player;
+			Leave(s);
+			if (seat == Watcher) room.Watchers.Add(p);
+			else
+			{
+				if (seat < 0 || seat > 3 || room.Seats[seat] != null) seat = System.Array.IndexOf(room.Seats, null);
+				if (seat < 0) { s.Send(EnterFailure(room.GameId, 4)); return; }
+				room.Seats[seat] = p;
+			}
+			p.Room = room;
+			p.Seat = seat;
+			p.Cost = p.Earn = 0;
+
+			JsonObject reply = Reply(468);
+			foreach (var kv in Seated(p)) reply[kv.Key] = kv.Value.DeepClone();
+			reply["GameId"] = room.GameId;
+			reply["partbonus"] = 0;
+			reply["others"] = new JsonArray(room.Seats.Where(o => o != null && o != p).Select(o => (JsonNode)Seated(o)).ToArray());
+			reply["room"] = RoomInfo(room, p);
+			s.Send(reply);
+			if (seat != Watcher)
+				foreach (Player o in room.Players.Where(o => o != p))
+				{
+					JsonObject joined = Reply(468);
+					foreach (var kv in Seated(p)) joined[kv.Key] = kv.Value.DeepClone();
+					o.Session?.Send(joined);
+				}
+
+			s.Send(new JsonObject
+			{
+				["op"] = 304,
+				["CBMS"] = new JsonArray(new JsonObject { ["BetX"] = room.BetX, ["Consume"] = 1, ["CannonTID"] = 1, ["N"] = new JsonArray(Levers.Select(n => (JsonNode)n).ToArray()) })
+			});
+			s.Send(RoomInfo(room, p));
+			int now = World.NowSeconds();
+			s.Send(new JsonObject
+			{
+				["op"] = 364, ["type"] = 1, ["sceneId"] = room.Id * 1000 + now / 300 % 1000, ["clientSceneId"] = 0,
+				["startTime"] = now - now % 300, ["endTime"] = now - now % 300 + 300,
+				["users"] = new JsonArray(room.Seats.Where(o => o != null).Select(o => (JsonNode)new JsonObject { ["userId"] = o.UserId, ["cost"] = o.Cost, ["earn"] = o.Earn }).ToArray())
+			});
+			if (room.Fish.Count > 0) s.Send(FishBatch(room.Fish.Values.ToList()));
+		}
+
+		static JsonObject Seated(Player p)
+		{
+			return new JsonObject
+			{
+				["userId"] = p.UserId, ["nick"] = p.Nick, ["seatId"] = p.Seat, ["cash"] = p.Money, ["photourl"] = p.PhotoUrl,
+				["CashCost"] = p.Cost, ["CashEarn"] = p.Earn
+			};
+		}
+
+		static JsonObject RoomInfo(Room room, Player p)
+		{
+			return new JsonObject
+			{
+				["op"] = 308, ["userId"] = p.UserId, ["PAT"] = p.Money, ["roomId"] = room.Id, ["betX"] = room.BetX,
+				["roomType"] = room.RoomType, ["BON"] = 0.3, ["REG"] = 0
+			};
+		}
+
+		void Shoot(Session s, JsonObject r)
+		{
+			Player p = s.Player;
+			Room room = p.Room;
+			uint bsid = (uint)Num(r, "BSID");
+			int n = Int(r, "n");
+			double cost = Levers.Contains(n) ? n * room.BetX : -1;
+			if (room == null || p.Seat == Watcher || cost < 0 || p.Money < cost)
+			{
+				JsonObject fail = Reply(602, 1);
+				fail["BSID"] = bsid;
+				s.Send(fail);
+				return;
+			}
+			p.Money -= cost;
+			p.Cost += cost;
+			bullets[bsid] = cost;
+			JsonObject shot = Reply(602);
+			shot["userId"] = p.UserId;
+			shot["PAT"] = p.Money;
+			shot["BSID"] = bsid;
+			shot["fireTime"] = Num(r, "fireTime");
+			shot["canTID"] = Int(r, "canTID");
+			shot["n"] = n;
+			shot["LN"] = r["LN"].DeepClone();
+			foreach (Player o in room.Players) o.Session?.Send((JsonObject)shot.DeepClone());
+		}
+
+		void Hit(Session s, JsonObject r)
+		{
+			Player p = s.Player;
+			Room room = p.Room;
+			double cost;
+			if (room == null || !bullets.TryGetValue((uint)Num(r, "BSID"), out cost)) return;
+			bullets.Remove((uint)Num(r, "BSID"));
+			JsonArray hits = new JsonArray(), misses = new JsonArray();
+			foreach (JsonObject f in r["fishs"].AsArray())
+			{
+				LiveFish fish;
+				if (!room.Fish.TryGetValue((uint)Num(f, "FSID"), out fish)) continue;
+				if (world.Rng.Next(100) < world.KillChance)
+				{
+					double pay = World.FishCost(fish.Type) * cost;
+					room.Fish.Remove(fish.Sid);
+					p.Money += pay;
+					p.Earn += pay;
+					hits.Add(new JsonObject { ["ID"] = fish.Sid, ["Cost"] = pay });
+				}
+				else
+				{
+					fish.Life = System.Math.Max(1, fish.Life - 1000);
+					misses.Add(new JsonObject { ["ID"] = fish.Sid, ["LF"] = fish.Life });
+				}
+			}
+			JsonObject reply = Reply(604);
+			reply["userId"] = p.UserId;
+			reply["hitFSIDs"] = hits;
+			reply["missFSIDs"] = misses;
+			reply["PAT"] = p.Money;
+			foreach (Player o in room.Players) o.Session?.Send((JsonObject)reply.DeepClone());
 		}
 
 		/// <summary>Takes the session's player out of its room, telling the others.</summary>
@@ -17,15 +181,53 @@ namespace Servers
 			Player p = s.Player;
 			if (p == null || p.Room == null) return;
 			Room room = p.Room;
-			if (p.Seat >= 0) room.Seats[p.Seat] = null;
+			if (p.Seat >= 0 && p.Seat < 4) room.Seats[p.Seat] = null;
 			room.Watchers.Remove(p);
 			p.Room = null;
 			p.Seat = -1;
 			foreach (Player o in room.Players) o.Session?.Send(new JsonObject { ["op"] = 472, ["ret"] = 0, ["msg"] = "", ["userId"] = p.UserId });
 		}
 
+		/// <summary>Each occupied room gets a batch of fish every few seconds; fish past their time go.</summary>
 		void Tick()
 		{
+			long now = World.NowNs();
+			foreach (Room room in world.Rooms.Values)
+			{
+				foreach (LiveFish gone in room.Fish.Values.Where(f => f.Expires < now).ToList()) room.Fish.Remove(gone.Sid);
+				if (!room.Players.Any() || now < room.NextBatch) continue;
+				room.NextBatch = now + 4000000000L;
+				List<LiveFish> batch = new List<LiveFish>();
+				for (int i = 0; i < 4; i++)
+				{
+					LiveFish f = new LiveFish { Sid = world.NewFishId(), Type = world.Rng.Next(0, 12), Spawn = now + 1000000000L };
+					f.Expires = f.Spawn + FishLife * 1000000L;
+					room.Fish[f.Sid] = f;
+					batch.Add(f);
+				}
+				JsonObject push = FishBatch(batch);
+				foreach (Player p in room.Players) p.Session?.Send((JsonObject)push.DeepClone());
+			}
+		}
+
+		/// <summary>Milliseconds a fish swims (TTL).</summary>
+		public const int FishLife = 20000;
+
+		/// <summary>Fish swim across the 1280x720 screen, left to right or back, at a height fixed by their serial.</summary>
+		static JsonObject FishBatch(List<LiveFish> fish)
+		{
+			JsonArray list = new JsonArray();
+			foreach (LiveFish f in fish)
+			{
+				int y = 120 + (int)(f.Sid * 97 % 480);
+				bool fromLeft = f.Sid % 2 == 0;
+				list.Add(new JsonObject
+				{
+					["ST"] = f.Spawn, ["TID"] = f.Type, ["SID"] = f.Sid, ["TTL"] = FishLife, ["LF"] = f.Life,
+					["CV3D"] = new JsonArray(new JsonArray(fromLeft ? -100 : 1380, y, 0), new JsonArray(640, y, 0), new JsonArray(fromLeft ? 1380 : -100, y, 0))
+				});
+			}
+			return new JsonObject { ["op"] = 306, ["fishs"] = list };
 		}
 	}
 }

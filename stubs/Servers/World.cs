@@ -30,6 +30,7 @@ namespace Servers
 	public class Room
 	{
 		public int Id, GroupId, RoomType = 3, GameId;
+		public string Code = "";
 		public double BetX;
 		public readonly Player[] Seats = new Player[4];
 		public readonly Dictionary<uint, LiveFish> Fish = new Dictionary<uint, LiveFish>();

@@ -130,6 +130,13 @@ namespace UnityEngine
 		static void Describe(GameObject g, int depth, StringBuilder sb)
 		{
 			sb.Append(' ', depth * 2).Append(g.name);
+			Collider col = g.components.OfType<Collider>().FirstOrDefault(c => c.enabled);
+			if (col != null)
+			{
+				// Where a touch reaches it, in screen pixels.
+				Vector3 s = UICamera.mainCamera.WorldToScreenPoint(col.bounds.center);
+				sb.Append(" @").Append((int)s.x).Append(',').Append((int)s.y);
+			}
 			foreach (Component c in g.components)
 			{
 				if (c is UILabel && ((UILabel)c).text.Length > 0) sb.Append(" text=\"").Append(((UILabel)c).text.Replace("\n", "\\n")).Append('"');

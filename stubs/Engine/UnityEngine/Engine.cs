@@ -1,5 +1,6 @@
 // Stand-in for the Unity player loop: the scene roots, the lifecycle messages (Awake, OnEnable,
-// Start, Update, LateUpdate, OnDisable, OnDestroy, OnLevelWasLoaded), coroutines, Invoke, deferred
+// Start, FixedUpdate once a frame, Update, LateUpdate, OnTriggerEnter, OnDisable, OnDestroy,
+// OnLevelWasLoaded), coroutines, Invoke, deferred
 // Destroy, scene loading from the host's scene table, and calls queued from other threads.
 using System;
 using System.Collections;
@@ -93,7 +94,8 @@ namespace UnityEngine
 		/// <summary>
 		/// The references a prefab's behaviour has wired in the editor: a project behaviour's public
 		/// field of an engine or NGUI component (or GameObject) that is unset gets a blank child named
-		/// after the field, as a placeholder holds whatever the code asks of it.
+		/// after the field, as a placeholder holds whatever the code asks of it. Public lists and
+		/// arrays start empty, as Unity serializes them.
 		/// </summary>
 		internal static void Wire(MonoBehaviour mb)
 		{
@@ -101,6 +103,11 @@ namespace UnityEngine
 			foreach (FieldInfo f in mb.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
 			{
 				Type t = f.FieldType;
+				if (f.GetValue(mb) == null && !f.IsDefined(typeof(HideInInspector), true))
+				{
+					if (t.IsArray) { f.SetValue(mb, Array.CreateInstance(t.GetElementType(), 0)); continue; }
+					if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) { f.SetValue(mb, Activator.CreateInstance(t)); continue; }
+				}
 				bool engineType = t.Assembly == typeof(Engine).Assembly && (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t));
 				if (!engineType || t.IsAbstract || f.IsDefined(typeof(HideInInspector), true) || f.GetValue(mb) != null) continue;
 				GameObject child = mb.transform.FindChild(f.Name).gameObject;
@@ -326,6 +333,8 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in live)
 				if (!mb.started && !mb.destroyed && mb.isActiveAndEnabled) { mb.started = true; Call(mb, "Start", null); }
 			foreach (MonoBehaviour mb in live)
+				if (mb.started && !mb.destroyed && mb.isActiveAndEnabled) Call(mb, "FixedUpdate", null);
+			foreach (MonoBehaviour mb in live)
 				if (mb.started && !mb.destroyed && mb.isActiveAndEnabled) Call(mb, "Update", null);
 
 			Invocation[] due;
@@ -341,6 +350,7 @@ namespace UnityEngine
 			}
 			RunCoroutines();
 
+			Triggers(live);
 			foreach (MonoBehaviour mb in live)
 				if (mb.started && !mb.destroyed && mb.isActiveAndEnabled) Call(mb, "LateUpdate", null);
 
@@ -352,6 +362,49 @@ namespace UnityEngine
 			lock (destroys) { dead = destroys.Where(d => Time.time >= d.Value).ToArray(); foreach (var d in dead) destroys.Remove(d); }
 			foreach (var d in dead) DestroyNow(d.Key);
 			Input.EndFrame();
+		}
+
+		static readonly HashSet<KeyValuePair<Collider, Collider>> touching = new HashSet<KeyValuePair<Collider, Collider>>();
+
+		/// <summary>
+		/// Trigger colliders: a behaviour with OnTriggerEnter hears of each collider whose bounds
+		/// come to overlap one of its object's colliders.
+		/// </summary>
+		static void Triggers(MonoBehaviour[] live)
+		{
+			MonoBehaviour[] receivers = live.Where(b => !b.destroyed && b.isActiveAndEnabled && HasMethod(b.GetType(), "OnTriggerEnter")).ToArray();
+			if (receivers.Length == 0) { touching.Clear(); return; }
+			Collider[] all = All().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled).ToArray();
+			HashSet<KeyValuePair<Collider, Collider>> now = new HashSet<KeyValuePair<Collider, Collider>>();
+			foreach (MonoBehaviour mb in receivers)
+				foreach (Collider a in mb.gameObject.components.OfType<Collider>().Where(c => c.enabled))
+				{
+					Bounds ba = a.bounds;
+					foreach (Collider b in all)
+					{
+						if (b.gameObject == a.gameObject) continue;
+						Bounds bb = b.bounds;
+						if (Math.Abs(ba.center.x - bb.center.x) * 2 > ba.size.x + bb.size.x || Math.Abs(ba.center.y - bb.center.y) * 2 > ba.size.y + bb.size.y
+							|| Math.Abs(ba.center.z - bb.center.z) * 2 > ba.size.z + bb.size.z) continue;
+						KeyValuePair<Collider, Collider> pair = new KeyValuePair<Collider, Collider>(a, b);
+						now.Add(pair);
+						if (!touching.Contains(pair) && !mb.destroyed && mb.isActiveAndEnabled) Call(mb, "OnTriggerEnter", b);
+					}
+				}
+			touching.Clear();
+			touching.UnionWith(now);
+		}
+
+		static bool HasMethod(Type t, string name)
+		{
+			lock (methods)
+			{
+				MethodInfo m;
+				string key = t.FullName + ":" + name + "?";
+				if (!methods.TryGetValue(key, out m))
+					methods[key] = m = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				return m != null;
+			}
 		}
 
 		/// <summary>Sends a message to every live behaviour (e.g. OnApplicationQuit).</summary>

@@ -1,0 +1,38 @@
+using System;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Servers;
+using Xunit;
+
+/// <summary>Fishing in a room: fish from the server's pushes, shots that cost, hits that pay.</summary>
+public class FishingTests
+{
+	[Fact]
+	public void ShootingAtFishCostsTheBetAndCatchesPayTheServersSum()
+	{
+		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();
+		using (PlayerProcess player = new PlayerProcess(servers, "fisher"))
+		{
+			Assert.Contains("BtnWeChatLogin", player.ShowUntil("BtnWeChatLogin", "LoginView"));
+			player.Send("click BtnWeChatLogin");
+			player.ShowUntil("[scene 1]");
+			player.Send("click EnterGameBtn");
+			Assert.Contains("Fish_", player.ShowUntil("Fish_", "Flock"));
+			Servers.Player me = servers.World.Accounts["TSTfisher"];
+			double start = me.Money;
+			for (int i = 0; i < 40 && me.Earn == 0; i++)
+			{
+				Match fish = Regex.Matches(player.Show("Flock"), @"Fish_\d+\(Clone\) @(\d+),(\d+)").Cast<Match>()
+					.FirstOrDefault(m => int.Parse(m.Groups[1].Value) is > 300 and < 980 && int.Parse(m.Groups[2].Value) > 200);
+				if (fish != null) player.Send("touch " + fish.Groups[1].Value + " " + fish.Groups[2].Value);
+				Thread.Sleep(700);
+			}
+			Assert.True(me.Cost > 0, "no shot reached the server");
+			Assert.True(me.Earn > 0, "no shot caught a fish");
+			Assert.Equal(start - me.Cost + me.Earn, me.Money, 3);
+			Assert.Contains("money text=\"" + me.Money.ToString("F2") + "\"", player.ShowUntil(me.Money.ToString("F2"), "Battery1/Player"));
+		}
+		servers.Stop();
+	}
+}
