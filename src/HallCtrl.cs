@@ -563,13 +563,13 @@ public class HallCtrl : ControlBase, EventManager.EventProcessInterface
                     UnityEngine.Object.DestroyObject(versionMismatchNotice);
                 });
 
-                // The version reason is cleared once its notice has been built, so the next
-                // disconnect falls back to the default handling. The password reason is not
-                // cleared, so it keeps showing the login error on later disconnects.
+                // Each reason is cleared once its notice has been built, so the next
+                // disconnect falls back to the default handling.
                 disconnectReason = DisconnectReason.unknown;                
                 break;
             case (DisconnectReason.passwordIncorrect):
                 this._noticeCtrl.ShowNoticeText(Word.LOGIN_ERROR, true, 10.0f, null);
+                disconnectReason = DisconnectReason.unknown;
                 break;
             default:
                 if (SceneManager.GetActiveScene().buildIndex != 0)

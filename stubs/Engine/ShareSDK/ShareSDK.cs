@@ -1,6 +1,7 @@
 // Stand-in for the ShareSDK share and sign-in service (cn.sharesdk.unity3d). Sign-in answers with
-// the identity the host sets (none set: the WeChat app counts as missing); a share is recorded and
-// answered as a success through shareHandler. The answers come the way the native side sends them.
+// the WeChat accounts the host sets, the next one at each sign-in, as when the phone's account is
+// changed (none set: the WeChat app counts as missing); a share is recorded and answered as a
+// success through shareHandler. The answers come the way the native side sends them.
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -24,8 +25,10 @@ namespace cn.sharesdk.unity3d
 	public class ShareSDK : MonoBehaviour
 	{
 		public delegate void EventHandler(int reqID, ResponseState state, PlatformType type, Hashtable data);
-		/// <summary>The signed-in account the stand-in answers with (openid, unionid, token, nickname, icon); set by the host.</summary>
-		public static Hashtable Identity;
+		/// <summary>The accounts sign-in answers with (openid, unionid, token, nickname, icon); set by the host.</summary>
+		public static readonly List<Hashtable> Identities = new List<Hashtable>();
+		static int signIns;
+		static Hashtable Identity { get { return Identities.Count == 0 ? null : Identities[(signIns - 1 + Identities.Count) % Identities.Count]; } }
 		/// <summary>What was shared, in order.</summary>
 		public static readonly List<KeyValuePair<PlatformType, ShareContent>> Shared = new List<KeyValuePair<PlatformType, ShareContent>>();
 		public EventHandler shareHandler, authHandler;
@@ -34,6 +37,7 @@ namespace cn.sharesdk.unity3d
 		/// <summary>Sign-in: the native side answers the game's GetAndroidMessage object, as on a device.</summary>
 		public int Authorize(PlatformType type)
 		{
+			signIns++;
 			string answer = Identity == null ? "AppUnInstalled" : "";
 			Engine.NextFrame(() => GameObject.Find("GetAndroidMessage").SendMessage("OnWeChartAuthResult", answer));
 			return ++reqId;
