@@ -23,17 +23,18 @@ public static class SceneTable
 		{
 			Common();
 			Obj("RepeatReward", typeof(RepeatReward));
-			// The stake ring: slot k (turned k * 72 degrees) faces the camera with stake
-			// {1000, 1, 10, 100, 500}[k], a collider tagged FishScene and named by its stake.
+			// The stake ring (the hall turns Fish_Scene half round): slot k, the ring turned k * 72
+			// degrees, puts stake {1000, 1, 10, 100, 500}[k] before the camera, its neighbours to
+			// the sides; each has a collider tagged FishScene and named by its stake.
 			GameObject ring = Obj("Fish_Scene/objScenes");
-			ring.transform.position = new Vector3(0, 0, 4);
+			ring.transform.localPosition = new Vector3(0, 0, -4);
 			int[] stakes = { 1000, 1, 10, 100, 500 };
 			for (int k = 0; k < stakes.Length; k++)
 			{
 				GameObject room = Obj("Fish_Scene/objScenes/" + stakes[k], typeof(BoxCollider));
 				room.tag = "FishScene";
-				room.transform.localPosition = Quaternion.Euler(0, -72 * k, 0) * new Vector3(0, 0, -2.5f);
-				room.GetComponent<BoxCollider>().size = new Vector3(2, 2, 0.5f);
+				room.transform.localPosition = Quaternion.Euler(0, -72 * k, 0) * new Vector3(0, 0, 1.2f);
+				room.GetComponent<BoxCollider>().size = new Vector3(1, 1, 0.5f);
 			}
 			ring.AddComponent<TouchEvent>();
 		};

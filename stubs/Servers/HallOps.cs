@@ -1,6 +1,6 @@
 // Stand-in for the game server's account and hall side: logon, start, heartbeat, player info,
-// room groups and lists, fish types and the shop configuration; entering the hall pushes what the
-// hall shows.
+// room groups and lists, fish types and the shop configuration; with the player's info go the
+// pushes the hall needs.
 using System.Linq;
 using System.Text.Json.Nodes;
 
@@ -28,8 +28,12 @@ namespace Servers
 				reply["changeroom"] = Int(r, "changeroom");
 				s.Send(reply);
 			};
-			ops[407] = (s, r) => s.Send(new JsonObject { ["op"] = 408, ["ret"] = 0, ["userInfo"] = UserInfo(s.Player) });
-			ops[411] = (s, r) => HallPushes(s);
+			ops[407] = (s, r) =>
+			{
+				s.Send(new JsonObject { ["op"] = 408, ["ret"] = 0, ["userInfo"] = UserInfo(s.Player) });
+				HallPushes(s);
+			};
+			ops[411] = (s, r) => { };
 			ops[459] = (s, r) => s.Send(new JsonObject { ["op"] = 460, ["top10Info"] = Top10() });
 			ops[463] = (s, r) =>
 			{
