@@ -1,6 +1,7 @@
 // Stand-in for the game server's rooms: entering (a seat, or watching) and leaving, the pushes a
-// room gets (cannons 304, fish 306 on a timer, room info 308, scene 364), shots that cost their bet
-// and hits that kill with a fixed chance and pay the fish's multiple of that bet. What happens in a
+// room gets (cannons 304, fish 306 on a timer, room info 308, scene 364, party jackpot 810), shots
+// that cost their bet and hits that kill with a fixed chance and pay the fish's multiple of that
+// bet; a lightning fish (every fifth) caught strikes the fish the client names around it (371). What happens in a
 // room is told to everyone in it.
 using System.Collections.Generic;
 using System.Linq;
@@ -11,6 +12,8 @@ namespace Servers
 	public partial class GameServer
 	{
 		public const int Watcher = 99999;
+		/// <summary>The party jackpot's five levels.</summary>
+		public static readonly int[] Jackpot = { 50000, 20000, 10000, 5000, 2000 };
 		public static readonly int[] Levers = { 1, 2, 3, 4, 5, 10 };
 		/// <summary>What each bullet in flight cost, by its serial, for paying its hits.</summary>
 		readonly Dictionary<uint, double> bullets = new Dictionary<uint, double>();
@@ -38,6 +41,7 @@ namespace Servers
 			};
 			ops[601] = Shoot;
 			ops[603] = Hit;
+			ops[371] = Lightning;
 		}
 
 		static JsonObject EnterFailure(int gameId, int retCode)
@@ -92,6 +96,7 @@ namespace Servers
 				["startTime"] = now - now % 300, ["endTime"] = now - now % 300 + 300,
 				["users"] = new JsonArray(room.Seats.Where(o => o != null).Select(o => (JsonNode)new JsonObject { ["userId"] = o.UserId, ["cost"] = o.Cost, ["earn"] = o.Earn }).ToArray())
 			});
+			s.Send(new JsonObject { ["op"] = 810, ["owner"] = room.RoomType == 5 ? "try" : "", ["j"] = new JsonArray(Jackpot.Select(j => (JsonNode)j).ToArray()) });
 			if (room.Fish.Count > 0) s.Send(FishBatch(room.Fish.Values.ToList()));
 		}
 
@@ -160,6 +165,7 @@ namespace Servers
 					p.Money += pay;
 					p.Earn += pay;
 					hits.Add(new JsonObject { ["ID"] = fish.Sid, ["Cost"] = pay });
+					if (fish.Lightning) lightning[p.UserId] = cost;
 				}
 				else
 				{
@@ -168,11 +174,41 @@ namespace Servers
 				}
 			}
 			JsonObject reply = Reply(604);
+			if (lightning.ContainsKey(p.UserId)) reply["Lightening"] = 1;
 			reply["userId"] = p.UserId;
 			reply["hitFSIDs"] = hits;
 			reply["missFSIDs"] = misses;
 			reply["PAT"] = p.Money;
 			foreach (Player o in room.Players) o.Session?.Send((JsonObject)reply.DeepClone());
+		}
+
+		/// <summary>The bet of each player's last lightning catch, which strikes the fish around it (op 371).</summary>
+		readonly Dictionary<int, double> lightning = new Dictionary<int, double>();
+
+		void Lightning(Session s, JsonObject r)
+		{
+			Player p = s.Player;
+			double cost;
+			if (p.Room == null || !lightning.TryGetValue(p.UserId, out cost)) return;
+			lightning.Remove(p.UserId);
+			JsonArray hits = new JsonArray();
+			double earn = 0;
+			foreach (JsonNode id in r["fishs"].AsArray())
+			{
+				LiveFish fish;
+				if (!p.Room.Fish.TryGetValue((uint)double.Parse(id.ToString()), out fish)) continue;
+				double pay = World.FishCost(fish.Type) * cost;
+				p.Room.Fish.Remove(fish.Sid);
+				earn += pay;
+				hits.Add(new JsonObject { ["ID"] = fish.Sid, ["Cost"] = pay });
+			}
+			p.Money += earn;
+			p.Earn += earn;
+			JsonObject struck = Reply(372);
+			struck["userId"] = p.UserId;
+			struck["hitFSIDs"] = hits;
+			JsonObject settle = new JsonObject { ["op"] = 374, ["UCS"] = new JsonArray(new JsonObject { ["uid"] = p.UserId, ["earn"] = earn, ["cash"] = p.Money }) };
+			foreach (Player o in p.Room.Players) { o.Session?.Send((JsonObject)struck.DeepClone()); o.Session?.Send((JsonObject)settle.DeepClone()); }
 		}
 
 		/// <summary>Takes the session's player out of its room, telling the others.</summary>
@@ -201,6 +237,7 @@ namespace Servers
 				for (int i = 0; i < 4; i++)
 				{
 					LiveFish f = new LiveFish { Sid = world.NewFishId(), Type = world.Rng.Next(0, 12), Spawn = now + 1000000000L };
+					f.Lightning = f.Sid % 5 == 0;
 					f.Expires = f.Spawn + FishLife * 1000000L;
 					room.Fish[f.Sid] = f;
 					batch.Add(f);
@@ -223,7 +260,7 @@ namespace Servers
 				bool fromLeft = f.Sid % 2 == 0;
 				list.Add(new JsonObject
 				{
-					["ST"] = f.Spawn, ["TID"] = f.Type, ["SID"] = f.Sid, ["TTL"] = FishLife, ["LF"] = f.Life,
+					["ST"] = f.Spawn, ["TID"] = f.Type, ["SID"] = f.Sid, ["TTL"] = FishLife, ["LF"] = f.Life, ["BL"] = f.Lightning ? 1 : 0,
 					["CV3D"] = new JsonArray(new JsonArray(fromLeft ? -100 : 1380, y, 0), new JsonArray(640, y, 0), new JsonArray(fromLeft ? 1380 : -100, y, 0))
 				});
 			}

@@ -24,6 +24,7 @@ namespace Servers
 	{
 		public uint Sid;
 		public int Type, Life = 10000;
+		public bool Lightning;
 		public long Spawn, Expires;
 	}
 

@@ -20,6 +20,8 @@ public class FishingTests
 			player.Send("click EnterGameBtn");
 			Assert.Contains("Fish_", player.ShowUntil("Fish_", "Flock"));
 			Servers.Player me = servers.World.Accounts["TSTfisher"];
+			player.Send("click BtnAddLever");
+			Assert.Contains("Label text=\"[F8F5B2]0.2[-]\"", player.ShowUntil("0.2", "Battery1/Cost"));
 			double start = me.Money;
 			for (int i = 0; i < 40 && me.Earn == 0; i++)
 			{
@@ -30,8 +32,29 @@ public class FishingTests
 			}
 			Assert.True(me.Cost > 0, "no shot reached the server");
 			Assert.True(me.Earn > 0, "no shot caught a fish");
+			Assert.Equal(0, System.Math.Round(me.Cost / 0.2, 6) % 1);
 			Assert.Equal(start - me.Cost + me.Earn, me.Money, 3);
 			Assert.Contains("money text=\"" + me.Money.ToString("F2") + "\"", player.ShowUntil(me.Money.ToString("F2"), "Battery1/Player"));
+		}
+		servers.Stop();
+	}
+
+	[Fact]
+	public void WithoutMoneyTheCannonHoldsFireAndOffersReliefMoney()
+	{
+		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();
+		using (PlayerProcess player = new PlayerProcess(servers, "broke"))
+		{
+			LogonTests.LogOn(player);
+			player.Send("click EnterGameBtn");
+			player.ShowUntil("broke", "Battery1/Player");
+			Servers.Player me = servers.World.Accounts["TSTbroke"];
+			me.Money = 0;
+			servers.Command("push {\"op\":308,\"userId\":" + me.UserId + ",\"PAT\":0}");
+			player.ShowUntil("money text=\"0.00\"", "Battery1/Player");
+			player.Send("touch 640 500");
+			Assert.Contains("UserAmlsMoney", player.ShowUntil("UserAmlsMoney", "Panel-Compatible"));
+			Assert.Equal(0, me.Cost);
 		}
 		servers.Stop();
 	}
