@@ -100,6 +100,7 @@ public class CannonView : ViewBase
         EventManager.RegisterEvent(Evt.COMPETITOR_CHANGESEAT_ENTER, this);
         EventManager.RegisterEvent(Evt.AUTOHUNTING_TOGGLELOCKSHOOT, this);
         EventManager.RegisterEvent(Evt.CMD_START_EXPLOREBOMB, this);
+        EventManager.RegisterEvent(Evt.CMD_START_MAXFIRESHOOT, this);
         EventManager.RegisterEvent(Evt.UPDATE_OTHERS_LEVER, this);
         EventManager.RegisterEvent(Evt.CMD_HIDE_MY_CANNON_ARROW, this);
         EventManager.RegisterEvent(Evt.CAD_AUTO_REDUCE_CANNON_LEVEL, this);
@@ -248,6 +249,7 @@ public class CannonView : ViewBase
             case Evt.CMD_START_MAXFIRESHOOT:
                 {
                     isJushu = (bool)param;
+                    SetMaxSpeedEffect(isJushu, _ctrl.GetSelfSeatNo());
                     break;
                 }
 

@@ -1305,6 +1305,13 @@ public class HuntingView : ViewBase
     {
         base.Update();
 
+        // The tap after a bomb button aims the bomb there.
+        if (_huntCtrl._setBombReadForAim && Input.GetMouseButtonDown(0))
+        {
+            _huntCtrl._setBombReadForAim = false;
+            _huntCtrl.BombFishStartShoot(Input.mousePosition, Input.mousePosition);
+        }
+
         if (isFlamePlay)
         {
             flameTime += Time.deltaTime;

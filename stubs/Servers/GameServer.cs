@@ -18,13 +18,14 @@ namespace Servers
 		readonly Socket socket;
 		readonly object writeLock = new object();
 		int seq;
+		readonly World world;
 		public Player Player;
 
-		public Session(Socket s) { socket = s; }
+		public Session(Socket s, World w) { socket = s; world = w; }
 
 		public void Send(JsonObject packet)
 		{
-			packet["timeStamp"] = (double)World.NowNs();
+			packet["timeStamp"] = (double)world.NowNs();
 			byte[] body = Encoding.UTF8.GetBytes(packet.ToJsonString());
 			byte[] frame = new byte[12 + body.Length];
 			BitConverter.GetBytes(IPAddress.HostToNetworkOrder(frame.Length)).CopyTo(frame, 0);
@@ -101,7 +102,7 @@ namespace Servers
 			{
 				Socket s;
 				try { s = listener.AcceptSocket(); } catch (Exception) { return; }
-				Session session = new Session(s);
+				Session session = new Session(s, world);
 				lock (sessions) sessions.Add(session);
 				new Thread(() => Serve(session)) { IsBackground = true }.Start();
 			}

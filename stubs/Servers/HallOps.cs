@@ -103,13 +103,15 @@ namespace Servers
 			s.Send(reply);
 		}
 
+		static JsonArray Bag(Player p) { return new JsonArray(p.Bag.Select(b => (JsonNode)new JsonObject { ["Id"] = b.Key, ["Num"] = b.Value }).ToArray()); }
+
 		JsonObject UserInfo(Player p)
 		{
 			return new JsonObject
 			{
 				["id"] = p.UserId, ["proxy"] = p.Proxy, ["almsnumber"] = p.AlmsNumber, ["diamonds"] = p.Diamonds,
 				["presentpwd"] = p.PresentPwd, ["telnphone"] = p.Phone, ["photourl"] = p.PhotoUrl,
-				["bag"] = new JsonArray(p.Bag.Select(b => (JsonNode)new JsonObject { ["Id"] = b.Key, ["Num"] = b.Value }).ToArray()),
+				["bag"] = Bag(p),
 				["cash"] = p.Money, ["name"] = p.Account, ["nick"] = p.Nick
 			};
 		}

@@ -1,8 +1,9 @@
 // Stand-in for the game server's rooms: entering (a seat, or watching) and leaving, the pushes a
 // room gets (cannons 304, fish 306 on a timer, room info 308, scene 364, party jackpot 810), shots
 // that cost their bet and hits that kill with a fixed chance and pay the fish's multiple of that
-// bet; a lightning fish (every fifth) caught strikes the fish the client names around it (371). What happens in a
-// room is told to everyone in it.
+// bet; a lightning fish (every fifth) caught strikes the fish the client names around it (371), a
+// nuclear bomb from the bag the fish around its point (615); auto-hunting choices (605, 617) are
+// passed on. What happens in a room is told to everyone in it.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -42,6 +43,9 @@ namespace Servers
 			ops[601] = Shoot;
 			ops[603] = Hit;
 			ops[371] = Lightning;
+			ops[605] = AutoHunt;
+			ops[617] = AutoHunt;
+			ops[615] = Bomb;
 		}
 
 		static JsonObject EnterFailure(int gameId, int retCode)
@@ -89,7 +93,7 @@ namespace Servers
 				["CBMS"] = new JsonArray(new JsonObject { ["BetX"] = room.BetX, ["Consume"] = 1, ["CannonTID"] = 1, ["N"] = new JsonArray(Levers.Select(n => (JsonNode)n).ToArray()) })
 			});
 			s.Send(RoomInfo(room, p));
-			int now = World.NowSeconds();
+			int now = world.NowSeconds();
 			s.Send(new JsonObject
 			{
 				["op"] = 364, ["type"] = 1, ["sceneId"] = room.Id * 1000 + now / 300 % 1000, ["clientSceneId"] = 0,
@@ -191,12 +195,17 @@ namespace Servers
 			double cost;
 			if (p.Room == null || !lightning.TryGetValue(p.UserId, out cost)) return;
 			lightning.Remove(p.UserId);
+			LiveFish fish = null;
+			Strike(p, r["fishs"].AsArray().Where(id => p.Room.Fish.TryGetValue((uint)double.Parse(id.ToString()), out fish)).Select(id => fish).ToList(), cost);
+		}
+
+		/// <summary>The fish caught for the player at the bet, told to the room: 372, then the settlement 374.</summary>
+		static void Strike(Player p, List<LiveFish> caught, double cost)
+		{
 			JsonArray hits = new JsonArray();
 			double earn = 0;
-			foreach (JsonNode id in r["fishs"].AsArray())
+			foreach (LiveFish fish in caught)
 			{
-				LiveFish fish;
-				if (!p.Room.Fish.TryGetValue((uint)double.Parse(id.ToString()), out fish)) continue;
 				double pay = World.FishCost(fish.Type) * cost;
 				p.Room.Fish.Remove(fish.Sid);
 				earn += pay;
@@ -209,6 +218,41 @@ namespace Servers
 			struck["hitFSIDs"] = hits;
 			JsonObject settle = new JsonObject { ["op"] = 374, ["UCS"] = new JsonArray(new JsonObject { ["uid"] = p.UserId, ["earn"] = earn, ["cash"] = p.Money }) };
 			foreach (Player o in p.Room.Players) { o.Session?.Send((JsonObject)struck.DeepClone()); o.Session?.Send((JsonObject)settle.DeepClone()); }
+		}
+
+		/// <summary>A player's auto-hunting fish types (605 → 606) or target (617 → 618), told to the others in the room.</summary>
+		static void AutoHunt(Session s, JsonObject r)
+		{
+			Player p = s.Player;
+			if (p.Room == null) return;
+			JsonObject told = new JsonObject { ["op"] = Int(r, "op") + 1, ["userId"] = r["robotUserId"] == null ? p.UserId : Int(r, "robotUserId") };
+			if (r["fishs"] != null) told["fishs"] = r["fishs"].DeepClone();
+			if (r["fishSerialId"] != null) told["fishSerialId"] = r["fishSerialId"].DeepClone();
+			foreach (Player o in p.Room.Players.Where(o => o != p)) o.Session?.Send((JsonObject)told.DeepClone());
+		}
+
+		public const int NuclearBomb = 2, BombReach = 200;
+
+		/// <summary>A nuclear bomb from the bag, aimed at a point of the screen (615): the room sees it
+		/// (616), the fish within reach of the point are caught at the room's bet, the bag is told (2824).</summary>
+		void Bomb(Session s, JsonObject r)
+		{
+			Player p = s.Player;
+			int have;
+			if (p.Room == null || p.Seat == Watcher || !p.Bag.TryGetValue(NuclearBomb, out have) || have < 1) return;
+			p.Bag[NuclearBomb] = have - 1;
+			JsonArray pos = r["pos"].AsArray();
+			double x = (double)pos[3], y = (double)pos[4];
+			long now = world.NowNs();
+			JsonObject shown = Reply(616);
+			shown["userId"] = p.UserId;
+			shown["pos"] = pos.DeepClone();
+			shown["type"] = Str(r, "type");
+			foreach (Player o in p.Room.Players) o.Session?.Send((JsonObject)shown.DeepClone());
+			Strike(p, p.Room.Fish.Values.Where(f => System.Math.Abs(PathX(f, now) - x) < BombReach && System.Math.Abs(PathY(f) - y) < BombReach).ToList(), p.Room.BetX);
+			JsonObject bag = Reply(2824);
+			bag["userInfo"] = new JsonObject { ["bag"] = Bag(p) };
+			s.Send(bag);
 		}
 
 		/// <summary>Takes the session's player out of its room, telling the others.</summary>
@@ -227,7 +271,7 @@ namespace Servers
 		/// <summary>Each occupied room gets a batch of fish every few seconds; fish past their time go.</summary>
 		void Tick()
 		{
-			long now = World.NowNs();
+			long now = world.NowNs();
 			foreach (Room room in world.Rooms.Values)
 			{
 				foreach (LiveFish gone in room.Fish.Values.Where(f => f.Expires < now).ToList()) room.Fish.Remove(gone.Sid);
@@ -256,15 +300,22 @@ namespace Servers
 			JsonArray list = new JsonArray();
 			foreach (LiveFish f in fish)
 			{
-				int y = 120 + (int)(f.Sid * 97 % 480);
 				bool fromLeft = f.Sid % 2 == 0;
 				list.Add(new JsonObject
 				{
 					["ST"] = f.Spawn, ["TID"] = f.Type, ["SID"] = f.Sid, ["TTL"] = FishLife, ["LF"] = f.Life, ["BL"] = f.Lightning ? 1 : 0,
-					["CV3D"] = new JsonArray(new JsonArray(fromLeft ? -100 : 1380, y, 0), new JsonArray(640, y, 0), new JsonArray(fromLeft ? 1380 : -100, y, 0))
+					["CV3D"] = new JsonArray(new JsonArray(fromLeft ? -100 : 1380, PathY(f), 0), new JsonArray(640, PathY(f), 0), new JsonArray(fromLeft ? 1380 : -100, PathY(f), 0))
 				});
 			}
 			return new JsonObject { ["op"] = 306, ["fishs"] = list };
+		}
+
+		static int PathY(LiveFish f) { return 120 + (int)(f.Sid * 97 % 480); }
+
+		static double PathX(LiveFish f, long now)
+		{
+			double t = (now - f.Spawn) / (FishLife * 1e6);
+			return f.Sid % 2 == 0 ? -100 + 1480 * t : 1380 - 1480 * t;
 		}
 	}
 }

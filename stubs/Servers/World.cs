@@ -52,7 +52,7 @@ namespace Servers
 		};
 		/// <summary>Fish types: name and multiple of the bet paid for a kill. 20 and up are bosses.</summary>
 		public static readonly string[] FishNames = { "小丑鱼", "神仙鱼", "河豚", "灯笼鱼", "海龟", "蝴蝶鱼", "魔鬼鱼", "剑鱼", "章鱼", "海马",
-			"比目鱼", "石斑鱼", "金枪鱼", "飞鱼", "电鳗", "鲨鱼", "锤头鲨", "蓝鲸", "金龙", "美人鱼", "金蟾", "龙王" };
+			"比目鱼", "石斑鱼", "金枪鱼", "飞鱼", "电鳗", "鲨鱼", "锤头鲨", "蓝鲸", "金龙", "美人鱼", "金蟾", "龙王", "银鲨", "金鲨", "海神" };
 		public static int FishCost(int type) { return type < 10 ? 2 + type : 10 + (type - 9) * 5; }
 
 		/// <summary>The kill chance of a hit, in percent (a fixed rule the tests can count on).</summary>
@@ -68,8 +68,12 @@ namespace Servers
 					Rooms[g.Item1 * 100 + n] = new Room { Id = g.Item1 * 100 + n, GroupId = g.Item1, BetX = g.Item2, RoomType = g.Item3 };
 		}
 
-		public static long NowNs() { return (DateTime.UtcNow.Ticks - DateTime.UnixEpoch.Ticks) * 100; }
-		public static int NowSeconds() { return (int)(NowNs() / 1000000000); }
+		/// <summary>How fast the servers' clock runs against the real one (a test sets it for a sped-up player).</summary>
+		public double ClockRate = 1;
+		readonly long started = RealNs();
+		static long RealNs() { return (DateTime.UtcNow.Ticks - DateTime.UnixEpoch.Ticks) * 100; }
+		public long NowNs() { return started + (long)((RealNs() - started) * ClockRate); }
+		public int NowSeconds() { return (int)(NowNs() / 1000000000); }
 
 		/// <summary>The account under the product, created with this password on its first logon.</summary>
 		public Player Logon(string productId, string account, string password, out string error)

@@ -1,5 +1,6 @@
 // Stand-in for the device the player runs on: its screen, touch and keys are text. Commands come
-// one per line (typed or piped) and run between frames: click, input, touch, key, wait, show, quit.
+// one per line (typed or piped) and run between frames: click, input, touch, key, wait, speed, show,
+// quit.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -14,6 +15,8 @@ namespace UnityEngine
 	public static class ConsoleDevice
 	{
 		public static TextWriter Out = Console.Out;
+		/// <summary>Game seconds a real second runs (the servers' clock must run as fast).</summary>
+		static float speed = 1;
 
 		/// <summary>Runs frames in real time until Quit, taking commands from input; its end quits.</summary>
 		public static void Run(TextReader input)
@@ -32,7 +35,7 @@ namespace UnityEngine
 			while (!Engine.Quitting)
 			{
 				double now = clock.Elapsed.TotalSeconds;
-				Engine.Frame((float)Math.Min(now - last, 0.1));
+				Engine.Frame((float)Math.Min(now - last, 0.1) * speed);
 				last = now;
 				string line;
 				if (now >= waitUntil && lines.TryTake(out line))
@@ -79,6 +82,7 @@ namespace UnityEngine
 				}
 				case "key": UnityEngine.Input.PressKey(arg); return 0;
 				case "wait": { double s; if (double.TryParse(arg, out s)) return s; Out.WriteLine("! wait needs seconds"); return 0; }
+				case "speed": if (!float.TryParse(arg, out speed) || speed <= 0) { speed = 1; Out.WriteLine("! speed needs a positive number"); } return 0;
 				case "show": Show(arg); return 0;
 				case "quit": Application.Quit(); return 0;
 				default: Out.WriteLine("! unknown command: " + parts[0]); return 0;

@@ -1,0 +1,135 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Servers;
+using Xunit;
+
+/// <summary>Auto-fishing, leaving the room, the idle timeout and the room's tools.</summary>
+public class RoomTests
+{
+	/// <summary>Logs on and takes a seat by quick start; the account is set up first when asked.</summary>
+	static Servers.Player Seat(ServerSet servers, PlayerProcess player, string user, System.Action<Servers.Player> setUp = null)
+	{
+		player.ShowUntil("BtnWeChatLogin", "LoginView");
+		player.Send("click BtnWeChatLogin");
+		for (int i = 0; i < 50 && !servers.World.Accounts.ContainsKey("TST" + user); i++) Thread.Sleep(100);
+		Servers.Player me = servers.World.Accounts["TST" + user];
+		if (setUp != null) setUp(me);
+		player.ShowUntil("userName text=", "1-Top-PlayerInfo(Clone)");
+		player.Send("click EnterGameBtn");
+		player.ShowUntil(user, "Battery1/Player");
+		return me;
+	}
+
+	/// <summary>A server and player whose clocks run ten times as fast.</summary>
+	static ServerSet FastServers()
+	{
+		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0);
+		servers.World.ClockRate = 10;
+		return servers.Start();
+	}
+
+	[Fact]
+	public void AutoFishingFiresByItselfAtTheChosenTypesUntilTurnedOff()
+	{
+		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();
+		using (PlayerProcess player = new PlayerProcess(servers, "otto"))
+		{
+			Servers.Player me = Seat(servers, player, "otto");
+			player.Send("click BtnAutoFish");
+			// The first page lists types 24 down to 0: items 20 to 24 are the common types 4 to 0.
+			for (int i = 20; i < 25; i++) player.Send("click Item " + i);
+			player.Send("click ChooseTarget/Button - Quit");
+			for (int i = 0; i < 60 && me.Cost == 0; i++) Thread.Sleep(250);
+			Assert.True(me.Cost > 0, "auto-fishing fired nothing");
+			Assert.Contains("\"fishs\":[4,3,2,1,0]", System.Uri.UnescapeDataString(System.IO.File.ReadAllText(System.IO.Path.Combine(player.DataDir, "PlayerPrefs.txt"))));
+
+			player.Send("click BtnAutoFish");
+			player.Send("click Button - CancelAutoHunt");
+			player.Send("click Button_Yes");
+			Thread.Sleep(1500);
+			double cost = me.Cost;
+			Thread.Sleep(3000);
+			Assert.Equal(cost, me.Cost);
+		}
+		servers.Stop();
+	}
+
+	[Fact]
+	public void TheBackButtonReturnsToTheHallWithTheMoneyTheServerHolds()
+	{
+		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();
+		using (PlayerProcess player = new PlayerProcess(servers, "quinn"))
+		{
+			Servers.Player me = Seat(servers, player, "quinn");
+			player.Send("touch 640 500");
+			for (int i = 0; i < 40 && me.Cost == 0; i++) Thread.Sleep(100);
+			player.Send("click BtnAction/BtnBack");
+			Assert.Contains("Button - Apply", player.ShowUntil("Button - Apply", "NoticeConfirm(Clone)"));
+			player.Send("click NoticeConfirm(Clone)/Button - Apply");
+			string hall = player.ShowUntil("moeny text=", "1-Top-PlayerInfo(Clone)");
+			Assert.Contains("[scene 1]", hall);
+			Assert.Null(me.Room);
+			Assert.Contains("moeny text=\"" + me.Money.ToString("F2") + "\"", hall);
+		}
+		servers.Stop();
+	}
+
+	[Fact]
+	public void IdlingPastTheTimeoutCountsDownAndReturnsToTheHall()
+	{
+		ServerSet servers = FastServers();
+		using (PlayerProcess player = new PlayerProcess(servers, "rosa"))
+		{
+			player.Send("speed 10");
+			Servers.Player me = Seat(servers, player, "rosa");
+			Assert.Contains("Seconds text=", player.ShowUntil("Seconds text=", "Window-MultiHunting", 45));
+			Assert.NotNull(me.Room);
+			Assert.Contains("[scene 1]", player.ShowUntil("[scene 1]", "", 20));
+			Assert.Null(me.Room);
+		}
+		servers.Stop();
+	}
+
+	[Fact]
+	public void MaxFireSpeedShowsTheCannonsEffectForItsRunThenCoolsDown()
+	{
+		ServerSet servers = FastServers();
+		using (PlayerProcess player = new PlayerProcess(servers, "sam"))
+		{
+			player.Send("speed 10");
+			Seat(servers, player, "sam");
+			player.Send("click BtnShootSpeed");
+			Assert.Contains("SpecialFX", player.ShowUntil("SpecialFX", "Battery1/CannonNode", 2));
+			Assert.DoesNotContain("SpecialFX", player.ShowUntil("NormalFX", "Battery1/CannonNode", 10));
+			player.Send("click BtnShootSpeed");
+			Thread.Sleep(500);
+			Assert.DoesNotContain("SpecialFX", player.Show("Battery1/CannonNode"));
+		}
+		servers.Stop();
+	}
+
+	[Fact]
+	public void ANuclearBombAimedWithATapCatchesTheFishAroundItAndLeavesTheBag()
+	{
+		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();
+		using (PlayerProcess player = new PlayerProcess(servers, "tom"))
+		{
+			Servers.Player me = Seat(servers, player, "tom", p => p.Bag[GameServer.NuclearBomb] = 1);
+			Match fish = null;
+			for (int i = 0; i < 40 && fish == null; i++, Thread.Sleep(300))
+				fish = Regex.Matches(player.Show("Flock"), @"Fish_\d+\(Clone\) @(\d+),(\d+)").Cast<Match>()
+					.FirstOrDefault(m => int.Parse(m.Groups[1].Value) is > 400 and < 880);
+			Assert.NotNull(fish);
+			Assert.Contains("Count text=\"1\"", player.Show("BtnNucBomb"));
+			player.Send("click BtnLarNucBomb");
+			player.Send("touch " + fish.Groups[1].Value + " " + fish.Groups[2].Value);
+			for (int i = 0; i < 40 && me.Earn == 0; i++) Thread.Sleep(100);
+			Assert.True(me.Earn > 0, "the bomb caught nothing");
+			Assert.Equal(0, me.Bag[GameServer.NuclearBomb]);
+			Assert.Contains("money text=\"" + me.Money.ToString("F2") + "\"", player.ShowUntil(me.Money.ToString("F2"), "Battery1/Player"));
+			Assert.DoesNotContain("Count", player.Show("BtnNucBomb"));
+		}
+		servers.Stop();
+	}
+}
