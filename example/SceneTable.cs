@@ -17,7 +17,6 @@ public static class SceneTable
 			Obj("main", typeof(AudioSource), typeof(Main), typeof(Distributor), typeof(HuntingUI));
 			Obj("LoginView", typeof(LoginView));
 			Obj("VersionControl", typeof(VersionControl));
-			Obj("GetAndroidMessage", typeof(GetAndroidMessage));
 		};
 		Engine.Scenes[1] = () =>
 		{
@@ -77,7 +76,7 @@ public static class SceneTable
 	}
 
 	/// <summary>What every scene but loading holds: the UI root and its camera, the reconnect
-	/// prompt, the keys, and the ShareSDK object.</summary>
+	/// prompt, the keys, the ShareSDK object and the object the native SDKs answer.</summary>
 	static void Common()
 	{
 		// NGUI's root scales its pixels to world units: the screen is 2 units high.
@@ -86,6 +85,7 @@ public static class SceneTable
 		Obj("ReconnectTips", typeof(ReconnectTips));
 		Obj("KeyDownEvent", typeof(KeyDownEvent));
 		Obj("SharSDK", typeof(ShareSDK));
+		Obj("GetAndroidMessage", typeof(GetAndroidMessage));
 	}
 
 	static GameObject Obj(string path, params Type[] components)

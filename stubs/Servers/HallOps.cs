@@ -1,5 +1,5 @@
 // Stand-in for the game server's account and hall side: logon, start, heartbeat, player info,
-// room groups and lists, fish types and the shop configuration; with the player's info go the
+// room groups and lists, fish types, the shop configuration and buying with diamonds; with the player's info go the
 // pushes the hall needs.
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -48,7 +48,7 @@ namespace Servers
 				["diamongsConf"] = new JsonArray(new JsonObject
 				{
 					["Ration"] = 0.1, ["BindProxy"] = 10,
-					["Type"] = new JsonArray(6, 30, 98, 198), ["TypeEx"] = new JsonArray(60, 300, 980, 1980)
+					["Type"] = new JsonArray(DiamondPacks.Select(d => (JsonNode)d).ToArray()), ["TypeEx"] = new JsonArray(DiamondPacks.Select(d => (JsonNode)(d * 10)).ToArray())
 				})
 			});
 			ops[2807] = (s, r) => s.Send(new JsonObject
@@ -68,9 +68,27 @@ namespace Servers
 					["PriceGoodsPrice"] = g.Price, ["PropGoodDes"] = g.Name
 				}).ToArray())
 			});
+			ops[2811] = BuyGoods;
+		}
+
+		/// <summary>Goods bought with diamonds: coins go to the money, props to the bag; the new balances follow the reply.</summary>
+		void BuyGoods(Session s, JsonObject r)
+		{
+			Player p = s.Player;
+			Goods g = ShopGoods.FirstOrDefault(x => x.Id == Int(r, "propGoodsId"));
+			int num = Int(r, "num"), have;
+			if (g == null || num < 1 || p.Diamonds < g.Price * num) { s.Send(Reply(2812, 1)); return; }
+			p.Diamonds -= g.Price * num;
+			if (g.Prop == 0) p.Money += g.Coins * num;
+			else p.Bag[g.Prop] = (p.Bag.TryGetValue(g.Prop, out have) ? have : 0) + num;
+			s.Send(Reply(2812));
+			s.Send(new JsonObject { ["op"] = 408, ["ret"] = 0, ["userInfo"] = UserInfo(p) });
+			if (p.Room != null) s.Send(RoomInfo(p.Room, p));
 		}
 
 		public const int AlmsAmount = 2000;
+		/// <summary>The diamond packs' prices in yuan (each gives ten diamonds a yuan).</summary>
+		public static readonly int[] DiamondPacks = { 6, 30, 98, 198 };
 
 		/// <summary>The shop's goods: coin packs (price type 0, "x:coins") and props, paid in diamonds.</summary>
 		public class Goods { public int Id, PriceType, Price, Prop, Coins; public string Name, Detail; }

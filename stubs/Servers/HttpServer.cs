@@ -34,6 +34,13 @@ namespace Servers
 				["upgrade_state"] = UpgradeLink == null ? 0 : 1, ["upgrade_link"] = UpgradeLink ?? "",
 				["contact"] = new JsonObject { ["wechat"] = "GAMEPUBLIC", ["qq"] = "123456789" }
 			};
+			// A pay good for each diamond pack, in order, and the orders taken for them; none is ever paid.
+			web["/api/pay/getGoodList"] = q => new JsonArray(GameServer.DiamondPacks.Select((d, i) => (JsonNode)new JsonObject { ["id"] = "diamond" + i, ["product_id"] = "diamond" + i }).ToArray());
+			web["/api/pay/weixinOrder"] = q =>
+			{
+				Orders.Add(q["username"] + ":" + q["goodid"]);
+				return new JsonObject { ["orderid"] = Orders.Count, ["goodid"] = q["goodid"], ["timestamp"] = q["timestamp"] };
+			};
 			api["clientbillgamehistory"] = q => new JsonObject { ["Total"] = 0, ["Bill"] = new JsonArray() };
 			api["clientusercashtop"] = q => new JsonArray(world.Accounts.Values.OrderByDescending(p => p.Money).Take(20)
 				.Select(p => (JsonNode)new JsonObject { ["UserName"] = p.Nick, ["Cach"] = p.Money, ["PhotoUrl"] = p.PhotoUrl }).ToArray());
@@ -46,6 +53,7 @@ namespace Servers
 
 		/// <summary>What the version check answers: maintenance, or an upgrade to this link.</summary>
 		public bool Maintenance;
+		public readonly List<string> Orders = new List<string>();
 		public string UpgradeLink;
 
 		public void Start()

@@ -15,6 +15,18 @@ public class LogonTests
 		return player.ShowUntil("userName text=", "1-Top-PlayerInfo(Clone)");
 	}
 
+	/// <summary>Logs on to the hall with the account set up first, as the server keeps it.</summary>
+	public static Servers.Player LogOn(ServerSet servers, PlayerProcess player, string user, System.Action<Servers.Player> setUp)
+	{
+		player.ShowUntil("BtnWeChatLogin", "LoginView");
+		player.Send("click BtnWeChatLogin");
+		for (int i = 0; i < 50 && !servers.World.Accounts.ContainsKey("TST" + user); i++) System.Threading.Thread.Sleep(100);
+		Servers.Player me = servers.World.Accounts["TST" + user];
+		setUp(me);
+		player.ShowUntil("userName text=", "1-Top-PlayerInfo(Clone)");
+		return me;
+	}
+
 	[Fact]
 	public void ASavedAccountLogsOnByItselfAndAWrongPasswordIsRefused()
 	{

@@ -10,12 +10,7 @@ public class RoomTests
 	/// <summary>Logs on and takes a seat by quick start; the account is set up first when asked.</summary>
 	static Servers.Player Seat(ServerSet servers, PlayerProcess player, string user, System.Action<Servers.Player> setUp = null)
 	{
-		player.ShowUntil("BtnWeChatLogin", "LoginView");
-		player.Send("click BtnWeChatLogin");
-		for (int i = 0; i < 50 && !servers.World.Accounts.ContainsKey("TST" + user); i++) Thread.Sleep(100);
-		Servers.Player me = servers.World.Accounts["TST" + user];
-		if (setUp != null) setUp(me);
-		player.ShowUntil("userName text=", "1-Top-PlayerInfo(Clone)");
+		Servers.Player me = LogonTests.LogOn(servers, player, user, setUp ?? (p => { }));
 		player.Send("click EnterGameBtn");
 		player.ShowUntil(user, "Battery1/Player");
 		return me;

@@ -1,0 +1,58 @@
+using System.Threading;
+using Servers;
+using Xunit;
+
+/// <summary>The shop: gold coins for diamonds, and diamonds by a payment that is never made.</summary>
+public class ShopTests
+{
+	[Fact]
+	public void CoinsBoughtWithDiamondsChangeBothBalancesAndTooFewDiamondsAreRefused()
+	{
+		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();
+		using (PlayerProcess player = new PlayerProcess(servers, "uma"))
+		{
+			Servers.Player me = LogonTests.LogOn(servers, player, "uma", p => p.Diamonds = 30);
+			player.Send("click Button - shopping");
+			player.Send("click coinBtn");
+			Assert.Contains("value text=\"10000\"", player.ShowUntil("coin_1", "GoldCoins"));
+			player.Send("click coin_1/button");
+			Assert.Contains("10钻石", player.ShowUntil("OkButton", "ConfirmPanel(Clone)"));
+			player.Send("click OkButton");
+			string hall = player.ShowUntil("diamon text=\"20\"", "1-Top-PlayerInfo(Clone)");
+			Assert.Equal(20, me.Diamonds);
+			Assert.Equal(20000, me.Money);
+			Assert.Contains("moeny text=\"20000.00\"", hall);
+			Assert.Contains("diamon text=\"20\"", hall);
+
+			player.Send("click coin_2/button");
+			Assert.Contains("钻石不足", player.ShowUntil("OkButton", "ConfirmPanel(Clone)"));
+			player.Send("click OkButton");
+			Thread.Sleep(1000);
+			Assert.Equal(20, me.Diamonds);
+		}
+		servers.Stop();
+	}
+
+	[Fact]
+	public void DiamondsPaidByWeChatEndUnpaidWithTheBalanceUnchanged()
+	{
+		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();
+		using (PlayerProcess player = new PlayerProcess(servers, "vic"))
+		{
+			Servers.Player me = LogonTests.LogOn(servers, player, "vic", p => { });
+			player.Send("click AddDiamonBtn");
+			player.Send("click good_1/button");
+			Assert.Contains("leftNum text=\"￥30\"", player.ShowUntil("chongzhi", "bangding_UI"));
+			player.Send("click chongzhi");
+			for (int i = 0; i < 50 && servers.Http.Orders.Count == 0; i++) Thread.Sleep(100);
+			Assert.Single(servers.Http.Orders);
+			// The payment's answer hides the loading well before its 8 s fallback would.
+			string shop = player.Show("ShopMall(Clone)");
+			for (int i = 0; i < 30 && shop.Contains("Loading"); i++, Thread.Sleep(100)) shop = player.Show("ShopMall(Clone)");
+			Assert.DoesNotContain("Loading", shop);
+			Assert.Equal(100, me.Diamonds);
+			Assert.Contains("diamon text=\"100\"", player.Show("1-Top-PlayerInfo(Clone)"));
+		}
+		servers.Stop();
+	}
+}
