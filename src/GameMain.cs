@@ -80,6 +80,7 @@ public class GameMain
 		new  AnnounceView();
 		new  RatioRoomView();
 		new RankView ();
+		new LeftAnnounceRankView ();
 		new RewardView ();
 		new  RoomView();
 		new  HuntingView();

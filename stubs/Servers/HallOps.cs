@@ -142,13 +142,14 @@ namespace Servers
 				["roomGroup"] = new JsonArray(world.Groups.Select(g => (JsonNode)new JsonObject { ["groupId"] = g.Item1, ["roomBetX"] = g.Item2, ["roomType"] = g.Item3 }).ToArray())
 			});
 			s.Send(new JsonObject { ["op"] = 414, ["ret"] = 0, ["msg"] = "", ["fishTypes"] = world.FishTypes() });
+			s.Send(new JsonObject { ["op"] = 816, ["owner"] = "", ["j"] = new JsonArray(Jackpot.Select(j => (JsonNode)j).ToArray()) });
 		}
 
-		/// <summary>The richest players by day, week and month (this stand-in keeps one standing).</summary>
+		/// <summary>The players who won most from fish by day, week and month (this stand-in keeps one standing).</summary>
 		JsonArray Top10()
 		{
-			JsonArray data = new JsonArray(world.Accounts.Values.OrderByDescending(p => p.Money).Take(10)
-				.Select(p => (JsonNode)new JsonObject { ["Sum"] = p.Money, ["UserName"] = p.Nick, ["Url"] = p.PhotoUrl }).ToArray());
+			JsonArray data = new JsonArray(world.Accounts.Values.OrderByDescending(p => p.Earn - p.Cost).Take(10)
+				.Select(p => (JsonNode)new JsonObject { ["Sum"] = p.Earn - p.Cost, ["UserName"] = p.Nick, ["Url"] = p.PhotoUrl }).ToArray());
 			JsonArray top = new JsonArray();
 			foreach (string type in new[] { "day", "week", "month" }) top.Add(new JsonObject { ["dataType"] = type, ["data"] = data.DeepClone() });
 			return top;

@@ -41,7 +41,7 @@ namespace Servers
 				Orders.Add(q["username"] + ":" + q["goodid"]);
 				return new JsonObject { ["orderid"] = Orders.Count, ["goodid"] = q["goodid"], ["timestamp"] = q["timestamp"] };
 			};
-			api["clientbillgamehistory"] = q => new JsonObject { ["Total"] = 0, ["Bill"] = new JsonArray() };
+			api["clientbillgamehistory"] = q => new JsonObject { ["Total"] = world.Bills.Count, ["Bill"] = new JsonArray(world.Bills.Take(20).Select(b => b.DeepClone()).ToArray()) };
 			api["clientusercashtop"] = q => new JsonArray(world.Accounts.Values.OrderByDescending(p => p.Money).Take(20)
 				.Select(p => (JsonNode)new JsonObject { ["UserName"] = p.Nick, ["Cach"] = p.Money, ["PhotoUrl"] = p.PhotoUrl }).ToArray());
 			api["clientgethuntedfishs"] = q => new JsonObject

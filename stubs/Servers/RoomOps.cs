@@ -255,6 +255,29 @@ namespace Servers
 			s.Send(bag);
 		}
 
+		/// <summary>The party jackpot drawn for a seated player at a level (1 the highest): the prize is
+		/// paid and billed, and the room's turntable spins to it (812).</summary>
+		public string WinJackpot(int userId, int level)
+		{
+			lock (world.Lock)
+			{
+				Player p = world.ById(userId);
+				if (p == null || p.Room == null || p.Seat == Watcher || level < 1 || level > Jackpot.Length) return "no seated player " + userId + " or no level " + level;
+				double prize = Jackpot[level - 1];
+				p.Money += prize;
+				world.Bills.Insert(0, new JsonObject { ["Time"] = world.NowSeconds(), ["UserName"] = p.Nick, ["Rank"] = level, ["Money"] = prize, ["PhotoUrl"] = p.PhotoUrl });
+				Player[] seated = p.Room.Seats.Where(o => o != null).ToArray();
+				JsonObject spin = new JsonObject
+				{
+					["op"] = 812, ["us"] = new JsonArray(seated.Select(o => (JsonNode)o.UserId).ToArray()),
+					["rs"] = new JsonArray(seated.Select((o, i) => (JsonNode)(i + 1)).ToArray()), ["ui"] = p.UserId, ["l"] = level,
+					["j"] = new JsonArray(Jackpot.Select(j => (JsonNode)j).ToArray()), ["partbonus"] = 0
+				};
+				foreach (Player o in p.Room.Players) o.Session?.Send((JsonObject)spin.DeepClone());
+				return "jackpot " + prize + " to " + p.Nick;
+			}
+		}
+
 		/// <summary>Takes the session's player out of its room, telling the others.</summary>
 		void Leave(Session s)
 		{

@@ -38,7 +38,7 @@ namespace Servers
 			Http.Stop();
 		}
 
-		/// <summary>One command of the standard input: push &lt;json&gt; or drop.</summary>
+		/// <summary>One command of the standard input: push &lt;json&gt;, drop, or jackpot &lt;userId&gt; &lt;level&gt;.</summary>
 		public string Command(string line)
 		{
 			line = line.Trim();
@@ -51,7 +51,10 @@ namespace Servers
 				Game.Push(packet);
 				return "pushed";
 			}
-			return line.Length == 0 ? "" : "commands: push <json>, drop";
+			string[] w = line.Split(' ');
+			int userId, level;
+			if (w.Length == 3 && w[0] == "jackpot" && int.TryParse(w[1], out userId) && int.TryParse(w[2], out level)) return Game.WinJackpot(userId, level);
+			return line.Length == 0 ? "" : "commands: push <json>, drop, jackpot <userId> <level 1-5>";
 		}
 
 		static int FreePort()

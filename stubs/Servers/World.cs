@@ -45,6 +45,8 @@ namespace Servers
 		public readonly object Lock = new object();
 		public readonly Dictionary<string, Player> Accounts = new Dictionary<string, Player>();
 		public readonly Dictionary<int, Room> Rooms = new Dictionary<int, Room>();
+		/// <summary>The party jackpot's prize bills, newest first (act=clientbillgamehistory).</summary>
+		public readonly List<JsonObject> Bills = new List<JsonObject>();
 		/// <summary>Room groups: id, bet multiple (roomBetX), room type.</summary>
 		public readonly List<Tuple<int, double, int>> Groups = new List<Tuple<int, double, int>>
 		{

@@ -105,6 +105,22 @@ public class RoomTests
 	}
 
 	[Fact]
+	public void APartyJackpotSpinsTheTurntableAndAddsThePrize()
+	{
+		ServerSet servers = FastServers();
+		using (PlayerProcess player = new PlayerProcess(servers, "cleo"))
+		{
+			player.Send("speed 10");
+			Servers.Player me = Seat(servers, player, "cleo");
+			servers.Game.WinJackpot(me.UserId, 2);
+			Assert.Equal(30000, me.Money);
+			Assert.Contains("Turntable(Clone)", player.ShowUntil("Turntable(Clone)", "Panel-Compatible", 5));
+			Assert.Contains("money text=\"[C0CC83]30000.00[-]\"", player.ShowUntil("C0CC83", "Battery1/Player", 10));
+		}
+		servers.Stop();
+	}
+
+	[Fact]
 	public void ANuclearBombAimedWithATapCatchesTheFishAroundItAndLeavesTheBag()
 	{
 		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();

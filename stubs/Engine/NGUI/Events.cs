@@ -75,7 +75,14 @@ public class UIButton : UIButtonColor
 {
 	public static UIButton current;
 	public List<EventDelegate> onClick = new List<EventDelegate>();
-	public string normalSprite, hoverSprite, pressedSprite, disabledSprite;
+	public string hoverSprite, pressedSprite, disabledSprite;
+	string normal;
+	/// <summary>The sprite of the normal state, shown at once (a touch screen leaves buttons normal).</summary>
+	public string normalSprite
+	{
+		get { return normal; }
+		set { normal = value; UISprite s = gameObject.Peek(typeof(UISprite)) as UISprite; if (s != null && value != null) s.spriteName = value; }
+	}
 	internal override void OnCloned() { onClick = new List<EventDelegate>(onClick); }
 
 	void OnClick()
