@@ -1,6 +1,6 @@
 // Stand-in for the game server's account and hall side: logon, start, heartbeat, player info,
-// room groups and lists, fish types, the shop configuration and buying with diamonds; with the player's info go the
-// pushes the hall needs.
+// room groups and lists, fish types, the shop configuration and buying with diamonds, relief money
+// and mail rewards; with the player's info go the pushes the hall needs.
 using System.Linq;
 using System.Text.Json.Nodes;
 
@@ -69,6 +69,42 @@ namespace Servers
 				}).ToArray())
 			});
 			ops[2811] = BuyGoods;
+			ops[2825] = (s, r) =>
+			{
+				Player p = s.Player;
+				if (p.AlmsNumber < 1 || p.Money >= 1) { s.Send(Reply(2826, 1)); return; }
+				p.AlmsNumber--;
+				p.Money += AlmsAmount;
+				JsonObject reply = Reply(2826);
+				reply["userInfo"] = new JsonObject { ["almsnumber"] = p.AlmsNumber };
+				s.Send(reply);
+				Balances(s);
+			};
+			ops[2837] = (s, r) =>
+			{
+				JsonObject mail = world.Mail.FirstOrDefault(m => Int(m, "Id") == Int(r, "MsgId"));
+				JsonObject reply = Reply(2838, mail == null ? 1 : 0);
+				reply["draw"] = s.Player.DrawnMail.Contains(Int(r, "MsgId")) ? 1 : 0;
+				s.Send(reply);
+			};
+			ops[2839] = (s, r) =>
+			{
+				Player p = s.Player;
+				JsonObject mail = world.Mail.FirstOrDefault(m => Int(m, "Id") == Int(r, "MsgId"));
+				if (mail == null || Int(mail, "ExType") < 1 || !p.DrawnMail.Add(Int(mail, "Id"))) { s.Send(Reply(2840, 1)); return; }
+				int prop = Int(mail, "ExType") - 1, have;
+				if (prop == 0) p.Diamonds += Int(mail, "ExValue");
+				else p.Bag[prop] = (p.Bag.TryGetValue(prop, out have) ? have : 0) + Int(mail, "ExValue");
+				s.Send(Reply(2840));
+				Balances(s);
+			};
+		}
+
+		/// <summary>The player's new balances: their info (408) and, in a room, the room's (308).</summary>
+		void Balances(Session s)
+		{
+			s.Send(new JsonObject { ["op"] = 408, ["ret"] = 0, ["userInfo"] = UserInfo(s.Player) });
+			if (s.Player.Room != null) s.Send(RoomInfo(s.Player.Room, s.Player));
 		}
 
 		/// <summary>Goods bought with diamonds: coins go to the money, props to the bag; the new balances follow the reply.</summary>
@@ -82,8 +118,7 @@ namespace Servers
 			if (g.Prop == 0) p.Money += g.Coins * num;
 			else p.Bag[g.Prop] = (p.Bag.TryGetValue(g.Prop, out have) ? have : 0) + num;
 			s.Send(Reply(2812));
-			s.Send(new JsonObject { ["op"] = 408, ["ret"] = 0, ["userInfo"] = UserInfo(p) });
-			if (p.Room != null) s.Send(RoomInfo(p.Room, p));
+			Balances(s);
 		}
 
 		public const int AlmsAmount = 2000;
@@ -143,6 +178,7 @@ namespace Servers
 			});
 			s.Send(new JsonObject { ["op"] = 414, ["ret"] = 0, ["msg"] = "", ["fishTypes"] = world.FishTypes() });
 			s.Send(new JsonObject { ["op"] = 816, ["owner"] = "", ["j"] = new JsonArray(Jackpot.Select(j => (JsonNode)j).ToArray()) });
+			s.Send(new JsonObject { ["op"] = 1602, ["annInfo"] = new JsonArray(world.Mail.Select(m => m.DeepClone()).ToArray()) });
 		}
 
 		/// <summary>The players who won most from fish by day, week and month (this stand-in keeps one standing).</summary>

@@ -63,8 +63,13 @@ namespace Servers
 		int nextUserId = 10001, nextLogin = 1;
 		uint nextFish = 1;
 
+		/// <summary>The system mail (op 1602): a reward is a prop type counted from 1 (1 diamonds), 0 for none.</summary>
+		public readonly List<JsonObject> Mail = new List<JsonObject>();
+
 		public World()
 		{
+			Mail.Add(new JsonObject { ["Id"] = 1, ["Title"] = "欢迎", ["Msg"] = "欢迎来到渔场，祝您满载而归。", ["BeginTime"] = NowSeconds(), ["ExType"] = 0, ["ExValue"] = 0 });
+			Mail.Add(new JsonObject { ["Id"] = 2, ["Title"] = "新手礼包", ["Msg"] = "送您20颗钻石，请查收。", ["BeginTime"] = NowSeconds(), ["ExType"] = 1, ["ExValue"] = 20 });
 			foreach (var g in Groups)
 				for (int n = 1; n <= 3; n++)
 					Rooms[g.Item1 * 100 + n] = new Room { Id = g.Item1 * 100 + n, GroupId = g.Item1, BetX = g.Item2, RoomType = g.Item3 };
