@@ -67,6 +67,18 @@ public static class SceneTable
 			fish.AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.25f, 10);
 		};
 		Resources.Contents["Prefabs/Bullet/*"] = bullet => bullet.AddComponent<BoxCollider>().size = new Vector3(0.05f, 0.05f, 10);
+		// What the code counts children of: the room-code keypad's ten keys and six places, and the
+		// private room's three wheels (a tap centres an item).
+		Resources.Contents["Prefabs/UI/shared/RoomNumerBoard"] = board =>
+		{
+			for (int i = 0; i < 10; i++) board.transform.FindChild("rightPanel/NumItem/num" + i);
+			for (int i = 0; i < 6; i++) board.transform.FindChild("LeftPanel/content/values/value" + i);
+		};
+		Resources.Contents["Prefabs/UI/Hall/PrivateRoomPanel"] = panel =>
+		{
+			foreach (string wheel in new[] { "gameMutilply/gameMutilplyContemt", "minMoney/minMoneyContent", "gameDuration/gameDurationContent" })
+				for (int i = 0; i < 5; i++) panel.transform.FindChild("CreateRoom/content/" + wheel + "/UIGrid/warpContent/item" + i).gameObject.AddComponent<UICenterOnClick>();
+		};
 		Resources.Contents["Prefabs/UI/Room/TimeOutNotice"] = notice =>
 		{
 			GameObject seconds = notice.transform.FindChild("Seconds").gameObject;

@@ -85,6 +85,7 @@ namespace Servers
 			listener = new TcpListener(host, port);
 			RegisterHall();
 			RegisterRoom();
+			RegisterPrivate();
 		}
 
 		public void Start()

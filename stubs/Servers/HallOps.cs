@@ -178,6 +178,7 @@ namespace Servers
 			});
 			s.Send(new JsonObject { ["op"] = 414, ["ret"] = 0, ["msg"] = "", ["fishTypes"] = world.FishTypes() });
 			s.Send(new JsonObject { ["op"] = 816, ["owner"] = "", ["j"] = new JsonArray(Jackpot.Select(j => (JsonNode)j).ToArray()) });
+			s.Send(PrivateConfig());
 			s.Send(new JsonObject { ["op"] = 1602, ["annInfo"] = new JsonArray(world.Mail.Select(m => m.DeepClone()).ToArray()) });
 		}
 

@@ -1,6 +1,7 @@
 // Stand-in for the game's HTTP servers: the API (/api?act=..., answering {Result:{Code, Data}})
-// and the web paths (answering {errorCode: 10000, data}), built from the same state as the game
-// server. The pay order is a billing service: it takes orders and never reports one paid.
+// and the web paths (answering {errorCode: 10000, data}: the version check, pay goods and orders,
+// the private rooms' records), built from the same state as the game server. The pay order is a
+// billing service: it takes orders and never reports one paid.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -40,6 +41,23 @@ namespace Servers
 			{
 				Orders.Add(q["username"] + ":" + q["goodid"]);
 				return new JsonObject { ["orderid"] = Orders.Count, ["goodid"] = q["goodid"], ["timestamp"] = q["timestamp"] };
+			};
+			// The private rooms' records: one room's, and the rooms a player joined.
+			web["/Hunter/Index/combatrecord"] = q =>
+			{
+				Combat c = world.Combats.First(x => x.RoomId.ToString() == q["roomid"]);
+				return new JsonObject { ["list"] = new JsonArray(c.Rows.Select((row, i) => (JsonNode)new JsonObject
+				{
+					["_id"] = row.Key.UserId, ["order"] = i + 1, ["photourl"] = row.Key.PhotoUrl, ["nick"] = row.Key.Nick, ["md"] = (int)row.Value
+				}).ToArray()) };
+			};
+			web["/hunter/index/combatList"] = q => new JsonObject
+			{
+				["list"] = new JsonArray(world.Combats.Where(c => c.Rows.Any(row => row.Key.UserId.ToString() == q["uid"])).Select(c => (JsonNode)new JsonObject
+				{
+					["roomid"] = c.RoomId, ["md"] = (int)c.Rows.First(row => row.Key.UserId.ToString() == q["uid"]).Value, ["mid"] = c.Owner.UserId,
+					["time"] = c.Time, ["nick"] = c.Owner.Nick, ["photourl"] = c.Owner.PhotoUrl
+				}).ToArray())
 			};
 			api["clientbillgamehistory"] = q => new JsonObject { ["Total"] = world.Bills.Count, ["Bill"] = new JsonArray(world.Bills.Take(20).Select(b => b.DeepClone()).ToArray()) };
 			api["clientusercashtop"] = q => new JsonArray(world.Accounts.Values.OrderByDescending(p => p.Money).Take(20)

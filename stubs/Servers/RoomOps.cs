@@ -115,11 +115,21 @@ namespace Servers
 
 		static JsonObject RoomInfo(Room room, Player p)
 		{
-			return new JsonObject
+			JsonObject info = new JsonObject
 			{
 				["op"] = 308, ["userId"] = p.UserId, ["PAT"] = p.Money, ["roomId"] = room.Id, ["betX"] = room.BetX,
-				["roomType"] = room.RoomType, ["BON"] = 0.3, ["REG"] = 0
+				["roomType"] = room.RoomType, ["BON"] = 0.3, ["REG"] = 0, ["offlinekey"] = room.Code
 			};
+			if (room.GameId == 1)
+			{
+				info["hunterroomid"] = room.Id;
+				info["beginTime"] = room.Begin;
+				info["duration"] = room.Duration;
+				info["mode"] = room.Mode;
+				info["minLimit"] = room.MinLimit;
+				info["charge"] = room.Charge;
+			}
+			return info;
 		}
 
 		void Shoot(Session s, JsonObject r)
@@ -294,6 +304,7 @@ namespace Servers
 		/// <summary>Each occupied room gets a batch of fish every few seconds; fish past their time go.</summary>
 		void Tick()
 		{
+			EndPrivateRooms();
 			long now = world.NowNs();
 			foreach (Room room in world.Rooms.Values)
 			{
@@ -303,7 +314,7 @@ namespace Servers
 				List<LiveFish> batch = new List<LiveFish>();
 				for (int i = 0; i < 4; i++)
 				{
-					LiveFish f = new LiveFish { Sid = world.NewFishId(), Type = world.Rng.Next(0, 12), Spawn = now + 1000000000L };
+					LiveFish f = new LiveFish { Sid = world.NewFishId(), Type = room.Mode == 1 ? world.Rng.Next(12, 20) : world.Rng.Next(0, 12), Spawn = now + 1000000000L };
 					f.Lightning = f.Sid % 5 == 0;
 					f.Expires = f.Spawn + FishLife * 1000000L;
 					room.Fish[f.Sid] = f;

@@ -37,7 +37,19 @@ namespace Servers
 		public readonly Dictionary<uint, LiveFish> Fish = new Dictionary<uint, LiveFish>();
 		public readonly List<Player> Watchers = new List<Player>();
 		public long NextBatch;
+		/// <summary>A private room's settings, its owner and start (seconds), and each joiner's money on joining.</summary>
+		public int Mode, Duration, MinLimit, OwnerId, Begin;
+		public double Charge;
+		public readonly Dictionary<Player, double> Joined = new Dictionary<Player, double>();
 		public IEnumerable<Player> Players { get { return Seats.Where(p => p != null).Concat(Watchers); } }
+	}
+
+	/// <summary>A private room's record at its end: each joiner's money change, best first.</summary>
+	public class Combat
+	{
+		public int RoomId, Time;
+		public Player Owner;
+		public List<KeyValuePair<Player, double>> Rows;
 	}
 
 	public class World
@@ -47,6 +59,7 @@ namespace Servers
 		public readonly Dictionary<int, Room> Rooms = new Dictionary<int, Room>();
 		/// <summary>The party jackpot's prize bills, newest first (act=clientbillgamehistory).</summary>
 		public readonly List<JsonObject> Bills = new List<JsonObject>();
+		public readonly List<Combat> Combats = new List<Combat>();
 		/// <summary>Room groups: id, bet multiple (roomBetX), room type.</summary>
 		public readonly List<Tuple<int, double, int>> Groups = new List<Tuple<int, double, int>>
 		{
@@ -62,6 +75,7 @@ namespace Servers
 		public readonly Random Rng = new Random(7);
 		int nextUserId = 10001, nextLogin = 1;
 		uint nextFish = 1;
+		int nextRoom = 1;
 
 		/// <summary>The system mail (op 1602): a reward is a prop type counted from 1 (1 diamonds), 0 for none.</summary>
 		public readonly List<JsonObject> Mail = new List<JsonObject>();
@@ -103,6 +117,15 @@ namespace Servers
 		public Player ById(int userId) { return Accounts.Values.FirstOrDefault(p => p.UserId == userId); }
 
 		public uint NewFishId() { return nextFish++; }
+
+		/// <summary>A new private room's id, and its 6-digit code that no open room has.</summary>
+		public int NewRoomId() { return 10000 + nextRoom++; }
+		public string NewCode()
+		{
+			string code;
+			do code = Rng.Next(100000, 1000000).ToString(); while (Rooms.Values.Any(r => r.Code == code));
+			return code;
+		}
 
 		public JsonArray FishTypes()
 		{

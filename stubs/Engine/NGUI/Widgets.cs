@@ -124,6 +124,16 @@ public class UICenterOnChild : MonoBehaviour
 	public void Recenter() { if (transform.childCount > 0) CenterOn(transform.GetChild(0)); }
 }
 
+/// <summary>A tapped item is centred by the UICenterOnChild of its parent.</summary>
+public class UICenterOnClick : MonoBehaviour
+{
+	void OnClick()
+	{
+		UICenterOnChild center = transform.parent == null ? null : transform.parent.gameObject.Peek(typeof(UICenterOnChild)) as UICenterOnChild;
+		if (center != null) center.CenterOn(transform);
+	}
+}
+
 public class UISpriteAnimation : MonoBehaviour
 {
 	public int framesPerSecond = 30;

@@ -1,0 +1,102 @@
+using System.Linq;
+using System.Threading;
+using Servers;
+using Xunit;
+
+/// <summary>Private rooms: opened for diamonds, joined by code, ended on time with a record kept.</summary>
+public class PrivateRoomTests
+{
+	/// <summary>Opens the hall's private-room panel.</summary>
+	static void OpenPanel(PlayerProcess player)
+	{
+		player.Send("click PrivateRoomBtn");
+		player.ShowUntil("CreateRoom", "PrivateRoomPanel(Clone)/EnterGame");
+	}
+
+	/// <summary>Opens a room with the create panel's choices: the wheels' items tapped first.</summary>
+	static void Create(PlayerProcess player, params string[] items)
+	{
+		player.Send("click EnterGame/CreateRoom");
+		player.ShowUntil("okButton", "PrivateRoomPanel(Clone)/CreateRoom");
+		foreach (string item in items) player.Send("click " + item);
+		player.Send("click content/okButton");
+		player.ShowUntil("CreateBtn", "SurePanel");
+		player.Send("click SurePanel/CreateBtn");
+	}
+
+	/// <summary>Types a room code on the keypad and confirms it.</summary>
+	static void Join(PlayerProcess player, string code)
+	{
+		player.Send("click EnterGame/EnterRoom");
+		player.ShowUntil("okBtn", "RoomNumerBoard(Clone)");
+		foreach (char c in code) player.Send("click NumItem/num" + c);
+		player.Send("click rightPanel/okBtn");
+	}
+
+	[Fact]
+	public void ARoomOpenedAndJoinedByCodeEndsOnTimeWithBothInItsRecord()
+	{
+		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0);
+		servers.World.ClockRate = 10;
+		servers.Start();
+		using (PlayerProcess host = new PlayerProcess(servers, "gus"))
+		using (PlayerProcess guest = new PlayerProcess(servers, "hana"))
+		{
+			host.Send("speed 10");
+			guest.Send("speed 10");
+			Servers.Player owner = LogonTests.LogOn(servers, host, "gus", p => { });
+			Servers.Player joiner = LogonTests.LogOn(servers, guest, "hana", p => { });
+			OpenPanel(host);
+			OpenPanel(guest);
+			Create(host);
+			for (int i = 0; i < 50 && owner.Room == null; i++) Thread.Sleep(100);
+			Assert.Equal(1, owner.Room.GameId);
+			Assert.Equal(99, owner.Diamonds);
+			Join(guest, owner.Room.Code);
+			for (int i = 0; i < 50 && joiner.Room == null; i++) Thread.Sleep(100);
+			Assert.Same(owner.Room, joiner.Room);
+			Assert.Contains("roomInfo text=\"房间号:" + owner.Room.Code + "\"", host.ShowUntil("timerInfo", "privateRoomInfo"));
+			guest.Send("touch 640 500");
+
+			string record = host.ShowUntil("loseProfiyVluae", "GameRecord(Clone)", 15);
+			Assert.Contains("name text=\"gus\"", record);
+			Assert.Contains("name text=\"hana\"", record);
+			host.Send("click backHallBtn");
+			host.ShowUntil("GameRecordBtn", "1-Top-Base(Clone)");
+			host.Send("click GameRecordBtn");
+			Combat combat = servers.World.Combats.Single();
+			Assert.Contains("name text=\"gus\"", host.ShowUntil("room_" + combat.RoomId, "QueryGameRecord(Clone)"));
+		}
+		servers.Stop();
+	}
+
+	[Fact]
+	public void AWrongCodeTooFewDiamondsAndTooLittleMoneyAreRefused()
+	{
+		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();
+		using (PlayerProcess host = new PlayerProcess(servers, "ian"))
+		using (PlayerProcess guest = new PlayerProcess(servers, "jo"))
+		{
+			Servers.Player owner = LogonTests.LogOn(servers, host, "ian", p => { });
+			Servers.Player poor = LogonTests.LogOn(servers, guest, "jo", p => { p.Money = 50; p.Diamonds = 0; });
+			OpenPanel(host);
+			// The minimum carry's second item: 100 at the first bet.
+			Create(host, "minMoneyContent/UIGrid/warpContent/item1");
+			for (int i = 0; i < 50 && owner.Room == null; i++) Thread.Sleep(100);
+			Assert.Equal(100, owner.Room.MinLimit);
+
+			OpenPanel(guest);
+			Join(guest, "000000");
+			Assert.Contains("该房间不存在", guest.ShowUntil("该房间不存在", "Panel-Compatible"));
+			// A notice showing keeps the next one back: it lasts 3 s.
+			Thread.Sleep(3500);
+			Join(guest, owner.Room.Code);
+			Assert.Contains("您的金币低于房间带入下限", guest.ShowUntil("您的金币低于房间带入下限", "Panel-Compatible"));
+			Assert.Null(poor.Room);
+			Thread.Sleep(3500);
+			Create(guest);
+			Assert.Contains("您的钻石不足", guest.ShowUntil("您的钻石不足", "Panel-Compatible"));
+		}
+		servers.Stop();
+	}
+}
