@@ -67,12 +67,20 @@ public static class SceneTable
 			fish.AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.25f, 10);
 		};
 		Resources.Contents["Prefabs/Bullet/*"] = bullet => bullet.AddComponent<BoxCollider>().size = new Vector3(0.05f, 0.05f, 10);
-		// What the code counts children of: the room-code keypad's ten keys and six places, and the
-		// private room's three wheels (a tap centres an item).
+		// What the code counts children of: the keypads' ten keys and six places, the private room's
+		// three wheels (a tap centres an item), and help's 25 fish.
 		Resources.Contents["Prefabs/UI/shared/RoomNumerBoard"] = board =>
 		{
 			for (int i = 0; i < 10; i++) board.transform.FindChild("rightPanel/NumItem/num" + i);
 			for (int i = 0; i < 6; i++) board.transform.FindChild("LeftPanel/content/values/value" + i);
+		};
+		Resources.Contents["Prefabs/UI/Hall/KeyBoardPanel"] = board =>
+		{
+			for (int i = 0; i < 10; i++) board.transform.FindChild("NumItem/num" + i);
+		};
+		Resources.Contents["Prefabs/UI/shared/Help"] = help =>
+		{
+			for (int i = 0; i < 25; i++) help.transform.FindChild("content/FishContent/FishItem/fish" + i);
 		};
 		Resources.Contents["Prefabs/UI/Hall/PrivateRoomPanel"] = panel =>
 		{

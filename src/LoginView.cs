@@ -78,6 +78,11 @@ public class LoginView : MonoBehaviour
 		PlayerPrefs.SetString("PIDTOKEN", pidToken);
 		PlayerPrefs.Save();
 
+		// The identity the web paths and the logon use, as Main.Start hands on a saved one.
+		PlayerModel playerModel = ModelMgr.GetModel<PlayerModel>();
+		playerModel.AccessOpenID = _userOpenID;
+		playerModel.UserIconURL = _userIcon;
+		playerModel.PidToken = pidToken;
 		ControlMgr.GetControl<HallCtrl>().ChangeAccountLogin();
 	}
 
@@ -100,7 +105,11 @@ public class LoginView : MonoBehaviour
 	{
 		_noticeLabel.text = text;
 		_notice.SetActive(true);
-		ShowLogin();
+		// A quit panel (maintenance, no network, an upgrade) stays: there is nothing to try again.
+		if (!_quitPanel.activeSelf)
+		{
+			ShowLogin();
+		}
 		if (time > 0)
 		{
 			StartCoroutine(HideNotice(++_noticeId, time));

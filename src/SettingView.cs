@@ -110,7 +110,7 @@ public class SettingView : ViewBase
         lgSetting = null;
 
         UIButton lbtnOk = _goSetting.transform.FindChild("Window/ButtonOk").gameObject.GetComponent<UIButton>();
-        EventDelegate.Add(lbtnOk.onClick, new EventDelegate.Callback(ButtonCancelOnClick));
+        EventDelegate.Add(lbtnOk.onClick, new EventDelegate.Callback(ButtonOkOnClick));
 
         UIButton lbtnChangeAccount = _goSetting.transform.FindChild("Window/ButtonChangeAccount").gameObject.GetComponent<UIButton>();
         EventDelegate.Add(lbtnChangeAccount.onClick, new EventDelegate.Callback(ButtonChangeAccontOnClick));
@@ -195,11 +195,11 @@ public class SettingView : ViewBase
     }
 
     /// <summary>
-    /// The audio volume is written to Config as the slider moves. Nothing here persists it.
+    /// The audio volume is written to Config as the slider moves; OK keeps it, Cancel reverts it.
     /// </summary>
     public void AudioOnSlide()
     {
-        Config.audio_volume = audioVolumn = aVolSlider.value;
+        Config.audio_volume = aVolSlider.value;
         
     }
     
@@ -214,7 +214,7 @@ public class SettingView : ViewBase
     public void MusicOnSlide()
     {
         // Previews the music change at once on the "main" AudioSource.
-        Config.music_volume = musicVolumn = mVolSlider.value;
+        Config.music_volume = mVolSlider.value;
         GameObject.Find("main").GetComponent<AudioSource>().volume = Config.music_volume;
     }
 

@@ -1,6 +1,6 @@
 // Stand-in for the game's HTTP servers: the API (/api?act=..., answering {Result:{Code, Data}})
 // and the web paths (answering {errorCode: 10000, data}: the version check, pay goods and orders,
-// the private rooms' records), built from the same state as the game server. The pay order is a
+// the private rooms' records, agent binding), built from the same state as the game server. The pay order is a
 // billing service: it takes orders and never reports one paid.
 using System;
 using System.Collections.Generic;
@@ -58,6 +58,14 @@ namespace Servers
 					["roomid"] = c.RoomId, ["md"] = (int)c.Rows.First(row => row.Key.UserId.ToString() == q["uid"]).Value, ["mid"] = c.Owner.UserId,
 					["time"] = c.Time, ["nick"] = c.Owner.Nick, ["photourl"] = c.Owner.PhotoUrl
 				}).ToArray())
+			};
+			// An agent is a player: the code is their user id, and a player binds once.
+			web["/Hunter/Index/bindAgent"] = q =>
+			{
+				Player p = world.Accounts.Values.First(x => x.Account == q["username"]);
+				Player agent = world.Accounts.Values.First(x => x.UserId.ToString() == q["agentid"] && x != p && p.Proxy == "");
+				p.Proxy = q["agentid"];
+				return agent.UserId;
 			};
 			api["clientbillgamehistory"] = q => new JsonObject { ["Total"] = world.Bills.Count, ["Bill"] = new JsonArray(world.Bills.Take(20).Select(b => b.DeepClone()).ToArray()) };
 			api["clientusercashtop"] = q => new JsonArray(world.Accounts.Values.OrderByDescending(p => p.Money).Take(20)
