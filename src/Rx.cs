@@ -312,8 +312,9 @@ public class RxSync
                 else
                 {
                     // Zero bytes with nothing pending means the peer closed. The loop exits after
-                    // posting the event.
-                    if (client.Available == 0)
+                    // posting the event. On .NET a local Close also ends a blocked Receive with
+                    // zero bytes, so a stop asked for here is not reported.
+                    if (client.Available == 0 && !_stopRead)
                     {
                         //通知主线程连接断开
                         EventManager.PostEvent(Evt.NET_CMD_REMOTE_SERVER_DISCONNECTED, null);

@@ -36,14 +36,15 @@ public class PrivateRoomTests
 	[Fact]
 	public void ARoomOpenedAndJoinedByCodeEndsOnTimeWithBothInItsRecord()
 	{
+		// Both clocks three times as fast: the shortest room, a minute, lasts 20 s.
 		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0);
-		servers.World.ClockRate = 10;
+		servers.World.ClockRate = 3;
 		servers.Start();
 		using (PlayerProcess host = new PlayerProcess(servers, "gus"))
 		using (PlayerProcess guest = new PlayerProcess(servers, "hana"))
 		{
-			host.Send("speed 10");
-			guest.Send("speed 10");
+			host.Send("speed 3");
+			guest.Send("speed 3");
 			Servers.Player owner = LogonTests.LogOn(servers, host, "gus", p => { });
 			Servers.Player joiner = LogonTests.LogOn(servers, guest, "hana", p => { });
 			OpenPanel(host);
@@ -53,12 +54,12 @@ public class PrivateRoomTests
 			Assert.Equal(1, owner.Room.GameId);
 			Assert.Equal(99, owner.Diamonds);
 			Join(guest, owner.Room.Code);
-			for (int i = 0; i < 50 && joiner.Room == null; i++) Thread.Sleep(100);
+			for (int i = 0; i < 100 && joiner.Room == null; i++) Thread.Sleep(100);
 			Assert.Same(owner.Room, joiner.Room);
 			Assert.Contains("roomInfo text=\"房间号:" + owner.Room.Code + "\"", host.ShowUntil("timerInfo", "privateRoomInfo"));
 			guest.Send("touch 640 500");
 
-			string record = host.ShowUntil("loseProfiyVluae", "GameRecord(Clone)", 15);
+			string record = host.ShowUntil("loseProfiyVluae", "GameRecord(Clone)", 30);
 			Assert.Contains("name text=\"gus\"", record);
 			Assert.Contains("name text=\"hana\"", record);
 			host.Send("click backHallBtn");

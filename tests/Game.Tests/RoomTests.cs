@@ -138,6 +138,8 @@ public class RoomTests
 			for (int i = 0; i < 40 && me.Earn == 0; i++) Thread.Sleep(100);
 			Assert.True(me.Earn > 0, "the bomb caught nothing");
 			Assert.Equal(0, me.Bag[GameServer.NuclearBomb]);
+			// The tap fires a bullet too: its hit settles in a moment.
+			Thread.Sleep(1500);
 			Assert.Contains("money text=\"" + me.Money.ToString("F2") + "\"", player.ShowUntil(me.Money.ToString("F2"), "Battery1/Player"));
 			Assert.DoesNotContain("Count", player.Show("BtnNucBomb"));
 		}
