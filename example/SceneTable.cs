@@ -44,8 +44,10 @@ public static class SceneTable
 			Vector3[] seats = { new Vector3(-320, -330, 0), new Vector3(320, -330, 0), new Vector3(320, 330, 0), new Vector3(-320, 330, 0) };
 			for (int i = 0; i < seats.Length; i++)
 				Obj("UI Root/Panel-UI/Window-MultiHunting/Battery/Battery" + (i + 1)).transform.localPosition = seats[i];
-			// The pool of bullet explosions, ready before the first shot lands; the lock-shoot cursor.
+			// The pools of bullet explosions and big-catch effects, ready before the first shot
+			// lands; the lock-shoot cursor.
 			Obj("ExplodeManager", typeof(ExplodeManager));
+			Obj("UI Root/PellaRaAwardEffectPool", typeof(PellaRaAwardEffectPool));
 			Obj("MyCursor", typeof(MyCursor));
 		};
 		Engine.Scenes[3] = () =>

@@ -59,6 +59,7 @@ public class GamblingView : ViewBase
 		EventManager.RegisterEvent(Evt.SCENEINFO_ID, this);
 		EventManager.RegisterEvent(Evt.NET_CMD_GAMGLING_QUIT_BACK, this);
 		EventManager.RegisterEvent(Evt.GAMBLING_WINNER_INFO,this);
+		EventManager.RegisterEvent(Evt.NET_CMD_GAMBLING_BET_BACK, this);
 	}
 
 	protected override void LevelInit ()
@@ -137,6 +138,8 @@ public class GamblingView : ViewBase
 			break;
 		case Evt.NET_CMD_GAMBLING_BET_BACK:
 			_ctrl.ProcessBetInfo(param as Hashtable, true);
+			// The round's table, with its winners.
+			Start();
 			break;
 			
 		case Evt.GAMBLING_GUESS_RESULT:

@@ -95,6 +95,7 @@ public class GameMain
         new RoomRankView();
         new BombFlashView();
 		new TurnTableView ();
+		new GamblingView ();
         new PopupConfirmView();
         new RoomNumerBoardView();
 

@@ -3,7 +3,8 @@
 // that cost their bet and hits that kill with a fixed chance and pay the fish's multiple of that
 // bet; a lightning fish (every fifth) caught strikes the fish the client names around it (371), a
 // nuclear bomb from the bag the fish around its point (615); auto-hunting choices (605, 617) are
-// passed on. What happens in a room is told to everyone in it.
+// passed on, and a player leaves a gambling round (1805; rounds are pushed: 364 type 2, 1802).
+// What happens in a room is told to everyone in it.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -46,6 +47,13 @@ namespace Servers
 			ops[605] = AutoHunt;
 			ops[617] = AutoHunt;
 			ops[615] = Bomb;
+			// Leaving the gambling round for the next bout.
+			ops[1805] = (s, r) =>
+			{
+				JsonObject done = Reply(1806, s.Player.Room == null ? 1 : 0);
+				done["userId"] = s.Player.UserId;
+				s.Send(done);
+			};
 		}
 
 		static JsonObject EnterFailure(int gameId, int retCode)

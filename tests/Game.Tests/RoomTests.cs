@@ -121,6 +121,40 @@ public class RoomTests
 	}
 
 	[Fact]
+	public void AGamblingRoundHoldsFireShowsItsWinnersAndEndsOrIsLeftForTheNextBout()
+	{
+		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();
+		using (PlayerProcess player = new PlayerProcess(servers, "gil"))
+		{
+			Servers.Player me = Seat(servers, player, "gil");
+			const string round = "push {\"op\":364,\"type\":2,\"sceneId\":5,\"clientSceneId\":0,\"startTime\":0,\"endTime\":0,\"users\":[]}";
+			const string fishing = "push {\"op\":364,\"type\":1,\"sceneId\":6,\"clientSceneId\":0,\"startTime\":0,\"endTime\":0,\"users\":[]}";
+			foreach (bool nextBout in new[] { false, true })
+			{
+				servers.Command(round);
+				Thread.Sleep(500);
+				servers.Command("push {\"op\":1802,\"winnerList\":[" + me.UserId + "],\"ExtraBonus\":50}");
+				string table = player.ShowUntil("UILabel-BounusValue", "Gambling(Clone)");
+				Assert.Contains("UILabel-Name text=\"gil\"", table);
+				Assert.Contains("UILabel-BounusValue text=\"+50.00\"", table);
+				double cost = me.Cost;
+				player.Send("touch 640 500");
+				Thread.Sleep(1000);
+				Assert.Equal(cost, me.Cost);
+
+				if (nextBout) player.Send("click UIButton-NextBout");
+				else servers.Command(fishing);
+				for (int i = 0; i < 30 && player.Show("Panel-Compatible").Contains("Gambling(Clone)"); i++) Thread.Sleep(200);
+				Assert.DoesNotContain("Gambling(Clone)", player.Show("Panel-Compatible"));
+				player.Send("touch 640 500");
+				for (int i = 0; i < 30 && me.Cost == cost; i++) Thread.Sleep(100);
+				Assert.True(me.Cost > cost, "the cannon still holds fire");
+			}
+		}
+		servers.Stop();
+	}
+
+	[Fact]
 	public void ANuclearBombAimedWithATapCatchesTheFishAroundItAndLeavesTheBag()
 	{
 		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();
