@@ -57,7 +57,8 @@ public static class SceneTable
 			Obj("Loading", typeof(Loading));
 		};
 		Engine.Scenes[4] = Common;
-		Engine.Scenes[5] = Common;
+		// The watchers' room: a fishing room's contents.
+		Engine.Scenes[5] = Engine.Scenes[2];
 	}
 
 	/// <summary>What prefabs hold that the code relies on: colliders to hit and behaviours it finds on them.</summary>
@@ -79,6 +80,13 @@ public static class SceneTable
 		Resources.Contents["Prefabs/UI/Hall/KeyBoardPanel"] = board =>
 		{
 			for (int i = 0; i < 10; i++) board.transform.FindChild("NumItem/num" + i);
+		};
+		// The fish hit details window, saved hidden: the code shows it when asked.
+		Resources.Contents["Prefabs/UI/Hall/2-Win-InvestHitDetail"] = window => window.SetActive(false);
+		// The invest panel's fish counts, which the code reads as numbers from the start.
+		Resources.Contents["Prefabs/UI/Hall/2-InvestDetail"] = detail =>
+		{
+			for (int i = 0; i < 20; i++) detail.transform.FindChild("BuyFish/Manual/Items/UIGrid/Item" + i + "/Input Field/Label").gameObject.AddComponent<UILabel>().text = "0";
 		};
 		Resources.Contents["Prefabs/UI/shared/Help"] = help =>
 		{

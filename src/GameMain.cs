@@ -52,6 +52,8 @@ public class GameMain
 		new  AnnounceCtrl();
 		new  RatioRoomCtrl();
 		new RankCtrl ();
+		new InvestCtrl ();
+		new InvestHitDetailCtrl ();
 		new RewardCtrl ();
 		new  RoomCtrl();
 		new  HuntingCtrl();
@@ -81,6 +83,9 @@ public class GameMain
 		new  RatioRoomView();
 		new RankView ();
 		new LeftAnnounceRankView ();
+		new InvestView ();
+		new InvestHitDetailView ();
+		new InvestBuyDetailView ();
 		new RewardView ();
 		new  RoomView();
 		new  HuntingView();

@@ -57,10 +57,14 @@ public class Loading : MonoBehaviour
 
     private IEnumerator LoadScene()
     {
-        // Game id 2 loads build index 4; every other id loads index 2.
+        // Game id 2 loads build index 4, a watcher index 5; every other id loads index 2.
         if (ModelMgr.GetModel<PlayerModel>().CurrentGameId == 2)
         {
             async = Application.LoadLevelAsync(4);
+        }
+        else if (ModelMgr.GetModel<PlayerModel>().bOnLookingModel)
+        {
+            async = Application.LoadLevelAsync(5);
         }
         else
         {

@@ -86,6 +86,7 @@ namespace Servers
 			RegisterHall();
 			RegisterRoom();
 			RegisterPrivate();
+			RegisterInvest();
 		}
 
 		public void Start()

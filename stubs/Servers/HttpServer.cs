@@ -1,7 +1,8 @@
-// Stand-in for the game's HTTP servers: the API (/api?act=..., answering {Result:{Code, Data}})
-// and the web paths (answering {errorCode: 10000, data}: the version check, pay goods and orders,
-// the private rooms' records, agent binding), built from the same state as the game server. The pay order is a
-// billing service: it takes orders and never reports one paid.
+// Stand-in for the game's HTTP servers: the API (/api?act=..., answering {Result:{Code, Data}}:
+// ranks, prize bills, the fish market's bills) and the web paths (answering {errorCode: 10000,
+// data}: the version check, pay goods and orders, the private rooms' records, agent binding),
+// built from the same state as the game server. The pay order is a billing service: it takes
+// orders and never reports one paid.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -70,11 +71,46 @@ namespace Servers
 			api["clientbillgamehistory"] = q => new JsonObject { ["Total"] = world.Bills.Count, ["Bill"] = new JsonArray(world.Bills.Take(20).Select(b => b.DeepClone()).ToArray()) };
 			api["clientusercashtop"] = q => new JsonArray(world.Accounts.Values.OrderByDescending(p => p.Money).Take(20)
 				.Select(p => (JsonNode)new JsonObject { ["UserName"] = p.Nick, ["Cach"] = p.Money, ["PhotoUrl"] = p.PhotoUrl }).ToArray());
-			api["clientgethuntedfishs"] = q => new JsonObject
+			// The fish market's bills (see InvestOps): a player's purchases and hunted fish, and a fish's hits; pages count from 1.
+			api["clientgetbuyfishs"] = q =>
 			{
-				["Total"] = 0, ["TotalEarn"] = 0, ["TotalNotRead"] = 0, ["TotalFishCost"] = 0, ["NumPage"] = 0, ["TotalProfit"] = 0, ["Bill"] = new JsonArray()
+				List<JsonObject> bills = world.Purchases.Where(b => b["UserId"].ToString() == q["userid"] && InTime(q, (int)b["Time"])).Reverse().ToList();
+				return new JsonObject { ["Total"] = bills.Count, ["TotalPay"] = bills.Sum(b => -(double)b["UserCashDelta"]), ["NumPage"] = Page(q), ["Bill"] = Slice(q, bills.Select(b => b.DeepClone())) };
+			};
+			api["clientgethuntedfishs"] = q =>
+			{
+				List<Invested> hunted = world.Invested.Where(f => f.Hunted && f.Owner.UserId.ToString() == q["userid"] && InTime(q, f.Time)).OrderByDescending(f => f.Time).ToList();
+				return new JsonObject
+				{
+					["Total"] = hunted.Count, ["TotalEarn"] = (int)hunted.Sum(f => f.Earn), ["TotalNotRead"] = hunted.Count(f => !f.Read), ["TotalFishCost"] = hunted.Sum(f => f.Cost),
+					["NumPage"] = Page(q), ["TotalProfit"] = hunted.Sum(f => f.Earn - f.Cost),
+					["Bill"] = Slice(q, hunted.Select(f => (JsonNode)new JsonObject
+					{
+						["FishId"] = f.Id, ["FishTypeId"] = f.Type, ["BetX"] = f.BetX, ["RoomId"] = f.RoomId, ["Time"] = f.Time, ["BulletCost"] = f.Earn,
+						["UserCashDelta"] = f.Earn, ["UserCashBefore"] = f.CashBefore, ["UserCashAfter"] = f.CashAfter, ["Read"] = f.Read ? "true" : "false"
+					}))
+				};
+			};
+			api["clientgethitbills"] = q =>
+			{
+				Invested fish = world.Invested.First(f => f.Id.ToString() == q["fishid"]);
+				return new JsonObject { ["totalpay"] = (int)fish.Earn, ["TotalComm"] = 0, ["total"] = fish.Hits.Count, ["bill"] = Slice(q, fish.Hits.AsEnumerable().Reverse().Select(h => h.DeepClone())) };
 			};
 			api["clientmatchhistory"] = q => new JsonObject { ["Bill"] = new JsonArray() };
+		}
+
+		static int Page(NameValueCollection q) { return Math.Max(1, int.Parse(q["page"] ?? "1")); }
+
+		/// <summary>The page the query asks for (numperpage items a page).</summary>
+		static JsonArray Slice(NameValueCollection q, IEnumerable<JsonNode> all)
+		{
+			int size = Math.Max(1, int.Parse(q["numperpage"] ?? "5"));
+			return new JsonArray(all.Skip((Page(q) - 1) * size).Take(size).ToArray());
+		}
+
+		static bool InTime(NameValueCollection q, int time)
+		{
+			return (q["begintime"] == null || time >= long.Parse(q["begintime"])) && (q["endtime"] == null || time <= long.Parse(q["endtime"]));
 		}
 
 		/// <summary>What the version check answers: maintenance, or an upgrade to this link.</summary>

@@ -313,6 +313,7 @@ namespace Servers
 		void Tick()
 		{
 			EndPrivateRooms();
+			HouseHunt();
 			long now = world.NowNs();
 			foreach (Room room in world.Rooms.Values)
 			{

@@ -44,6 +44,19 @@ namespace Servers
 		public IEnumerable<Player> Players { get { return Seats.Where(p => p != null).Concat(Watchers); } }
 	}
 
+	/// <summary>A fish a player bought into a room's group: what it cost, what the bullets at it earned
+	/// and their bills; hunted once its life is shot away.</summary>
+	public class Invested
+	{
+		public uint Id;
+		public int Type, RoomId, Life = 10000, Time;
+		public double BetX, Cost, Earn, CashBefore, CashAfter;
+		public long NextHit;
+		public Player Owner;
+		public bool Hunted, Read, Watched;
+		public readonly List<JsonObject> Hits = new List<JsonObject>();
+	}
+
 	/// <summary>A private room's record at its end: each joiner's money change, best first.</summary>
 	public class Combat
 	{
@@ -60,6 +73,9 @@ namespace Servers
 		/// <summary>The party jackpot's prize bills, newest first (act=clientbillgamehistory).</summary>
 		public readonly List<JsonObject> Bills = new List<JsonObject>();
 		public readonly List<Combat> Combats = new List<Combat>();
+		/// <summary>The fish players bought, and their purchase bills (each with its buyer's UserId).</summary>
+		public readonly List<Invested> Invested = new List<Invested>();
+		public readonly List<JsonObject> Purchases = new List<JsonObject>();
 		/// <summary>Room groups: id, bet multiple (roomBetX), room type.</summary>
 		public readonly List<Tuple<int, double, int>> Groups = new List<Tuple<int, double, int>>
 		{
