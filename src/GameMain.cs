@@ -54,6 +54,8 @@ public class GameMain
 		new RankCtrl ();
 		new InvestCtrl ();
 		new InvestHitDetailCtrl ();
+		new TournamentCtrl ();
+		new MatchNoticeCtrl ();
 		new RewardCtrl ();
 		new  RoomCtrl();
 		new  HuntingCtrl();
@@ -86,6 +88,9 @@ public class GameMain
 		new InvestView ();
 		new InvestHitDetailView ();
 		new InvestBuyDetailView ();
+		new TournamentView ();
+		new MatchNoticeView ();
+		new ChampionshipView ();
 		new RewardView ();
 		new  RoomView();
 		new  HuntingView();

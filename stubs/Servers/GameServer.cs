@@ -87,6 +87,7 @@ namespace Servers
 			RegisterRoom();
 			RegisterPrivate();
 			RegisterInvest();
+			RegisterTournament();
 		}
 
 		public void Start()

@@ -1,5 +1,5 @@
 // Stand-in for the game's HTTP servers: the API (/api?act=..., answering {Result:{Code, Data}}:
-// ranks, prize bills, the fish market's bills) and the web paths (answering {errorCode: 10000,
+// ranks, prize bills, the fish market's bills, match history) and the web paths (answering {errorCode: 10000,
 // data}: the version check, pay goods and orders, the private rooms' records, agent binding),
 // built from the same state as the game server. The pay order is a billing service: it takes
 // orders and never reports one paid.
@@ -96,7 +96,10 @@ namespace Servers
 				Invested fish = world.Invested.First(f => f.Id.ToString() == q["fishid"]);
 				return new JsonObject { ["totalpay"] = (int)fish.Earn, ["TotalComm"] = 0, ["total"] = fish.Hits.Count, ["bill"] = Slice(q, fish.Hits.AsEnumerable().Reverse().Select(h => h.DeepClone())) };
 			};
-			api["clientmatchhistory"] = q => new JsonObject { ["Bill"] = new JsonArray() };
+			api["clientmatchhistory"] = q => new JsonObject
+			{
+				["Bill"] = new JsonArray(world.MatchHistory.Where(h => h["UserId"].ToString() == q["uid"]).Take(int.Parse(q["num"] ?? "3")).Select(h => h.DeepClone()).ToArray())
+			};
 		}
 
 		static int Page(NameValueCollection q) { return Math.Max(1, int.Parse(q["page"] ?? "1")); }

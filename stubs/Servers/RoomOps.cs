@@ -86,6 +86,7 @@ namespace Servers
 			reply["partbonus"] = 0;
 			reply["others"] = new JsonArray(room.Seats.Where(o => o != null && o != p).Select(o => (JsonNode)Seated(o)).ToArray());
 			reply["room"] = RoomInfo(room, p);
+			if (room.MatchId != 0) reply["matchId"] = room.MatchId;
 			s.Send(reply);
 			if (seat != Watcher)
 				foreach (Player o in room.Players.Where(o => o != p))
@@ -314,6 +315,8 @@ namespace Servers
 		{
 			EndPrivateRooms();
 			HouseHunt();
+			EndMatches();
+			SendLater();
 			long now = world.NowNs();
 			foreach (Room room in world.Rooms.Values)
 			{

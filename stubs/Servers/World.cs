@@ -37,6 +37,7 @@ namespace Servers
 		public readonly Dictionary<uint, LiveFish> Fish = new Dictionary<uint, LiveFish>();
 		public readonly List<Player> Watchers = new List<Player>();
 		public long NextBatch;
+		public uint MatchId;
 		/// <summary>A private room's settings, its owner and start (seconds), and each joiner's money on joining.</summary>
 		public int Mode, Duration, MinLimit, OwnerId, Begin;
 		public double Charge;
@@ -55,6 +56,16 @@ namespace Servers
 		public Player Owner;
 		public bool Hunted, Read, Watched;
 		public readonly List<JsonObject> Hits = new List<JsonObject>();
+	}
+
+	/// <summary>A tournament: type 0 starts when its N places fill, 1 once at Start, 2 daily at Start's
+	/// time; its fee and prize, who signed up, and while running its room and end (seconds).</summary>
+	public class Tournament
+	{
+		public uint Id;
+		public int Type, Fee, Bonus, N, Start, Ends;
+		public Room Room;
+		public readonly List<Player> Users = new List<Player>();
 	}
 
 	/// <summary>A private room's record at its end: each joiner's money change, best first.</summary>
@@ -76,6 +87,9 @@ namespace Servers
 		/// <summary>The fish players bought, and their purchase bills (each with its buyer's UserId).</summary>
 		public readonly List<Invested> Invested = new List<Invested>();
 		public readonly List<JsonObject> Purchases = new List<JsonObject>();
+		/// <summary>The tournaments, their prize winners (name, bonus) and each player's past places (with UserId).</summary>
+		public readonly List<Tournament> Matches = new List<Tournament>();
+		public readonly List<JsonObject> MatchWinners = new List<JsonObject>(), MatchHistory = new List<JsonObject>();
 		/// <summary>Room groups: id, bet multiple (roomBetX), room type.</summary>
 		public readonly List<Tuple<int, double, int>> Groups = new List<Tuple<int, double, int>>
 		{
@@ -99,6 +113,8 @@ namespace Servers
 		public World()
 		{
 			Mail.Add(new JsonObject { ["Id"] = 1, ["Title"] = "欢迎", ["Msg"] = "欢迎来到渔场，祝您满载而归。", ["BeginTime"] = NowSeconds(), ["ExType"] = 0, ["ExValue"] = 0 });
+			Matches.Add(new Tournament { Id = 1, Type = 0, Fee = 100, Bonus = 1000, N = 2 });
+			Matches.Add(new Tournament { Id = 2, Type = 1, Fee = 500, Bonus = 5000, N = 20, Start = NowSeconds() + 3600 });
 			Mail.Add(new JsonObject { ["Id"] = 2, ["Title"] = "新手礼包", ["Msg"] = "送您20颗钻石，请查收。", ["BeginTime"] = NowSeconds(), ["ExType"] = 1, ["ExValue"] = 20 });
 			foreach (var g in Groups)
 				for (int n = 1; n <= 3; n++)
