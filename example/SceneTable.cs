@@ -81,7 +81,13 @@ public static class SceneTable
 		{
 			for (int i = 0; i < 10; i++) board.transform.FindChild("NumItem/num" + i);
 		};
-		// The fish hit details window, saved hidden: the code shows it when asked.
+		// Saved hidden, the code shows them when asked: the fish hit details window, the gift
+		// password and tooltip panels.
+		Resources.Contents["Prefabs/UI/Hall/DonateSystem"] = donate =>
+		{
+			donate.transform.FindChild("SetPasswordPanel").gameObject.SetActive(false);
+			donate.transform.FindChild("ToolTipPanel").gameObject.SetActive(false);
+		};
 		Resources.Contents["Prefabs/UI/Hall/2-Win-InvestHitDetail"] = window => window.SetActive(false);
 		// The invest panel's fish counts, which the code reads as numbers from the start.
 		Resources.Contents["Prefabs/UI/Hall/2-InvestDetail"] = detail =>

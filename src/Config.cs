@@ -75,6 +75,7 @@ public class Config : MonoBehaviour
 	public static ushort buyFish_onOff = 1;			//购买小鱼开关 0关 1开 
 	
 	public static ushort httpWebServerPort = 92; //支付web网关 port
+	public static string smsHttpAddress = "http://203.0.113.10";	//短信验证码服务
 	public static string strMd5Key = "YOUR_MD5_KEY";		//MD5密钥
 
 	public static float fFishScale = 0.75f;				//角色相机渲染鱼的大小

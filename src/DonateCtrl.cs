@@ -17,7 +17,7 @@ public class DonateCtrl : ControlBase , EventManager.EventProcessInterface
 	public bool _isCanSendVerCode = true;
 	public bool _isCanStart = false;
 
-	string SendVerCodeHttpAddress = "http://203.0.113.10";
+	string SendVerCodeHttpAddress = Config.smsHttpAddress;
 	private string act = "game/webtool/aliMsg/sendMsg.php";
 
 	private static readonly RandomNumberGenerator _rng = RandomNumberGenerator.Create();

@@ -42,6 +42,7 @@ public class GameMain
 		new PrivateRoomModel ();
 		new GameRecordModel ();
 		new QueryGameRecordModel ();
+		new DonateModel ();
 		new BoutryGoldCoinModel ();
 
 		new PingCtrl();
@@ -55,6 +56,7 @@ public class GameMain
 		new InvestCtrl ();
 		new InvestHitDetailCtrl ();
 		new TournamentCtrl ();
+		new DonateCtrl ();
 		new MatchNoticeCtrl ();
 		new RewardCtrl ();
 		new  RoomCtrl();
@@ -91,6 +93,7 @@ public class GameMain
 		new TournamentView ();
 		new MatchNoticeView ();
 		new ChampionshipView ();
+		new DonateView ();
 		new RewardView ();
 		new  RoomView();
 		new  HuntingView();

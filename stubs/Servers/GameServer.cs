@@ -88,6 +88,7 @@ namespace Servers
 			RegisterPrivate();
 			RegisterInvest();
 			RegisterTournament();
+			RegisterDonate();
 		}
 
 		public void Start()

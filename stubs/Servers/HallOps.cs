@@ -1,6 +1,6 @@
 // Stand-in for the game server's account and hall side: logon, start, heartbeat, player info,
 // room groups and lists, fish types, the shop configuration and buying with diamonds, relief money
-// and mail rewards; with the player's info go the pushes the hall needs.
+// and mail rewards, gifts to other players; with the player's info go the pushes the hall needs.
 using System.Linq;
 using System.Text.Json.Nodes;
 
@@ -56,7 +56,7 @@ namespace Servers
 				["op"] = 2808, ["ret"] = 0,
 				["propTypeConf"] = new JsonArray(
 					new JsonObject { ["Id"] = 0, ["PropName"] = "钻石", ["PropIconName"] = "icon_diamond", ["PropDesc"] = "钻石" },
-					new JsonObject { ["Id"] = 1, ["PropName"] = "代金券", ["PropIconName"] = "icon_cash", ["PropDesc"] = "代金券" },
+					new JsonObject { ["Id"] = 1, ["PropName"] = "金币", ["PropIconName"] = "icon_gold", ["PropDesc"] = "金币" },
 					new JsonObject { ["Id"] = 2, ["PropName"] = "核弹", ["PropIconName"] = "icon_nucbomb", ["PropDesc"] = "核弹" })
 			});
 			ops[2809] = (s, r) => s.Send(new JsonObject
@@ -97,6 +97,44 @@ namespace Servers
 				else p.Bag[prop] = (p.Bag.TryGetValue(prop, out have) ? have : 0) + Int(mail, "ExValue");
 				s.Send(Reply(2840));
 				Balances(s);
+			};
+		}
+
+		/// <summary>What giving costs the giver, in money, besides the gift (the client's PlayerModel.DonateExpand).</summary>
+		public const int DonateFee = 1000;
+
+		/// <summary>Gifts to another player (2813 sets the gift password, 2815 finds the receiver, 2817
+		/// gives): prop 1 is money, the others come from the bag.</summary>
+		void RegisterDonate()
+		{
+			ops[2813] = (s, r) =>
+			{
+				s.Player.PresentPwd = Str(r, "presentpwd");
+				s.Player.Phone = Str(r, "telephone");
+				s.Send(Reply(2814, s.Player.PresentPwd == "" ? 1 : 0));
+				Balances(s);
+			};
+			ops[2815] = (s, r) =>
+			{
+				Player o = world.ById(Int(r, "otheruserId"));
+				JsonObject reply = Reply(2816, o == null || o == s.Player ? 1 : 0);
+				if (o != null) reply["nickname"] = o.Nick;
+				s.Send(reply);
+			};
+			ops[2817] = (s, r) =>
+			{
+				Player p = s.Player, o = world.ById(Int(r, "touserid"));
+				int prop = Int(r, "propGoodsId"), num = Int(r, "num"), have;
+				p.Bag.TryGetValue(prop, out have);
+				bool ok = o != null && o != p && num > 0 && p.PresentPwd != "" && Str(r, "presentpwd") == p.PresentPwd
+					&& (prop == 1 ? p.Money >= num + DonateFee : have >= num && p.Money >= DonateFee);
+				s.Send(Reply(2818, ok ? 0 : 1));
+				if (!ok) return;
+				p.Money -= DonateFee;
+				if (prop == 1) { p.Money -= num; o.Money += num; }
+				else { p.Bag[prop] = have - num; o.Bag[prop] = (o.Bag.TryGetValue(prop, out have) ? have : 0) + num; }
+				Balances(s);
+				if (o.Session != null) Balances(o.Session);
 			};
 		}
 

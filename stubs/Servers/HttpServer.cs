@@ -1,8 +1,8 @@
 // Stand-in for the game's HTTP servers: the API (/api?act=..., answering {Result:{Code, Data}}:
 // ranks, prize bills, the fish market's bills, match history) and the web paths (answering {errorCode: 10000,
 // data}: the version check, pay goods and orders, the private rooms' records, agent binding),
-// built from the same state as the game server. The pay order is a billing service: it takes
-// orders and never reports one paid.
+// built from the same state as the game server; and the SMS service for verification codes. The
+// pay order is a billing service: it takes orders and never reports one paid.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -119,6 +119,9 @@ namespace Servers
 		/// <summary>What the version check answers: maintenance, or an upgrade to this link.</summary>
 		public bool Maintenance;
 		public readonly List<string> Orders = new List<string>();
+		/// <summary>The texts the SMS service sent, as phone:code.</summary>
+		public readonly List<string> Texts = new List<string>();
+		const string SmsPath = "/game/webtool/aliMsg/sendMsg.php";
 		public string UpgradeLink;
 
 		public void Start()
@@ -152,7 +155,13 @@ namespace Servers
 			{
 				try
 				{
-					if (path == "/api" && q["act"] != null && api.TryGetValue(q["act"], out f))
+					if (path == SmsPath)
+					{
+						// The SMS service: the text goes to the phone (kept here), the answer is its own.
+						Texts.Add(q["phonenum"] + ":" + q["code"]);
+						answer = new JsonObject { ["result"] = new JsonObject { ["success"] = "true", ["err_code"] = 0 } };
+					}
+					else if (path == "/api" && q["act"] != null && api.TryGetValue(q["act"], out f))
 						answer = new JsonObject { ["Result"] = new JsonObject { ["Code"] = 0, ["Comment"] = "", ["Data"] = f(q) } };
 					else if (web.TryGetValue(path, out f))
 						answer = new JsonObject { ["errorCode"] = 10000, ["data"] = f(q) };
