@@ -56,7 +56,14 @@ public static class SceneTable
 			Obj("UI Root/Camera", typeof(Camera), typeof(UICamera));
 			Obj("Loading", typeof(Loading));
 		};
-		Engine.Scenes[4] = Common;
+		Engine.Scenes[4] = () =>
+		{
+			Common();
+			// The gold-coin challenge: its keypad (the code counts its keys) and its tip panel, hidden
+			// until the code shows it.
+			for (int i = 0; i < 10; i++) Obj("UI Root/Panel-Compatible/NumKeyBoard/NumItem/num" + i);
+			Obj("UI Root/Panel-Compatible/TipsConfirm").SetActive(false);
+		};
 		// The watchers' room: a fishing room's contents.
 		Engine.Scenes[5] = Engine.Scenes[2];
 	}

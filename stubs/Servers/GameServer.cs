@@ -89,6 +89,7 @@ namespace Servers
 			RegisterInvest();
 			RegisterTournament();
 			RegisterDonate();
+			RegisterChallenge();
 		}
 
 		public void Start()

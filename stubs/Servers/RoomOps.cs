@@ -321,7 +321,7 @@ namespace Servers
 			foreach (Room room in world.Rooms.Values)
 			{
 				foreach (LiveFish gone in room.Fish.Values.Where(f => f.Expires < now).ToList()) room.Fish.Remove(gone.Sid);
-				if (!room.Players.Any() || now < room.NextBatch) continue;
+				if (room.GameId == 2 || !room.Players.Any() || now < room.NextBatch) continue;
 				room.NextBatch = now + 4000000000L;
 				List<LiveFish> batch = new List<LiveFish>();
 				for (int i = 0; i < 4; i++)

@@ -38,6 +38,9 @@ namespace Servers
 		public readonly List<Player> Watchers = new List<Player>();
 		public long NextBatch;
 		public uint MatchId;
+		/// <summary>A gold-coin challenge (GameId 2): who sets the bounty and who guesses it, the bounty and the guesses so far.</summary>
+		public Player Setter, Guesser;
+		public int Bounty, Guesses;
 		/// <summary>A private room's settings, its owner and start (seconds), and each joiner's money on joining.</summary>
 		public int Mode, Duration, MinLimit, OwnerId, Begin;
 		public double Charge;
