@@ -32,6 +32,30 @@ public class RankTests
 	}
 
 	[Fact]
+	public void HeadPicturesLoadFromTheirUrlsAndAFailingUrlLeavesThePictureAsItWas()
+	{
+		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();
+		string error, picture = new System.Uri(typeof(RankTests).Assembly.Location).AbsoluteUri;
+		Servers.Player shown = servers.World.Logon("TST", "xena", "pw", out error);
+		shown.Money = 90000;
+		shown.PhotoUrl = picture;
+		Servers.Player missing = servers.World.Logon("TST", "yuri", "pw", out error);
+		missing.Money = 80000;
+		missing.PhotoUrl = "http://127.0.0.1:" + servers.Http.WebPort + "/no-such-picture.png";
+		using (PlayerProcess player = new PlayerProcess(servers, "zed"))
+		{
+			LogonTests.LogOn(player);
+			player.Send("click Button - list");
+			string rich = player.ShowUntil("texture=" + picture, "richRankScorllView");
+			string[] rows = rich.Split("richItemTemple(Clone)");
+			Assert.Contains("texture=" + picture, rows[1]);
+			Assert.Contains("name text=\"yuri\"", rows[2]);
+			Assert.DoesNotContain("texture=", rows[2]);
+		}
+		servers.Stop();
+	}
+
+	[Fact]
 	public void TheLeftPanelsButtonsSwitchBetweenRankAndAnnouncements()
 	{
 		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();
