@@ -24,7 +24,7 @@ public class ChallengeTests
 	[Fact]
 	public void TwoPlayersMeetByCodeAndTheGuesserWinsTheBountyLessTheTax()
 	{
-		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();
+		ServerSet servers = LogonTests.Servers();
 		using (PlayerProcess setter = new PlayerProcess(servers, "sam"))
 		using (PlayerProcess guesser = new PlayerProcess(servers, "tia"))
 		{
@@ -70,7 +70,7 @@ public class ChallengeTests
 	[Fact]
 	public void TooLittleMoneyAndAWrongCodeAreRefused()
 	{
-		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();
+		ServerSet servers = LogonTests.Servers();
 		using (PlayerProcess poor = new PlayerProcess(servers, "uma"))
 		using (PlayerProcess player = new PlayerProcess(servers, "vic"))
 		{

@@ -20,7 +20,7 @@ public class DonateTests
 	[Fact]
 	public void AGiftWithThePasswordMovesGoldToTheReceiverAndAWrongPasswordOrUidIsRefused()
 	{
-		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();
+		ServerSet servers = LogonTests.Servers();
 		using (PlayerProcess giver = new PlayerProcess(servers, "gia"))
 		using (PlayerProcess receiver = new PlayerProcess(servers, "hal"))
 		{

@@ -11,7 +11,7 @@ public class FishingTests
 	[Fact]
 	public void ShootingAtFishCostsTheBetAndCatchesPayTheServersSum()
 	{
-		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();
+		ServerSet servers = LogonTests.Servers();
 		using (PlayerProcess player = new PlayerProcess(servers, "fisher"))
 		{
 			Assert.Contains("BtnWeChatLogin", player.ShowUntil("BtnWeChatLogin", "LoginView"));
@@ -42,7 +42,7 @@ public class FishingTests
 	[Fact]
 	public void WithoutMoneyTheCannonHoldsFireAndOffersReliefMoney()
 	{
-		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();
+		ServerSet servers = LogonTests.Servers();
 		using (PlayerProcess player = new PlayerProcess(servers, "broke"))
 		{
 			LogonTests.LogOn(player);

@@ -14,7 +14,7 @@ public class HallTests
 	[Fact]
 	public void QuickStartSeatsThePlayerAtTheStakeTheirMoneyAffords()
 	{
-		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();
+		ServerSet servers = LogonTests.Servers();
 		using (PlayerProcess player = new PlayerProcess(servers, "kate"))
 		{
 			string hall = LogonTests.LogOn(player);
@@ -33,7 +33,7 @@ public class HallTests
 	[Fact]
 	public void TappingTheCentredStakeEntersItsRoomAndAStakeAboveTheMoneyAsksForARecharge()
 	{
-		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();
+		ServerSet servers = LogonTests.Servers();
 		using (PlayerProcess rich = new PlayerProcess(servers, "liam"))
 		{
 			LogonTests.LogOn(rich);
@@ -61,7 +61,7 @@ public class HallTests
 	[Fact]
 	public void ARefusedEntryShowsWhyAndStaysInTheHall()
 	{
-		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();
+		ServerSet servers = LogonTests.Servers();
 		foreach (Room room in servers.World.Rooms.Values.Where(r => r.GroupId == 0))
 			for (int s = 0; s < 4; s++) room.Seats[s] = new Servers.Player { UserId = 90000 + room.Id * 10 + s, Nick = "x" };
 		using (PlayerProcess player = new PlayerProcess(servers, "noah"))

@@ -8,7 +8,7 @@ public class HallToolsTests
 	[Fact]
 	public void TheHallsShareReachesTheShareService()
 	{
-		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();
+		ServerSet servers = LogonTests.Servers();
 		using (PlayerProcess player = new PlayerProcess(servers, "kim"))
 		{
 			LogonTests.LogOn(player);
@@ -23,7 +23,7 @@ public class HallToolsTests
 	[Fact]
 	public void VolumesSavedByOkOutliveARestartAndCancelUndoesAMove()
 	{
-		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();
+		ServerSet servers = LogonTests.Servers();
 		string data;
 		using (PlayerProcess player = new PlayerProcess(servers, "lena"))
 		{
@@ -59,7 +59,7 @@ public class HallToolsTests
 	[Fact]
 	public void HelpPausesTheRoomUntilClosed()
 	{
-		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();
+		ServerSet servers = LogonTests.Servers();
 		using (PlayerProcess player = new PlayerProcess(servers, "max"))
 		{
 			Servers.Player me = LogonTests.LogOn(servers, player, "max", p => { });
@@ -82,7 +82,7 @@ public class HallToolsTests
 	[Fact]
 	public void CustomerServiceOpensAndCloses()
 	{
-		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();
+		ServerSet servers = LogonTests.Servers();
 		using (PlayerProcess player = new PlayerProcess(servers, "nia"))
 		{
 			LogonTests.LogOn(player);
@@ -99,7 +99,7 @@ public class HallToolsTests
 	[Fact]
 	public void AnAgentsCodeBindsAndTheShopThenPaysWithoutAskingAndAnUnknownCodeIsRefused()
 	{
-		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();
+		ServerSet servers = LogonTests.Servers();
 		string error;
 		Servers.Player agent = servers.World.Logon("TST", "olga", "pw", out error);
 		using (PlayerProcess player = new PlayerProcess(servers, "pete"))
@@ -133,7 +133,7 @@ public class HallToolsTests
 	[Fact]
 	public void TheVersionCheckShowsMaintenanceAnUpgradeOrANetworkError()
 	{
-		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();
+		ServerSet servers = LogonTests.Servers();
 		servers.Http.Maintenance = true;
 		using (PlayerProcess player = new PlayerProcess(servers, "quin"))
 			Assert.Contains("Label text=\"" + Word.GET_GAME_CONFIG_VINDICATE + "\"", player.ShowUntil("QuitPanel", "LoginView"));

@@ -18,7 +18,7 @@ public class InvestTests
 	[Fact]
 	public void BoughtFishCostTheirPriceAndPageAsUnhuntedAndTooLittleMoneyBuysFewer()
 	{
-		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();
+		ServerSet servers = LogonTests.Servers();
 		using (PlayerProcess player = new PlayerProcess(servers, "ruth"))
 		using (PlayerProcess poor = new PlayerProcess(servers, "sid"))
 		{
@@ -55,9 +55,7 @@ public class InvestTests
 	[Fact]
 	public void AHuntedFishPaysItsBulletsAndItsHitsPage()
 	{
-		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0);
-		servers.World.ClockRate = 4;
-		servers.Start();
+		ServerSet servers = LogonTests.Servers(4);
 		using (PlayerProcess player = new PlayerProcess(servers, "tara"))
 		{
 			player.Send("speed 4");
@@ -83,7 +81,7 @@ public class InvestTests
 	[Fact]
 	public void WatchingABoughtFishsRoomEntersItAsAWatcherWhoCannotFireAndCanLeave()
 	{
-		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();
+		ServerSet servers = LogonTests.Servers();
 		using (PlayerProcess player = new PlayerProcess(servers, "uli"))
 		{
 			Servers.Player me = LogonTests.LogOn(servers, player, "uli", p => { });

@@ -5,7 +5,13 @@ using Xunit;
 /// <summary>Logging on both ways, staying connected, changing account and quitting.</summary>
 public class LogonTests
 {
-	static ServerSet Servers() { return new ServerSet("127.0.0.1", 0, 0, 0, 0).Start(); }
+	/// <summary>The servers on free ports, their clock running rate times as fast (the player's speed must match).</summary>
+	public static ServerSet Servers(double rate = 1)
+	{
+		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0);
+		servers.World.ClockRate = rate;
+		return servers.Start();
+	}
 
 	/// <summary>Logs on with the login button and waits for the hall.</summary>
 	public static string LogOn(PlayerProcess player)

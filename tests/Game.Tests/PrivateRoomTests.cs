@@ -37,9 +37,7 @@ public class PrivateRoomTests
 	public void ARoomOpenedAndJoinedByCodeEndsOnTimeWithBothInItsRecord()
 	{
 		// Both clocks three times as fast: the shortest room, a minute, lasts 20 s.
-		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0);
-		servers.World.ClockRate = 3;
-		servers.Start();
+		ServerSet servers = LogonTests.Servers(3);
 		using (PlayerProcess host = new PlayerProcess(servers, "gus"))
 		using (PlayerProcess guest = new PlayerProcess(servers, "hana"))
 		{
@@ -74,7 +72,7 @@ public class PrivateRoomTests
 	[Fact]
 	public void AWrongCodeTooFewDiamondsAndTooLittleMoneyAreRefused()
 	{
-		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();
+		ServerSet servers = LogonTests.Servers();
 		using (PlayerProcess host = new PlayerProcess(servers, "ian"))
 		using (PlayerProcess guest = new PlayerProcess(servers, "jo"))
 		{

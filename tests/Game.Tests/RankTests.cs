@@ -9,7 +9,7 @@ public class RankTests
 	[Fact]
 	public void TheRankListShowsTheRichTheWinnersAndThePrizes()
 	{
-		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();
+		ServerSet servers = LogonTests.Servers();
 		string error;
 		servers.World.Logon("TST", "xavier", "pw", out error).Money = 90000;
 		servers.World.Bills.Add(new JsonObject { ["Time"] = servers.World.NowSeconds(), ["UserName"] = "xavier", ["Rank"] = 3, ["Money"] = 10000, ["PhotoUrl"] = "" });
@@ -34,7 +34,7 @@ public class RankTests
 	[Fact]
 	public void HeadPicturesLoadFromTheirUrlsAndAFailingUrlLeavesThePictureAsItWas()
 	{
-		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();
+		ServerSet servers = LogonTests.Servers();
 		string error, picture = new System.Uri(typeof(RankTests).Assembly.Location).AbsoluteUri;
 		Servers.Player shown = servers.World.Logon("TST", "xena", "pw", out error);
 		shown.Money = 90000;
@@ -58,7 +58,7 @@ public class RankTests
 	[Fact]
 	public void TheLeftPanelsButtonsSwitchBetweenRankAndAnnouncements()
 	{
-		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();
+		ServerSet servers = LogonTests.Servers();
 		using (PlayerProcess player = new PlayerProcess(servers, "yara"))
 		{
 			LogonTests.LogOn(player);
@@ -78,9 +78,7 @@ public class RankTests
 	[Fact]
 	public void TheBannerShowsThePoolAndFlipsToTheLatestWinner()
 	{
-		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0);
-		servers.World.ClockRate = 10;
-		servers.Start();
+		ServerSet servers = LogonTests.Servers(10);
 		servers.World.Bills.Add(new JsonObject { ["Time"] = servers.World.NowSeconds(), ["UserName"] = "zoe", ["Rank"] = 2, ["Money"] = 20000, ["PhotoUrl"] = "" });
 		using (PlayerProcess player = new PlayerProcess(servers, "adam"))
 		{
@@ -96,7 +94,7 @@ public class RankTests
 	[Fact]
 	public void ABroadcastScrollsItsText()
 	{
-		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();
+		ServerSet servers = LogonTests.Servers();
 		using (PlayerProcess player = new PlayerProcess(servers, "bea"))
 		{
 			LogonTests.LogOn(player);

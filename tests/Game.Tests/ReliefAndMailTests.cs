@@ -8,7 +8,7 @@ public class ReliefAndMailTests
 	[Fact]
 	public void ABrokePlayerTakesReliefMoneyAsTheServerPaysIt()
 	{
-		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();
+		ServerSet servers = LogonTests.Servers();
 		using (PlayerProcess player = new PlayerProcess(servers, "dora"))
 		{
 			Servers.Player me = LogonTests.LogOn(servers, player, "dora", p => p.Money = 0);
@@ -24,7 +24,7 @@ public class ReliefAndMailTests
 	[Fact]
 	public void InARoomWithNoReliefLeftOnlyTheShopIsOffered()
 	{
-		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();
+		ServerSet servers = LogonTests.Servers();
 		using (PlayerProcess player = new PlayerProcess(servers, "ed"))
 		{
 			Servers.Player me = LogonTests.LogOn(servers, player, "ed", p => p.AlmsNumber = 0);
@@ -46,7 +46,7 @@ public class ReliefAndMailTests
 	[Fact]
 	public void TheMailListsTheServersNoticesAndAClaimedRewardIsPaid()
 	{
-		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();
+		ServerSet servers = LogonTests.Servers();
 		using (PlayerProcess player = new PlayerProcess(servers, "fay"))
 		{
 			Servers.Player me = LogonTests.LogOn(servers, player, "fay", p => { });

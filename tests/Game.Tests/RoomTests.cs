@@ -16,18 +16,10 @@ public class RoomTests
 		return me;
 	}
 
-	/// <summary>A server and player whose clocks run ten times as fast.</summary>
-	static ServerSet FastServers()
-	{
-		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0);
-		servers.World.ClockRate = 10;
-		return servers.Start();
-	}
-
 	[Fact]
 	public void AutoFishingFiresByItselfAtTheChosenTypesUntilTurnedOff()
 	{
-		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();
+		ServerSet servers = LogonTests.Servers();
 		using (PlayerProcess player = new PlayerProcess(servers, "otto"))
 		{
 			Servers.Player me = Seat(servers, player, "otto");
@@ -53,7 +45,7 @@ public class RoomTests
 	[Fact]
 	public void TheBackButtonReturnsToTheHallWithTheMoneyTheServerHolds()
 	{
-		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();
+		ServerSet servers = LogonTests.Servers();
 		using (PlayerProcess player = new PlayerProcess(servers, "quinn"))
 		{
 			Servers.Player me = Seat(servers, player, "quinn");
@@ -73,7 +65,7 @@ public class RoomTests
 	[Fact]
 	public void IdlingPastTheTimeoutCountsDownAndReturnsToTheHall()
 	{
-		ServerSet servers = FastServers();
+		ServerSet servers = LogonTests.Servers(10);
 		using (PlayerProcess player = new PlayerProcess(servers, "rosa"))
 		{
 			player.Send("speed 10");
@@ -89,7 +81,7 @@ public class RoomTests
 	[Fact]
 	public void MaxFireSpeedShowsTheCannonsEffectForItsRunThenCoolsDown()
 	{
-		ServerSet servers = FastServers();
+		ServerSet servers = LogonTests.Servers(10);
 		using (PlayerProcess player = new PlayerProcess(servers, "sam"))
 		{
 			player.Send("speed 10");
@@ -107,7 +99,7 @@ public class RoomTests
 	[Fact]
 	public void APartyJackpotSpinsTheTurntableAndAddsThePrize()
 	{
-		ServerSet servers = FastServers();
+		ServerSet servers = LogonTests.Servers(10);
 		using (PlayerProcess player = new PlayerProcess(servers, "cleo"))
 		{
 			player.Send("speed 10");
@@ -123,7 +115,7 @@ public class RoomTests
 	[Fact]
 	public void AGamblingRoundHoldsFireShowsItsWinnersAndEndsOrIsLeftForTheNextBout()
 	{
-		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();
+		ServerSet servers = LogonTests.Servers();
 		using (PlayerProcess player = new PlayerProcess(servers, "gil"))
 		{
 			Servers.Player me = Seat(servers, player, "gil");
@@ -157,7 +149,7 @@ public class RoomTests
 	[Fact]
 	public void ANuclearBombAimedWithATapCatchesTheFishAroundItAndLeavesTheBag()
 	{
-		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();
+		ServerSet servers = LogonTests.Servers();
 		using (PlayerProcess player = new PlayerProcess(servers, "tom"))
 		{
 			Servers.Player me = Seat(servers, player, "tom", p => p.Bag[GameServer.NuclearBomb] = 1);

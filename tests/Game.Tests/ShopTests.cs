@@ -8,7 +8,7 @@ public class ShopTests
 	[Fact]
 	public void CoinsBoughtWithDiamondsChangeBothBalancesAndTooFewDiamondsAreRefused()
 	{
-		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();
+		ServerSet servers = LogonTests.Servers();
 		using (PlayerProcess player = new PlayerProcess(servers, "uma"))
 		{
 			Servers.Player me = LogonTests.LogOn(servers, player, "uma", p => p.Diamonds = 30);
@@ -36,7 +36,7 @@ public class ShopTests
 	[Fact]
 	public void DiamondsPaidByWeChatEndUnpaidWithTheBalanceUnchanged()
 	{
-		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();
+		ServerSet servers = LogonTests.Servers();
 		using (PlayerProcess player = new PlayerProcess(servers, "vic"))
 		{
 			Servers.Player me = LogonTests.LogOn(servers, player, "vic", p => { });

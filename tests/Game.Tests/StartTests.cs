@@ -7,7 +7,7 @@ public class StartTests
 	[Fact]
 	public void TheLoginButtonLogsOnAndTheHallShowsThePlayer()
 	{
-		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();
+		ServerSet servers = LogonTests.Servers();
 		using (PlayerProcess player = new PlayerProcess(servers, "alice"))
 		{
 			Assert.Contains("BtnWeChatLogin", player.ShowUntil("BtnWeChatLogin", "LoginView"));

@@ -18,9 +18,7 @@ public class TournamentTests
 	[Fact]
 	public void SigningUpFillsAMatchWhoseNoticeLeadsIntoItsRoomAndItsResultsShowAtTheEnd()
 	{
-		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0);
-		servers.World.ClockRate = 10;
-		servers.Start();
+		ServerSet servers = LogonTests.Servers(10);
 		using (PlayerProcess ann = new PlayerProcess(servers, "ann"))
 		using (PlayerProcess bob = new PlayerProcess(servers, "bob"))
 		{
@@ -66,7 +64,7 @@ public class TournamentTests
 	[Fact]
 	public void ASecondSignUpIsRefusedAndTheChampionshipEntryIsComingSoon()
 	{
-		ServerSet servers = new ServerSet("127.0.0.1", 0, 0, 0, 0).Start();
+		ServerSet servers = LogonTests.Servers();
 		using (PlayerProcess player = new PlayerProcess(servers, "cal"))
 		{
 			Servers.Player me = LogonTests.LogOn(servers, player, "cal", p => { });
