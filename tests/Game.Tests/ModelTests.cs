@@ -97,6 +97,32 @@ public class ModelTests
 	}
 
 	[Fact]
+	public void TheTournamentHallListsFullMatchesApartAndDropsTimedOnesThatHaveBegun()
+	{
+		TournamentModel model = new TournamentModel();
+		PlayerModel player = new PlayerModel();
+		player.PostInit();
+		player.UserId = 7;
+		TimerCtrl timer = new TimerCtrl();
+		TournamentCtrl ctrl = new TournamentCtrl();
+		timer.PostInit();
+		ctrl.PostInit();
+		timer.ProcessEvent(Evt.TIMER_UPDATE, 1000L * 1000000000L);
+		Hashtable Match(int id, int type, int start, params int[] users)
+		{
+			return new Hashtable { { "mtype", type }, { "partyfee", 100 }, { "bonus", 1000 }, { "id", id }, { "running", 0 }, { "n", 2 },
+				{ "users", new ArrayList(users) }, { "starttime", start } };
+		}
+		ctrl.GetMatchInfo(new Hashtable { { "matchInfo", new ArrayList { Match(5, 0, 0, 7), Match(3, 0, 0), Match(4, 1, 2000), Match(6, 1, 500) } } });
+		Assert.Equal(new uint[] { 3, 5 }, model.match2List.ConvertAll(m => m.serverId));
+		Assert.True(model.match2List[1].inGame);
+		Assert.Equal(new uint[] { 4 }, model.match1List.ConvertAll(m => m.serverId));
+		Assert.Equal(string.Format(Word.TOURNAMENT_NAME1, 1), model.match1List[0].name);
+		ctrl.GetMatchInfo(new Hashtable());
+		Assert.Empty(model.match1List);
+	}
+
+	[Fact]
 	public void HitDetailPagesAreKeptPerFish()
 	{
 		InvestHitDetailModel model = new InvestHitDetailModel();
