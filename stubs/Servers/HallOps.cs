@@ -30,7 +30,7 @@ namespace Servers
 			};
 			ops[407] = (s, r) =>
 			{
-				s.Send(new JsonObject { ["op"] = 408, ["ret"] = 0, ["userInfo"] = UserInfo(s.Player) });
+				s.Send(PlayerInfo(s.Player));
 				HallPushes(s);
 			};
 			ops[411] = (s, r) => { };
@@ -141,7 +141,7 @@ namespace Servers
 		/// <summary>The player's new balances: their info (408) and, in a room, the room's (308).</summary>
 		void Balances(Session s)
 		{
-			s.Send(new JsonObject { ["op"] = 408, ["ret"] = 0, ["userInfo"] = UserInfo(s.Player) });
+			s.Send(PlayerInfo(s.Player));
 			if (s.Player.Room != null) s.Send(RoomInfo(s.Player.Room, s.Player));
 		}
 
@@ -196,14 +196,19 @@ namespace Servers
 
 		static JsonArray Bag(Player p) { return new JsonArray(p.Bag.Select(b => (JsonNode)new JsonObject { ["Id"] = b.Key, ["Num"] = b.Value }).ToArray()); }
 
-		JsonObject UserInfo(Player p)
+		/// <summary>The player's info (408).</summary>
+		static JsonObject PlayerInfo(Player p)
 		{
 			return new JsonObject
 			{
-				["id"] = p.UserId, ["proxy"] = p.Proxy, ["almsnumber"] = p.AlmsNumber, ["diamonds"] = p.Diamonds,
-				["presentpwd"] = p.PresentPwd, ["telnphone"] = p.Phone, ["photourl"] = p.PhotoUrl,
-				["bag"] = Bag(p),
-				["cash"] = p.Money, ["name"] = p.Account, ["nick"] = p.Nick
+				["op"] = 408, ["ret"] = 0,
+				["userInfo"] = new JsonObject
+				{
+					["id"] = p.UserId, ["proxy"] = p.Proxy, ["almsnumber"] = p.AlmsNumber, ["diamonds"] = p.Diamonds,
+					["presentpwd"] = p.PresentPwd, ["telnphone"] = p.Phone, ["photourl"] = p.PhotoUrl,
+					["bag"] = Bag(p),
+					["cash"] = p.Money, ["name"] = p.Account, ["nick"] = p.Nick
+				}
 			};
 		}
 

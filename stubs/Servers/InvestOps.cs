@@ -81,18 +81,19 @@ namespace Servers
 
 			double before = p.Money;
 			p.Money -= cost;
-			uint start = world.NewFishId();
+			// The ids follow on from the first, type by type, as the bill's StartId says.
+			uint start = 0;
 			long now = world.NowNs();
 			JsonArray info = new JsonArray();
-			for (int t = 0, k = 0; t < nums.Length; t++)
+			for (int t = 0; t < nums.Length; t++)
 			{
 				if (nums[t] > 0) info.Add(new JsonObject { ["T"] = t, ["N"] = nums[t] });
-				for (int i = 0; i < nums[t]; i++, k++)
-					world.Invested.Add(new Invested
-					{
-						Id = k == 0 ? start : world.NewFishId(), Type = t, RoomId = room.Id, BetX = bet, Cost = World.FishCost(t) * bet, Owner = p,
-						NextHit = now + 2000000000L
-					});
+				for (int i = 0; i < nums[t]; i++)
+				{
+					Invested f = new Invested { Id = world.NewFishId(), Type = t, RoomId = room.Id, BetX = bet, Cost = World.FishCost(t) * bet, Owner = p, NextHit = now + 2000000000L };
+					if (start == 0) start = f.Id;
+					world.Invested.Add(f);
+				}
 			}
 			world.Purchases.Add(new JsonObject
 			{

@@ -89,6 +89,7 @@ namespace Servers
 				Room room = m.Room;
 				List<Player> placed = m.Users.OrderByDescending(p => p.Room == room ? p.Earn - p.Cost : double.MinValue).ToList();
 				JsonArray ranking = new JsonArray();
+				long at = world.NowNs() + MatchNotice * 1000000000L;
 				for (int pos = 0; pos < placed.Count; pos++)
 				{
 					Player p = placed[pos];
@@ -97,16 +98,12 @@ namespace Servers
 					if (bonus > 0) world.MatchWinners.Insert(0, new JsonObject { ["name"] = p.Nick, ["bonus"] = bonus });
 					world.MatchHistory.Insert(0, new JsonObject { ["UserId"] = p.UserId, ["Index"] = m.Id, ["Rank"] = pos, ["Time"] = world.NowSeconds(), ["Type"] = m.Type });
 					ranking.Add(new JsonObject { ["Pos"] = pos, ["Bonus"] = bonus, ["Score"] = p.Room == room ? (int)(p.Earn - p.Cost) : 0, ["Name"] = p.Nick });
+					// Sent from the hall, with the ranking as it stands once everyone is placed.
+					JsonObject place = new JsonObject { ["op"] = 2320, ["pos"] = pos, ["bonus"] = bonus };
+					later.Add(new KeyValuePair<long, System.Action>(at, () => { p.Session?.Send(place); p.Session?.Send(new JsonObject { ["op"] = 2324, ["bonus"] = ranking.DeepClone() }); }));
 				}
 				// The room closes: its players go back to the hall (402), where the results reach them.
 				foreach (Player p in room.Players.Where(o => o.Session != null).ToList()) { Leave(p.Session); p.Session.Send(new JsonObject { ["op"] = 402, ["ret"] = 0, ["msg"] = "", ["changeroom"] = 0 }); }
-				long at = world.NowNs() + MatchNotice * 1000000000L;
-				foreach (Player p in placed)
-				{
-					JsonObject place = new JsonObject { ["op"] = 2320, ["pos"] = placed.IndexOf(p), ["bonus"] = placed.IndexOf(p) == 0 ? m.Bonus : 0 };
-					JsonObject rank = new JsonObject { ["op"] = 2324, ["bonus"] = ranking.DeepClone() };
-					later.Add(new KeyValuePair<long, System.Action>(at, () => { p.Session?.Send(place); p.Session?.Send(rank); }));
-				}
 				world.Rooms.Remove(room.Id);
 				m.Room = null;
 				m.Users.Clear();

@@ -12,6 +12,14 @@ public class ModelTests
 		ControlMgr.Init();
 	}
 
+	/// <summary>A control this test makes: the next test resets the registry, and the control's
+	/// finalizer would then unregister it from a registry that no longer holds it.</summary>
+	static T Control<T>(T control) where T : ControlBase
+	{
+		System.GC.SuppressFinalize(control);
+		return control;
+	}
+
 	static Hashtable Fish(long st, int type, uint sid)
 	{
 		return new Hashtable { { "ST", st }, { "TID", type }, { "SID", sid }, { "TTL", 20000 }, { "LF", 10000 },
@@ -23,8 +31,8 @@ public class ModelTests
 	{
 		FishModel fishModel = new FishModel();
 		new PlayerModel().PostInit();
-		TimerCtrl timer = new TimerCtrl();
-		FishCtrl fishCtrl = new FishCtrl();
+		TimerCtrl timer = Control(new TimerCtrl());
+		FishCtrl fishCtrl = Control(new FishCtrl());
 		timer.PostInit();
 		fishCtrl.PostInit();
 		fishModel.ClearFishsInQueue();
@@ -103,8 +111,8 @@ public class ModelTests
 		PlayerModel player = new PlayerModel();
 		player.PostInit();
 		player.UserId = 7;
-		TimerCtrl timer = new TimerCtrl();
-		TournamentCtrl ctrl = new TournamentCtrl();
+		TimerCtrl timer = Control(new TimerCtrl());
+		TournamentCtrl ctrl = Control(new TournamentCtrl());
 		timer.PostInit();
 		ctrl.PostInit();
 		timer.ProcessEvent(Evt.TIMER_UPDATE, 1000L * 1000000000L);

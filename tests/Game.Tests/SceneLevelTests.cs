@@ -17,6 +17,9 @@ public class SceneLevelTests
 	{
 		ViewMgr.Init();
 		LevelView v = new LevelView(levels);
+		// The next call resets the registry; the view's finalizer would then unregister it from one
+		// that no longer holds it.
+		System.GC.SuppressFinalize(v);
 		foreach (int level in loads) v.ProcessEvent(Evt.CMD_LEVEL_LOADED, level);
 		return v.calls;
 	}
