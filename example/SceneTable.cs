@@ -14,7 +14,9 @@ public static class SceneTable
 		Engine.Scenes[0] = () =>
 		{
 			Common();
-			Obj("main", typeof(AudioSource), typeof(Main), typeof(Distributor), typeof(HuntingUI));
+			// On a return to the login scene, main is the object Main kept, behaviours and all.
+			if (GameObject.Find("main").GetComponents<Main>().Length == 0)
+				Obj("main", typeof(AudioSource), typeof(Main), typeof(Distributor), typeof(HuntingUI));
 			Obj("LoginView", typeof(LoginView));
 			Obj("VersionControl", typeof(VersionControl));
 		};

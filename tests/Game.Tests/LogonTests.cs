@@ -87,9 +87,10 @@ public class LogonTests
 	[Fact]
 	public void ChangingAccountReturnsToLoginAndLogsOnAsTheOther()
 	{
-		ServerSet servers = Servers();
+		ServerSet servers = Servers(4);
 		using (PlayerProcess player = new PlayerProcess(servers, "gina,hank"))
 		{
+			player.Send("speed 4");
 			Assert.Contains("gina", LogOn(player));
 			player.Send("click panelBtn");
 			player.Send("click Button - Config");
@@ -97,6 +98,16 @@ public class LogonTests
 			Assert.Contains("[scene 0]", player.ShowUntil("BtnWeChatLogin", "LoginView"));
 			player.Send("click BtnWeChatLogin");
 			Assert.Contains("userName text=\"hank\"", player.ShowUntil("hank", "1-Top-PlayerInfo(Clone)"));
+			// Past the speed check's window (pings 8 s apart, three short ones in a row): one Main
+			// drives the frames, and the hall's panels are built once.
+			System.Threading.Thread.Sleep(12000);
+			string hall = player.Show();
+			Assert.DoesNotContain("OnSpeedHackDetected", player.Output);
+			Assert.Single(System.Text.RegularExpressions.Regex.Matches(hall, @"1-Top-Base\(Clone\)"));
+			player.Send("key Escape");
+			player.ShowUntil("Button - Apply", "NoticeConfirm(Clone)");
+			player.Send("click NoticeConfirm(Clone)/Button - Apply");
+			Assert.True(player.Exited(10));
 		}
 		servers.Stop();
 	}
