@@ -591,6 +591,8 @@ public class HuntingView : ViewBase
 
     public void SetBombSpriteState()
     {
+        _iCountBomb = (int)_playerModel.BombPartbonus;
+        _labBombObj.text = Utils.NoRoundEx(_playerModel.BombPartbonus, 2).ToString();
     }
 
     public IEnumerator ThrowOneBomb(Vector3 _startPos, Vector3 _endPos)

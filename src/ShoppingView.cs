@@ -116,6 +116,9 @@ public class ShoppingView : ViewBase
 			_coinBtn = _shoppingObj.transform.FindChild("Button/coinBtn").gameObject;
 			UIEventListener.Get(_coinBtn).onClick = CoinsClick;
 
+			_propBtn = _shoppingObj.transform.FindChild("Button/propBtn").gameObject;
+			UIEventListener.Get(_propBtn).onClick = PropClick;
+
 			_btnExit = _shoppingObj.transform.FindChild("Btn_Exit").GetComponent<UIButton>();
 			EventDelegate.Add(_btnExit.onClick, ExitOnClick);
 

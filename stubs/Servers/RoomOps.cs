@@ -2,8 +2,9 @@
 // room gets (cannons 304, fish 306 on a timer, room info 308, scene 364, party jackpot 810), shots
 // that cost their bet and hits that kill with a fixed chance and pay the fish's multiple of that
 // bet; a lightning fish (every fifth) caught strikes the fish the client names around it (371), a
-// nuclear bomb from the bag the fish around its point (615); auto-hunting choices (605, 617) are
-// passed on, and a player leaves a gambling round (1805; rounds are pushed: 364 type 2, 1802).
+// nuclear bomb from the bag or a rocket from the bomb parts catches add strikes the fish around its
+// point (615); auto-hunting choices (605, 617) are passed on, and a player leaves a gambling round
+// (1805; rounds are pushed: 364 type 2, 1802).
 // What happens in a room is told to everyone in it.
 using System.Collections.Generic;
 using System.Linq;
@@ -83,7 +84,7 @@ namespace Servers
 			JsonObject reply = Reply(468);
 			foreach (var kv in Seated(p)) reply[kv.Key] = kv.Value.DeepClone();
 			reply["GameId"] = room.GameId;
-			reply["partbonus"] = 0;
+			reply["partbonus"] = p.Partbonus;
 			reply["others"] = new JsonArray(room.Seats.Where(o => o != null && o != p).Select(o => (JsonNode)Seated(o)).ToArray());
 			reply["room"] = RoomInfo(room, p);
 			if (room.MatchId != 0) reply["matchId"] = room.MatchId;
@@ -196,6 +197,12 @@ namespace Servers
 					misses.Add(new JsonObject { ["ID"] = fish.Sid, ["LF"] = fish.Life });
 				}
 			}
+			if (hits.Count > 0)
+			{
+				// Each catch adds a quarter of a rocket bomb.
+				p.Partbonus += 0.25 * hits.Count;
+				s.Send(new JsonObject { ["op"] = 308, ["userId"] = p.UserId, ["PAT"] = p.Money, ["partbonus"] = p.Partbonus });
+			}
 			JsonObject reply = Reply(604);
 			if (lightning.ContainsKey(p.UserId)) reply["Lightening"] = 1;
 			reply["userId"] = p.UserId;
@@ -235,7 +242,7 @@ namespace Servers
 			JsonObject struck = Reply(372);
 			struck["userId"] = p.UserId;
 			struck["hitFSIDs"] = hits;
-			JsonObject settle = new JsonObject { ["op"] = 374, ["UCS"] = new JsonArray(new JsonObject { ["uid"] = p.UserId, ["earn"] = earn, ["cash"] = p.Money }) };
+			JsonObject settle = new JsonObject { ["op"] = 374, ["UCS"] = new JsonArray(new JsonObject { ["uid"] = p.UserId, ["earn"] = earn, ["cash"] = p.Money, ["partbonus"] = p.Partbonus }) };
 			foreach (Player o in p.Room.Players) { o.Session?.Send((JsonObject)struck.DeepClone()); o.Session?.Send((JsonObject)settle.DeepClone()); }
 		}
 
@@ -252,14 +259,25 @@ namespace Servers
 
 		public const int NuclearBomb = 2, BombReach = 200;
 
-		/// <summary>A nuclear bomb from the bag, aimed at a point of the screen (615): the room sees it
-		/// (616), the fish within reach of the point are caught at the room's bet, the bag is told (2824).</summary>
+		/// <summary>A nuclear bomb from the bag, or a rocket (type "1") from a whole bomb's parts, aimed at a
+		/// point of the screen (615): the room sees it (616), the fish within reach of the point are caught
+		/// at the room's bet, the bag is told (2824).</summary>
 		void Bomb(Session s, JsonObject r)
 		{
 			Player p = s.Player;
 			int have;
-			if (p.Room == null || p.Seat == Watcher || !p.Bag.TryGetValue(NuclearBomb, out have) || have < 1) return;
-			p.Bag[NuclearBomb] = have - 1;
+			bool rocket = Str(r, "type") == "1";
+			if (p.Room == null || p.Seat == Watcher) return;
+			if (rocket)
+			{
+				if (p.Partbonus < 1) return;
+				p.Partbonus -= 1;
+			}
+			else
+			{
+				if (!p.Bag.TryGetValue(NuclearBomb, out have) || have < 1) return;
+				p.Bag[NuclearBomb] = have - 1;
+			}
 			JsonArray pos = r["pos"].AsArray();
 			double x = (double)pos[3], y = (double)pos[4];
 			long now = world.NowNs();

@@ -18,6 +18,8 @@ namespace Servers
 		public Room Room;
 		public int Seat = -1;
 		public double Cost, Earn;
+		/// <summary>Rocket bomb parts: a whole one is a rocket.</summary>
+		public double Partbonus;
 	}
 
 	public class LiveFish

@@ -147,18 +147,15 @@ public class RoomTests
 	}
 
 	[Fact]
-	public void ANuclearBombAimedWithATapCatchesTheFishAroundItAndLeavesTheBag()
+	public void ANuclearBombFromTheBagAndARocketFromCatchesCatchTheFishAroundAnAimedTap()
 	{
 		ServerSet servers = LogonTests.Servers();
 		using (PlayerProcess player = new PlayerProcess(servers, "tom"))
 		{
-			Servers.Player me = Seat(servers, player, "tom", p => p.Bag[GameServer.NuclearBomb] = 1);
-			Match fish = null;
-			for (int i = 0; i < 40 && fish == null; i++, Thread.Sleep(300))
-				fish = Regex.Matches(player.Show("Flock"), @"Fish_\d+\(Clone\) @(\d+),(\d+)").Cast<Match>()
-					.FirstOrDefault(m => int.Parse(m.Groups[1].Value) is > 400 and < 880);
-			Assert.NotNull(fish);
+			Servers.Player me = Seat(servers, player, "tom", p => { p.Bag[GameServer.NuclearBomb] = 1; p.Partbonus = 0.5; });
+			Match fish = AFishInTheMiddle(player);
 			Assert.Contains("Count text=\"1\"", player.Show("BtnNucBomb"));
+			Assert.Contains("Count text=\"0.50\"", player.Show("BtnBomb"));
 			player.Send("click BtnLarNucBomb");
 			player.Send("touch " + fish.Groups[1].Value + " " + fish.Groups[2].Value);
 			for (int i = 0; i < 40 && me.Earn == 0; i++) Thread.Sleep(100);
@@ -168,7 +165,36 @@ public class RoomTests
 			Thread.Sleep(1500);
 			Assert.Contains("money text=\"" + me.Money.ToString("F2") + "\"", player.ShowUntil(me.Money.ToString("F2"), "Battery1/Player"));
 			Assert.DoesNotContain("Count", player.Show("BtnNucBomb"));
+
+			// Each catch adds a quarter of a rocket: play until a whole one, which the rocket button then aims.
+			servers.World.KillChance = 100;
+			for (int i = 0; i < 30 && me.Partbonus < 1; i++)
+			{
+				fish = AFishInTheMiddle(player);
+				player.Send("touch " + fish.Groups[1].Value + " " + fish.Groups[2].Value);
+				Thread.Sleep(500);
+			}
+			servers.World.KillChance = 0;
+			Thread.Sleep(500);
+			double parts = me.Partbonus;
+			Assert.True(parts >= 1, "no whole rocket after play");
+			Assert.Contains("Count text=\"" + parts.ToString("F2") + "\"", player.ShowUntil(parts.ToString("F2"), "BtnBomb"));
+			player.Send("click BtnLarBomb");
+			player.Send("touch 640 360");
+			for (int i = 0; i < 40 && me.Partbonus == parts; i++) Thread.Sleep(100);
+			Assert.Equal(parts - 1, me.Partbonus);
+			Assert.Contains("Count text=\"" + (parts - 1).ToString("F2") + "\"", player.ShowUntil((parts - 1).ToString("F2"), "BtnBomb"));
 		}
 		servers.Stop();
+	}
+
+	static Match AFishInTheMiddle(PlayerProcess player)
+	{
+		Match fish = null;
+		for (int i = 0; i < 40 && fish == null; i++, Thread.Sleep(300))
+			fish = Regex.Matches(player.Show("Flock"), @"Fish_\d+\(Clone\) @(\d+),(\d+)").Cast<Match>()
+				.FirstOrDefault(m => int.Parse(m.Groups[1].Value) is > 400 and < 880);
+		Assert.NotNull(fish);
+		return fish;
 	}
 }

@@ -2,11 +2,11 @@ using System.Threading;
 using Servers;
 using Xunit;
 
-/// <summary>The shop: gold coins for diamonds, and diamonds by a payment that is never made.</summary>
+/// <summary>The shop: gold coins and props for diamonds, and diamonds by a payment that is never made.</summary>
 public class ShopTests
 {
 	[Fact]
-	public void CoinsBoughtWithDiamondsChangeBothBalancesAndTooFewDiamondsAreRefused()
+	public void CoinsAndPropsBoughtWithDiamondsChangeTheBalancesAndTooFewDiamondsAreRefused()
 	{
 		ServerSet servers = LogonTests.Servers();
 		using (PlayerProcess player = new PlayerProcess(servers, "uma"))
@@ -29,6 +29,25 @@ public class ShopTests
 			player.Send("click OkButton");
 			Thread.Sleep(1000);
 			Assert.Equal(20, me.Diamonds);
+
+			// The props tab: a nuclear bomb for 20 diamonds goes to the bag; the next finds too few.
+			player.Send("click propBtn");
+			Assert.Contains("name text=\"核弹\"", player.ShowUntil("核弹", "PropGoods/propGoodInfo"));
+			player.Send("click buyBtn");
+			Assert.Contains("diamon text=\"0\"", player.ShowUntil("diamon text=\"0\"", "1-Top-PlayerInfo(Clone)"));
+			Assert.Equal(1, me.Bag[GameServer.NuclearBomb]);
+			// The purchase's notice holds the screen for its 3 s.
+			for (int i = 0; i < 30 && player.Show("Panel-Compatible").Contains("NoticeText(Clone)"); i++) Thread.Sleep(200);
+			player.Send("click Button - shopping");
+			player.Send("click propBtn");
+			player.ShowUntil("buyBtn", "PropGoods");
+			player.Send("click buyBtn");
+			Assert.Contains("您的钻石不足", player.ShowUntil("您的钻石不足"));
+			Assert.Equal(1, me.Bag[GameServer.NuclearBomb]);
+			// The bought bomb arms the room's nuclear bomb button.
+			player.Send("click Btn_Exit");
+			player.Send("click EnterGameBtn");
+			Assert.Contains("Count text=\"1\"", player.ShowUntil("Count", "BtnNucBomb"));
 		}
 		servers.Stop();
 	}
