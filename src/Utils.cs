@@ -94,14 +94,13 @@ public static class Utils
 	}
 
 	/// <summary>
-	/// Groups the whole part by thousands: "1234567.5" gives "1,234,567.5".
+	/// Groups the whole part by thousands: "1234567.5" gives "1,234,567.5". A minus sign is
+	/// dropped; callers write the sign themselves.
 	/// </summary>
 	public static string FormatMoneyWithOutMoneyChar(string money)
 	{
 		int dot = money.IndexOf('.');
-		string whole = dot < 0 ? money : money.Substring(0, dot);
-		string sign = whole.StartsWith("-") ? "-" : string.Empty;
-		whole = whole.TrimStart('-');
+		string whole = (dot < 0 ? money : money.Substring(0, dot)).TrimStart('-');
 		StringBuilder sb = new StringBuilder();
 		for (int i = 0; i < whole.Length; ++i)
 		{
@@ -109,7 +108,7 @@ public static class Utils
 				sb.Append(',');
 			sb.Append(whole[i]);
 		}
-		return sign + sb.ToString() + (dot < 0 ? string.Empty : money.Substring(dot));
+		return sb.ToString() + (dot < 0 ? string.Empty : money.Substring(dot));
 	}
 
 	/// <summary>

@@ -47,7 +47,8 @@ public class PrivateRoomTests
 			Servers.Player joiner = LogonTests.LogOn(servers, guest, "hana", p => { });
 			OpenPanel(host);
 			OpenPanel(guest);
-			Create(host);
+			// The bet's third item: 10.
+			Create(host, "gameMutilplyContemt/UIGrid/warpContent/item2");
 			for (int i = 0; i < 50 && owner.Room == null; i++) Thread.Sleep(100);
 			Assert.Equal(1, owner.Room.GameId);
 			Assert.Equal(99, owner.Diamonds);
@@ -55,11 +56,13 @@ public class PrivateRoomTests
 			for (int i = 0; i < 100 && joiner.Room == null; i++) Thread.Sleep(100);
 			Assert.Same(owner.Room, joiner.Room);
 			Assert.Contains("roomInfo text=\"房间号:" + owner.Room.Code + "\"", host.ShowUntil("timerInfo", "privateRoomInfo"));
+			servers.World.KillChance = 0;
 			guest.Send("touch 640 500");
 
 			string record = host.ShowUntil("loseProfiyVluae", "GameRecord(Clone)", 30);
 			Assert.Contains("name text=\"gus\"", record);
 			Assert.Contains("name text=\"hana\"", record);
+			Assert.Contains("loseProfiyVluae text=\"-10\"", record);
 			host.Send("click backHallBtn");
 			host.ShowUntil("GameRecordBtn", "1-Top-Base(Clone)");
 			host.Send("click GameRecordBtn");
