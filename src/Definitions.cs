@@ -666,7 +666,7 @@ public enum SceneLevel
 	Hall = 1,
 	Lv1 = 1,
 	Lv2 = 2,
-	Gambling = 2,
+	Gambling = 6,		// 博彩场景: no scene of this build; the table opens in the fishing room
 	SingleHunting = 2,
 	TABLE = 2,
 	MATCH = 4,

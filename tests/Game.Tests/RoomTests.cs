@@ -113,34 +113,42 @@ public class RoomTests
 	}
 
 	[Fact]
-	public void AGamblingRoundHoldsFireShowsItsWinnersAndEndsOrIsLeftForTheNextBout()
+	public void GamblingRoundsHoldFireShowTheirOwnFiguresAndEndOrAreLeftForTheNextBout()
 	{
 		ServerSet servers = LogonTests.Servers();
 		using (PlayerProcess player = new PlayerProcess(servers, "gil"))
 		{
 			Servers.Player me = Seat(servers, player, "gil");
+			// The README's lines: a round opens, its winners are named, the fishing scene ends it with
+			// each player's cost and earn.
 			const string round = "push {\"op\":364,\"type\":2,\"sceneId\":5,\"clientSceneId\":0,\"startTime\":0,\"endTime\":0,\"users\":[]}";
-			const string fishing = "push {\"op\":364,\"type\":1,\"sceneId\":6,\"clientSceneId\":0,\"startTime\":0,\"endTime\":0,\"users\":[]}";
-			foreach (bool nextBout in new[] { false, true })
+			string fishing = "push {\"op\":364,\"type\":1,\"sceneId\":6,\"clientSceneId\":0,\"startTime\":0,\"endTime\":0,\"users\":[{\"userId\":" + me.UserId + ",\"cost\":30,\"earn\":20}]}";
+			for (int bout = 1; bout <= 2; bout++)
 			{
 				servers.Command(round);
 				Thread.Sleep(500);
-				servers.Command("push {\"op\":1802,\"winnerList\":[" + me.UserId + "],\"ExtraBonus\":50}");
+				servers.Command("push {\"op\":1802,\"winnerList\":[" + me.UserId + "],\"ExtraBonus\":" + bout * 50 + "}");
 				string table = player.ShowUntil("UILabel-BounusValue", "Gambling(Clone)");
 				Assert.Contains("UILabel-Name text=\"gil\"", table);
-				Assert.Contains("UILabel-BounusValue text=\"+50.00\"", table);
+				Assert.Contains("UILabel-BounusValue text=\"+" + bout * 50 + ".00\"", table);
+				Assert.Contains("UILabel-BoutCount text=\"" + bout + "\"", table);
+				// The second shows the cost and earn the first's end brought.
+				if (bout == 2) Assert.Contains("UILabel-CostMoney text=\"[FFFFFF]-30.00[-]\"", table);
 				double cost = me.Cost;
 				player.Send("touch 640 500");
 				Thread.Sleep(1000);
 				Assert.Equal(cost, me.Cost);
+				Assert.Contains("Gambling(Clone)", player.Show("Panel-Compatible"));
 
-				if (nextBout) player.Send("click UIButton-NextBout");
+				// The first is left for the next bout; the second stays until its own end.
+				if (bout == 1) player.Send("click UIButton-NextBout");
 				else servers.Command(fishing);
 				for (int i = 0; i < 30 && player.Show("Panel-Compatible").Contains("Gambling(Clone)"); i++) Thread.Sleep(200);
 				Assert.DoesNotContain("Gambling(Clone)", player.Show("Panel-Compatible"));
 				player.Send("touch 640 500");
 				for (int i = 0; i < 30 && me.Cost == cost; i++) Thread.Sleep(100);
 				Assert.True(me.Cost > cost, "the cannon still holds fire");
+				if (bout == 1) servers.Command(fishing);
 			}
 		}
 		servers.Stop();
