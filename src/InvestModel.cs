@@ -26,7 +26,7 @@ public class InvestModel : ModelBase
 	public int BetX;
 	public int RoomGroupId;
 	public float PreOrderValue;
-	public List<int> FishNumList;
+	private List<int> _fishNumList = new List<int>(new int[20]);
 	public int FishNums;
 	public int FishSumValue;
 	public List<FishBeyondMax> FishBeyondMax = new List<FishBeyondMax>();
@@ -46,6 +46,19 @@ public class InvestModel : ModelBase
 		{
 			_buyHistory = value;
 			EventManager.PostEvent(Evt.CMD_SHOW_HALL_INVEST_BUY_HISTORY);
+		}
+	}
+
+	/// <summary>
+	/// 每种鱼的条数: one count per fish type, all 20 from the start; a new list is posted for the view.
+	/// </summary>
+	public List<int> FishNumList
+	{
+		get { return _fishNumList; }
+		set
+		{
+			_fishNumList = value;
+			EventManager.PostEvent(Evt.CMD_UPDATE_HALL_INVEST_FISH_NUM_LIST);
 		}
 	}
 

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Servers;
@@ -39,15 +40,31 @@ public class InvestTests
 			Assert.Contains("UILabel-SN text=\"6\"", page);
 			Assert.DoesNotContain("UILabel-SN text=\"1\"", page);
 
-			// A thousand fish are more than 50 buys: the count drops to what the money buys.
-			LogonTests.LogOn(servers, poor, "sid", p => p.Money = 50);
+			// A stake pressed before any count changes the prices. A thousand fish are more than 50
+			// buys: the count drops to what the money buys.
+			Servers.Player sid = LogonTests.LogOn(servers, poor, "sid", p => p.Money = 50);
 			poor.Send("click 1-Right-Invest(Clone)/Button - Enter");
 			poor.ShowUntil("Button - Confirm", "BuyFish");
+			poor.Send("click ChooseRoom/Room1");
+			Assert.Contains("FishMoney text=\"$0.2\"", poor.ShowUntil("$0.2", "UIGrid/Item19"));
+			poor.Send("click ChooseRoom/Room3");
 			poor.Send("input UIGrid/Item19/Input Field 1000");
 			string item = poor.ShowUntil("value=", "UIGrid/Item19");
 			for (int i = 0; i < 20 && item.Contains("value=\"1000\""); i++, Thread.Sleep(100)) item = poor.Show("UIGrid/Item19");
 			double price = double.Parse(Regex.Match(item, @"FishMoney text=""\$([0-9.]+)""").Groups[1].Value);
 			Assert.Contains("value=\"" + (int)(50 / price) + "\"", item);
+
+			// Auto-match fills the counts the servers propose for 49, and Confirm buys them.
+			poor.Send("click Button - AutoMatch");
+			poor.ShowUntil("button_yes", "2-Win-FastBuyFish(Clone)");
+			poor.Send("input 2-Win-FastBuyFish(Clone)/Slider/Label 49");
+			poor.Send("click button_yes");
+			Assert.Contains("BuyNum text=\"10\"", poor.ShowUntil("BuyNum text=\"10\"", "Settlement"));
+			poor.Send("click Button - Confirm");
+			poor.ShowUntil("UIButton_Yes", "Notice_Invest_Confirm(Clone)");
+			poor.Send("click Notice_Invest_Confirm(Clone)/UIButton_Yes");
+			Assert.Contains("moeny text=\"1.00\"", poor.ShowUntil("moeny text=\"1.00\"", "1-Top-PlayerInfo(Clone)"));
+			Assert.Equal(10, servers.World.Invested.Count(f => f.Owner == sid));
 		}
 		servers.Stop();
 	}
