@@ -78,7 +78,14 @@ public static class SceneTable
 			fish.tag = "Fish";
 			fish.AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.25f, 10);
 		};
-		Resources.Contents["Prefabs/Bullet/*"] = bullet => bullet.AddComponent<BoxCollider>().size = new Vector3(0.05f, 0.05f, 10);
+		// A bullet holds its collider and its multiplier (the pool's 1, 2, 3, 5, 10 by the prefab's
+		// number), which its explosion reads.
+		Resources.Contents["Prefabs/Bullet/*"] = bullet =>
+		{
+			bullet.AddComponent<BoxCollider>().size = new Vector3(0.05f, 0.05f, 10);
+			bullet.SetActive(false);
+			bullet.AddComponent<Bullet_U3D>().SetBulletType(new[] { 1, 2, 3, 5, 10 }[bullet.name[bullet.name.Length - 1] - '1']);
+		};
 		// What the code counts children of: the keypads' ten keys and six places, the private room's
 		// three wheels (a tap centres an item), and help's 25 fish.
 		Resources.Contents["Prefabs/UI/shared/RoomNumerBoard"] = board =>

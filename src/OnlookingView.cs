@@ -252,11 +252,11 @@ public class OnlookingView : ViewBase
     {
         _bullets = new List<GameObject>();
         string name;
-        // Loads zidan01 to zidan05, so _bullets holds exactly five prefabs, indexed 0 to 4 by
-        // BulletLevelToNum.
+        // Loads myZidan01 to myZidan05, the bullets the pool recycles by name, so _bullets holds
+        // exactly five prefabs, indexed 0 to 4 by BulletLevelToNum.
         for (int i = 1; i <= _bulletType; i++)
         {
-            name = "zidan" + i.ToString("d2");
+            name = "myZidan" + i.ToString("d2");
             GameObject bullet = Resources.Load("Prefabs/Bullet/" + name) as GameObject;
             bullet.SetActive(false);
             _bullets.Add(bullet);

@@ -96,11 +96,17 @@ public class InvestTests
 	}
 
 	[Fact]
-	public void WatchingABoughtFishsRoomEntersItAsAWatcherWhoCannotFireAndCanLeave()
+	public void WatchingABoughtFishsRoomShowsItsPlayersHitsToAWatcherWhoCannotFireAndCanLeave()
 	{
 		ServerSet servers = LogonTests.Servers();
 		using (PlayerProcess player = new PlayerProcess(servers, "uli"))
+		using (PlayerProcess shooter = new PlayerProcess(servers, "vera"))
 		{
+			// The watched player sits at the 100 stake, the room a fish bought at the panel's first stake swims in.
+			LogonTests.LogOn(shooter);
+			shooter.Send("touch 1050 360");
+			shooter.ShowUntil("100 @640,360", "objScenes");
+			shooter.Send("touch 640 360");
 			Servers.Player me = LogonTests.LogOn(servers, player, "uli", p => { });
 			Buy(player, 1);
 			player.ShowUntil("UIButton_Yes", "Notice_Invest_Confirm(Clone)");
@@ -112,9 +118,24 @@ public class InvestTests
 			Assert.Contains("[scene 5]", player.ShowUntil("[scene 5]", "RoomInfo"));
 			Assert.Equal(GameServer.Watcher, me.Seat);
 			Assert.Equal(servers.World.Invested[0].RoomId, me.Room.Id);
+			Assert.Same(me.Room, servers.World.Accounts["TSTvera"].Room);
 			player.Send("touch 640 500");
 			Thread.Sleep(1000);
 			Assert.Equal(0, me.Cost);
+
+			// The watched player's bullets hit a fish worth more than ten of them (types 10 and up)
+			// on the watcher's screen too: the bullet explodes there and goes back to the pool.
+			string explosions = "";
+			for (int i = 0; i < 40 && !explosions.Contains("(Clone)"); i++)
+			{
+				Match fish = Regex.Match(shooter.Show("Flock"), @"Fish_(?:1[1-9]|2\d)\(Clone\) @(\d+),(\d+)");
+				if (fish.Success) shooter.Send("touch " + fish.Groups[1].Value + " " + fish.Groups[2].Value);
+				Thread.Sleep(300);
+				explosions = player.Show("ExplodeManager");
+			}
+			Assert.Contains("bz01(Clone)", explosions);
+			Assert.DoesNotContain("Exception", player.Output);
+
 			player.Send("click BtnAction/BtnBack");
 			player.ShowUntil("Button - Apply", "NoticeConfirm(Clone)");
 			player.Send("click NoticeConfirm(Clone)/Button - Apply");
