@@ -61,7 +61,7 @@ namespace Servers
 			});
 			ops[2809] = (s, r) => s.Send(new JsonObject
 			{
-				["op"] = 2810, ["ret"] = 0, ["alms"] = AlmsAmount, ["presentCharge"] = 5,
+				["op"] = 2810, ["ret"] = 0, ["alms"] = AlmsAmount, ["presentCharge"] = DonateFee,
 				["propGoodsConf"] = new JsonArray(ShopGoods.Select(g => (JsonNode)new JsonObject
 				{
 					["Id"] = g.Id, ["PopGoodsName"] = g.Name, ["PropGoodDetail"] = g.Detail, ["PriceType"] = g.PriceType,
@@ -100,8 +100,8 @@ namespace Servers
 			};
 		}
 
-		/// <summary>What giving costs the giver, in money, besides the gift (the client's PlayerModel.DonateExpand).</summary>
-		public const int DonateFee = 1000;
+		/// <summary>What giving costs the giver, in money, besides the gift, as 2810 announces it (presentCharge).</summary>
+		public const int DonateFee = 5;
 
 		/// <summary>Gifts to another player (2813 sets the gift password, 2815 finds the receiver, 2817
 		/// gives): prop 1 is money, the others come from the bag.</summary>

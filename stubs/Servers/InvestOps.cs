@@ -133,6 +133,7 @@ namespace Servers
 					f.CashBefore = f.Owner.Money;
 					f.Owner.Money += f.Earn;
 					f.CashAfter = f.Owner.Money;
+					if (f.Owner.Session != null) Balances(f.Owner.Session);
 				}
 				if (f.Watched) f.Owner.Session?.Send(FishNews(f));
 			}

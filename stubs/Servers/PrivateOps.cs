@@ -93,7 +93,7 @@ namespace Servers
 			if (room == null) { s.Send(EnterFailure(gameId, 3)); return; }
 			if (s.Player.Money < room.MinLimit) { s.Send(EnterFailure(gameId, 9)); return; }
 			if (gameId == 2 && room.Seats.Count(o => o != null && o != s.Player) >= 2) { s.Send(EnterFailure(gameId, 4)); return; }
-			if (!room.Joined.ContainsKey(s.Player)) room.Joined[s.Player] = s.Player.Money;
+			if (!room.Joined.ContainsKey(s.Player)) room.Joined[s.Player] = 0;
 			Enter(s, room, -1);
 		}
 
@@ -136,20 +136,21 @@ namespace Servers
 				room.Guesses++;
 				int finish = Int(r, "number") == room.Bounty ? 1 : room.Guesses >= ChallengeGuesses ? 2 : 0;
 				double tax = Math.Round(room.Bounty * ChallengeCharge, 2);
-				JsonObject judged = Reply(2848);
-				judged["allnum"] = ChallengeGuesses;
-				judged["question"] = room.Bounty;
-				judged["finish"] = finish;
-				judged["questionCash"] = room.Bounty;
-				judged["answerCash"] = room.Bounty - tax;
-				judged["charge"] = ChallengeCharge;
-				judged["jetton"] = (int)(room.Bounty - tax);
-				judged["curnum"] = room.Guesses;
 				if (finish == 1)
 				{
 					room.Setter.Money -= room.Bounty;
 					room.Guesser.Money += room.Bounty - tax;
 				}
+				JsonObject judged = Reply(2848);
+				judged["allnum"] = ChallengeGuesses;
+				judged["question"] = room.Bounty;
+				judged["finish"] = finish;
+				// The two players' balances after the guess.
+				judged["questionCash"] = room.Setter.Money;
+				judged["answerCash"] = room.Guesser.Money;
+				judged["charge"] = ChallengeCharge;
+				judged["jetton"] = (int)(room.Bounty - tax);
+				judged["curnum"] = room.Guesses;
 				if (finish != 0) room.Bounty = 0;
 				return judged;
 			});
@@ -184,7 +185,7 @@ namespace Servers
 				world.Combats.Add(new Combat
 				{
 					RoomId = room.Id, Time = world.NowSeconds(), Owner = world.ById(room.OwnerId),
-					Rows = room.Joined.Select(j => new KeyValuePair<Player, double>(j.Key, j.Key.Money - j.Value)).OrderByDescending(j => j.Value).ToList()
+					Rows = room.Joined.Select(j => new KeyValuePair<Player, double>(j.Key, j.Value + (j.Key.Room == room ? j.Key.Earn - j.Key.Cost : 0))).OrderByDescending(j => j.Value).ToList()
 				});
 				JsonObject over = Reply(2604);
 				over["offlinekey"] = room.Code;

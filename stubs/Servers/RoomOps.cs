@@ -18,6 +18,8 @@ namespace Servers
 		/// <summary>The party jackpot's five levels.</summary>
 		public static readonly int[] Jackpot = { 50000, 20000, 10000, 5000, 2000 };
 		public static readonly int[] Levers = { 1, 2, 3, 4, 5, 10 };
+		/// <summary>Seconds the winner's turntable stays open at most: its spin, then its window's timer.</summary>
+		public const int TurntableLength = 30;
 		/// <summary>What each bullet in flight cost, by its serial, for paying its hits.</summary>
 		readonly Dictionary<uint, double> bullets = new Dictionary<uint, double>();
 
@@ -293,7 +295,8 @@ namespace Servers
 		}
 
 		/// <summary>The party jackpot drawn for a seated player at a level (1 the highest): the prize is
-		/// paid and billed, and the room's turntable spins to it (812).</summary>
+		/// paid and billed, and the room's turntable spins to it (812). The new balance follows once the
+		/// winner's turntable has closed, since until then the client shows the prize on top of the old one.</summary>
 		public string WinJackpot(int userId, int level)
 		{
 			lock (world.Lock)
@@ -311,6 +314,7 @@ namespace Servers
 					["j"] = new JsonArray(Jackpot.Select(j => (JsonNode)j).ToArray()), ["partbonus"] = 0
 				};
 				foreach (Player o in p.Room.Players) o.Session?.Send((JsonObject)spin.DeepClone());
+				later.Add(new KeyValuePair<long, System.Action>(world.NowNs() + TurntableLength * 1000000000L, () => { if (p.Session != null) Balances(p.Session); }));
 				return "jackpot " + prize + " to " + p.Nick;
 			}
 		}
@@ -321,6 +325,7 @@ namespace Servers
 			Player p = s.Player;
 			if (p == null || p.Room == null) return;
 			Room room = p.Room;
+			if (room.Joined.ContainsKey(p)) room.Joined[p] += p.Earn - p.Cost;
 			if (p.Seat >= 0 && p.Seat < 4) room.Seats[p.Seat] = null;
 			room.Watchers.Remove(p);
 			p.Room = null;

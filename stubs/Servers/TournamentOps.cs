@@ -32,6 +32,7 @@ namespace Servers
 				p.Money -= m.Fee;
 				m.Users.Add(p);
 				s.Send(MatchHall(2310));
+				Balances(s);
 				if (m.Type == 0 && m.Users.Count == m.N) StartMatch(m);
 			};
 			ops[2313] = (s, r) =>
@@ -40,6 +41,7 @@ namespace Servers
 				if (m == null || m.Room != null || !m.Users.Remove(s.Player)) return;
 				s.Player.Money += m.Fee;
 				s.Send(MatchHall(2310));
+				Balances(s);
 			};
 			ops[487] = (s, r) =>
 			{

@@ -43,7 +43,7 @@ namespace Servers
 		/// <summary>A gold-coin challenge (GameId 2): who sets the bounty and who guesses it, the bounty and the guesses so far.</summary>
 		public Player Setter, Guesser;
 		public int Bounty, Guesses;
-		/// <summary>A private room's settings, its owner and start (seconds), and each joiner's money on joining.</summary>
+		/// <summary>A private room's settings, its owner and start (seconds), and what each joiner won less spent there before their last leaving.</summary>
 		public int Mode, Duration, MinLimit, OwnerId, Begin;
 		public double Charge;
 		public readonly Dictionary<Player, double> Joined = new Dictionary<Player, double>();

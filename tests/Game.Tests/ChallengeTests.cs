@@ -63,6 +63,12 @@ public class ChallengeTests
 			Assert.Contains("回答正确", setter.ShowUntil("回答正确", "TipsConfirm"));
 			Assert.Equal(10000 - 500, s.Money);
 			Assert.Equal(10000 + 500 - 25, g.Money);
+			// Each screen shows both balances after the round.
+			string mine = setter.ShowUntil("9,500", "PlayerInfo/player1"), theirs = setter.Show("PlayerInfo/player2");
+			Assert.Contains("value text=\"9,500\"", mine);
+			Assert.Contains("value text=\"10,475\"", theirs);
+			Assert.Contains("value text=\"10,475\"", guesser.ShowUntil("10,475", "PlayerInfo/player1"));
+			Assert.Contains("value text=\"9,500\"", guesser.Show("PlayerInfo/player2"));
 		}
 		servers.Stop();
 	}

@@ -58,7 +58,10 @@ public class DonateTests
 			giver.Send("click ConfirmPanel(Clone)/OkButton");
 			for (int i = 0; i < 50 && to.Money == 10000; i++) Thread.Sleep(100);
 			Assert.Equal(10100, to.Money);
-			Assert.Equal(10000 - 100 - GameServer.DonateFee, from.Money);
+			// The gift costs the fee the panel announces besides it.
+			Assert.Contains("每次赠送会消耗5金币", giver.Show("DonateSystem(Clone)"));
+			Assert.Equal(10000 - 100 - 5, from.Money);
+			Assert.Contains("moeny text=\"9895.00\"", giver.ShowUntil("9895.00", "1-Top-PlayerInfo(Clone)"));
 
 			receiver.Send("click ButtonProp");
 			Assert.Contains("PropGoodNum text=\"x10100\"", receiver.ShowUntil("x10100", "DonateSystem(Clone)"));

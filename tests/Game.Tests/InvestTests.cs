@@ -85,6 +85,7 @@ public class InvestTests
 			Assert.True(fish.Hunted, "the house never hunted the fish");
 			// Ten bullets of the 10 bet, for a fish that cost 20.
 			Assert.Equal(10000 - 20 + 100, me.Money);
+			Assert.Contains("moeny text=\"10080.00\"", player.ShowUntil("10080.00", "1-Top-PlayerInfo(Clone)", 3));
 			player.Send("click Button-Hunted");
 			Assert.Contains("UILabel-Income text=\"+$100.00\"", player.ShowUntil("+$100.00", "Items-Hunted"));
 			player.Send("click Items-Hunted/Item0/UIButton_Action");

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Servers;
 using Xunit;
@@ -34,15 +35,15 @@ public class PrivateRoomTests
 	}
 
 	[Fact]
-	public void ARoomOpenedAndJoinedByCodeEndsOnTimeWithBothInItsRecord()
+	public void ARoomOpenedAndJoinedByCodeEndsOnTimeWithWhatEachWonThereInItsRecord()
 	{
-		// Both clocks three times as fast: the shortest room, a minute, lasts 20 s.
-		ServerSet servers = LogonTests.Servers(3);
+		// Both clocks twice as fast: the shortest room, a minute, lasts 30 s.
+		ServerSet servers = LogonTests.Servers(2);
 		using (PlayerProcess host = new PlayerProcess(servers, "gus"))
 		using (PlayerProcess guest = new PlayerProcess(servers, "hana"))
 		{
-			host.Send("speed 3");
-			guest.Send("speed 3");
+			host.Send("speed 2");
+			guest.Send("speed 2");
 			Servers.Player owner = LogonTests.LogOn(servers, host, "gus", p => { });
 			Servers.Player joiner = LogonTests.LogOn(servers, guest, "hana", p => { });
 			OpenPanel(host);
@@ -52,22 +53,49 @@ public class PrivateRoomTests
 			for (int i = 0; i < 50 && owner.Room == null; i++) Thread.Sleep(100);
 			Assert.Equal(1, owner.Room.GameId);
 			Assert.Equal(99, owner.Diamonds);
-			Join(guest, owner.Room.Code);
+			Room room = owner.Room;
+			Join(guest, room.Code);
 			for (int i = 0; i < 100 && joiner.Room == null; i++) Thread.Sleep(100);
-			Assert.Same(owner.Room, joiner.Room);
-			Assert.Contains("roomInfo text=\"房间号:" + owner.Room.Code + "\"", host.ShowUntil("timerInfo", "privateRoomInfo"));
+			Assert.Same(room, joiner.Room);
+			Assert.Contains("roomInfo text=\"房间号:" + room.Code + "\"", host.ShowUntil("timerInfo", "privateRoomInfo"));
 			servers.World.KillChance = 0;
 			guest.Send("touch 640 500");
+			for (int i = 0; i < 30 && joiner.Cost == 0; i++) Thread.Sleep(100);
 
-			string record = host.ShowUntil("loseProfiyVluae", "GameRecord(Clone)", 30);
+			// The guest leaves early and wins in a public room before this one ends: not part of its record.
+			guest.Send("click BtnAction/BtnBack");
+			guest.ShowUntil("Button - Apply", "NoticeConfirm(Clone)");
+			guest.Send("click NoticeConfirm(Clone)/Button - Apply");
+			guest.ShowUntil("BackHallBtn", "1-Top-Base(Clone)");
+			guest.Send("click BackHallBtn");
+			guest.ShowUntil("EnterGameBtn");
+			guest.Send("click EnterGameBtn");
+			servers.World.KillChance = 100;
+			for (int i = 0; i < 40 && joiner.Earn == 0; i++)
+			{
+				Match fish = Regex.Match(guest.Show("Flock"), @"Fish_\d+\(Clone\) @(\d+),(\d+)");
+				if (fish.Success) guest.Send("touch " + fish.Groups[1].Value + " " + fish.Groups[2].Value);
+				Thread.Sleep(300);
+			}
+			servers.World.KillChance = 0;
+			Assert.True(joiner.Earn > 0, "no win in the public room");
+			Assert.True(servers.World.Rooms.ContainsKey(room.Id), "the private room ended first");
+
+			string record = host.ShowUntil("loseProfiyVluae", "GameRecord(Clone)", 40);
 			Assert.Contains("name text=\"gus\"", record);
 			Assert.Contains("name text=\"hana\"", record);
 			Assert.Contains("loseProfiyVluae text=\"-10\"", record);
 			host.Send("click backHallBtn");
 			host.ShowUntil("GameRecordBtn", "1-Top-Base(Clone)");
 			host.Send("click GameRecordBtn");
-			Combat combat = servers.World.Combats.Single();
-			Assert.Contains("name text=\"gus\"", host.ShowUntil("room_" + combat.RoomId, "QueryGameRecord(Clone)"));
+			Assert.Contains("name text=\"gus\"", host.ShowUntil("room_" + room.Id, "QueryGameRecord(Clone)"));
+			guest.Send("click BtnAction/BtnBack");
+			guest.ShowUntil("Button - Apply", "NoticeConfirm(Clone)");
+			guest.Send("click NoticeConfirm(Clone)/Button - Apply");
+			guest.ShowUntil("PrivateRoomBtn", "1-Top-Base(Clone)");
+			OpenPanel(guest);
+			guest.Send("click GameRecordBtn");
+			Assert.Contains("profiy text=\"[317BAC]-10[-]\"", guest.ShowUntil("room_" + room.Id, "QueryGameRecord(Clone)"));
 		}
 		servers.Stop();
 	}

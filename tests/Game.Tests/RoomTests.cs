@@ -108,6 +108,10 @@ public class RoomTests
 			Assert.Equal(30000, me.Money);
 			Assert.Contains("Turntable(Clone)", player.ShowUntil("Turntable(Clone)", "Panel-Compatible", 5));
 			Assert.Contains("money text=\"[C0CC83]30000.00[-]\"", player.ShowUntil("C0CC83", "Battery1/Player", 10));
+			// The new balance follows the turntable, so a second draw adds to it.
+			player.ShowUntil("money text=\"30000.00\"", "Battery1/Player", 10);
+			servers.Game.WinJackpot(me.UserId, 5);
+			Assert.Contains("money text=\"[C0CC83]32000.00[-]\"", player.ShowUntil("[C0CC83]32000.00", "Battery1/Player", 10));
 		}
 		servers.Stop();
 	}

@@ -35,9 +35,11 @@ public class TournamentTests
 			JoinOrQuit(ann, FullMatch, "Notice_Match_Join(Clone)");
 			Assert.Contains("UILabel-PlayerNum text=\"1/2\"", ann.ShowUntil("1/2", FullMatch));
 			Assert.Equal(9900, a.Money);
+			Assert.Contains("moeny text=\"9900.00\"", ann.ShowUntil("9900.00", "1-Top-PlayerInfo(Clone)", 3));
 			JoinOrQuit(ann, FullMatch, "Notice_Match_Quit(Clone)");
 			Assert.Contains("UILabel-PlayerNum text=\"0/2\"", ann.ShowUntil("0/2", FullMatch));
 			Assert.Equal(10000, a.Money);
+			Assert.Contains("moeny text=\"10000.00\"", ann.ShowUntil("moeny text=\"10000.00\"", "1-Top-PlayerInfo(Clone)", 3));
 
 			JoinOrQuit(ann, FullMatch, "Notice_Match_Join(Clone)");
 			ann.ShowUntil("1/2", FullMatch);
