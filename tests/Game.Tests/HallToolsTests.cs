@@ -15,7 +15,7 @@ public class HallToolsTests
 			player.Send("click ButtonShare");
 			player.ShowUntil("weChatBtn", "Share(Clone)");
 			player.Send("click weChatBtn");
-			Assert.True(player.WaitFor("[ShareSDK] WeChat: 【渔乐厅】"), "nothing was shared");
+			Assert.True(player.WaitFor("[ShareSDK] WeChat: 【" + Word.GMAE_NAME + "】"), "nothing was shared");
 		}
 		servers.Stop();
 	}

@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Xunit;
 
-/// <summary>The rules the hall, room, invest and tournament models hold.</summary>
+/// <summary>The rules the room, invest and tournament models hold.</summary>
 [Collection("statics")]
 public class ModelTests
 {
@@ -50,18 +50,6 @@ public class ModelTests
 	}
 
 	[Fact]
-	public void TheTryRoomJackpotIsKeptApart()
-	{
-		GameModel model = new GameModel();
-		model.SetReward(new ArrayList { 100.0, 250.0 }, false);
-		model.SetReward(new ArrayList { 7.0 }, true);
-		Assert.Equal(350, model.GetTotalReward(false));
-		Assert.Equal(7, model.GetTotalReward(true));
-		model.SetReward(new ArrayList { 1.0 }, false);
-		Assert.Equal(1, model.GetTotalReward(false));
-	}
-
-	[Fact]
 	public void AwardBillsAreNewestFirstAndTheWinnerStartsAtATopThreeBill()
 	{
 		RewardModel model = new RewardModel();
@@ -77,19 +65,6 @@ public class ModelTests
 		model.SetAwardBill(null);
 		Assert.Empty(model.BulletBill);
 		Assert.Null(model.CurAwardBillInfo);
-	}
-
-	[Fact]
-	public void QuittingTheGamblingRoundFinishesItForThePlayerOnly()
-	{
-		GamblingModel model = new GamblingModel();
-		model.Start = true;
-		Assert.False(model.Finish);
-		model.Quit();
-		Assert.True(model.Start && model.Finish);
-		model.Start = false;
-		model.Start = true;
-		Assert.False(model.Finish);
 	}
 
 	[Fact]

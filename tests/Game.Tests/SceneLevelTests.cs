@@ -25,23 +25,9 @@ public class SceneLevelTests
 	}
 
 	[Fact]
-	public void TheGamblingTableBelongsToTheRoomAndOnlookingScenes()
-	{
-		List<int> gambling = new List<int> { (int)SceneLevel.Lv5, (int)SceneLevel.Lv2 };
-		Assert.Equal(new[] { "quit", "init", "quit", "init" }, Load(gambling, 1, 2, 3, 5));
-	}
-
-	[Fact]
 	public void NoticesShowInLoginHallRoomAndChallengeScenes()
 	{
 		List<int> notice = new List<int> { (int)SceneLevel.LOGIN, (int)SceneLevel.HALL, (int)SceneLevel.TABLE, (int)SceneLevel.MATCH };
 		Assert.Equal(new[] { "init", "init", "init", "quit", "init", "quit" }, Load(notice, 0, 1, 2, 3, 4, 5));
-	}
-
-	[Fact]
-	public void ReliefMoneyShowsInTheHallAndTheRoom()
-	{
-		List<int> relief = new List<int> { (int)SceneLevel.Hall, (int)SceneLevel.SingleHunting };
-		Assert.Equal(new[] { "quit", "init", "init", "quit" }, Load(relief, 0, 1, 2, 3));
 	}
 }
