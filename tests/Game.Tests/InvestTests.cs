@@ -105,9 +105,12 @@ public class InvestTests
 		{
 			// The watched player sits at the 100 stake, the room a fish bought at the panel's first stake swims in.
 			LogonTests.LogOn(shooter);
+			shooter.ShowUntil("10 @640,360", "objScenes");
 			shooter.Send("touch 1050 360");
 			shooter.ShowUntil("100 @640,360", "objScenes");
 			shooter.Send("touch 640 360");
+			for (int i = 0; i < 50 && servers.World.Accounts["TSTvera"].Room == null; i++) Thread.Sleep(100);
+			Assert.Equal(10.0, servers.World.Accounts["TSTvera"].Room.BetX);
 			Servers.Player me = LogonTests.LogOn(servers, player, "uli", p => { });
 			Buy(player, 1);
 			player.ShowUntil("UIButton_Yes", "Notice_Invest_Confirm(Clone)");
