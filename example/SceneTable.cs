@@ -78,8 +78,8 @@ public static class SceneTable
 			fish.tag = "Fish";
 			fish.AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.25f, 10);
 		};
-		// A bullet holds its collider and its multiplier (the pool's 1, 2, 3, 5, 10 by the prefab's
-		// number), which its explosion reads.
+		// A bullet, saved inactive, holds its collider and its Bullet_U3D with its multiplier (the pool's
+		// 1, 2, 3, 5, 10 by the prefab's number), which its explosion reads.
 		Resources.Contents["Prefabs/Bullet/*"] = bullet =>
 		{
 			bullet.AddComponent<BoxCollider>().size = new Vector3(0.05f, 0.05f, 10);
