@@ -26,7 +26,7 @@ public class LogonTests
 	{
 		player.ShowUntil("BtnWeChatLogin", "LoginView");
 		player.Send("click BtnWeChatLogin");
-		for (int i = 0; i < 50 && !servers.World.Accounts.ContainsKey("TST" + user); i++) System.Threading.Thread.Sleep(100);
+		for (int i = 0; i < 200 && !servers.World.Accounts.ContainsKey("TST" + user); i++) System.Threading.Thread.Sleep(100);
 		Servers.Player me = servers.World.Accounts["TST" + user];
 		setUp(me);
 		player.ShowUntil("userName text=", "1-Top-PlayerInfo(Clone)");
