@@ -18,12 +18,12 @@ public class TournamentTests
 	[Fact]
 	public void SigningUpFillsAMatchWhoseNoticeLeadsIntoItsRoomAndItsResultsShowAtTheEnd()
 	{
-		ServerSet servers = LogonTests.Servers(10);
+		ServerSet servers = LogonTests.Servers(5);
 		using (PlayerProcess ann = new PlayerProcess(servers, "ann"))
 		using (PlayerProcess bob = new PlayerProcess(servers, "bob"))
 		{
-			ann.Send("speed 10");
-			bob.Send("speed 10");
+			ann.Send("speed 5");
+			bob.Send("speed 5");
 			Servers.Player a = LogonTests.LogOn(servers, ann, "ann", p => { });
 			Servers.Player b = LogonTests.LogOn(servers, bob, "bob", p => { });
 			// A result notice, as after an earlier match, opens the tournament hall.
@@ -44,11 +44,11 @@ public class TournamentTests
 			JoinOrQuit(ann, FullMatch, "Notice_Match_Join(Clone)");
 			ann.ShowUntil("1/2", FullMatch);
 			JoinOrQuit(bob, FullMatch, "Notice_Match_Join(Clone)");
+			// Both notices are read before either is pressed: the match's minute runs from the notice.
 			foreach (PlayerProcess player in new[] { ann, bob })
-			{
 				Assert.Contains("人满即开赛第1轮", player.ShowUntil("UIButton_Prepare", "Notice_Match_Prepare(Clone)"));
-				player.Send("click UIButton_Prepare");
-			}
+			ann.Send("click UIButton_Prepare");
+			bob.Send("click UIButton_Prepare");
 			for (int i = 0; i < 50 && (a.Room == null || b.Room == null); i++) Thread.Sleep(100);
 			Assert.Same(a.Room, b.Room);
 			Assert.Equal(1u, a.Room.MatchId);
