@@ -14,6 +14,8 @@ namespace Servers
 	{
 		/// <summary>How many of one type an order may hold, and what a house bullet takes off a fish's life.</summary>
 		public const int MaxPerType = 10, HouseDamage = 1000;
+		/// <summary>How often the house's hunters shoot each bought fish, in ns.</summary>
+		const long HouseEvery = 2000000000L;
 
 		void RegisterInvest()
 		{
@@ -90,7 +92,7 @@ namespace Servers
 				if (nums[t] > 0) info.Add(new JsonObject { ["T"] = t, ["N"] = nums[t] });
 				for (int i = 0; i < nums[t]; i++)
 				{
-					Invested f = new Invested { Id = world.NewFishId(), Type = t, RoomId = room.Id, BetX = bet, Cost = World.FishCost(t) * bet, Owner = p, NextHit = now + 2000000000L };
+					Invested f = new Invested { Id = world.NewFishId(), Type = t, RoomId = room.Id, BetX = bet, Cost = World.FishCost(t) * bet, Owner = p, NextHit = now + HouseEvery };
 					if (start == 0) start = f.Id;
 					world.Invested.Add(f);
 				}
@@ -118,7 +120,7 @@ namespace Servers
 			long now = world.NowNs();
 			foreach (Invested f in world.Invested.Where(x => !x.Hunted && now >= x.NextHit).ToList())
 			{
-				f.NextHit = now + 2000000000L;
+				f.NextHit = now + HouseEvery;
 				f.Earn += f.BetX;
 				f.Life -= HouseDamage;
 				f.Hits.Add(new JsonObject

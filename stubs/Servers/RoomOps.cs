@@ -2,8 +2,8 @@
 // room gets (cannons 304, fish 306 on a timer, room info 308, scene 364, party jackpot 810), shots
 // that cost their bet and hits that kill with a fixed chance and pay the fish's multiple of that
 // bet; a lightning fish (every fifth) caught strikes the fish the client names around it (371), a
-// nuclear bomb from the bag or a rocket from the bomb parts catches add strikes the fish around its
-// point (615); auto-hunting choices (605, 617) are passed on, and a player leaves a gambling round
+// nuclear bomb from the bag or a rocket from the bomb parts that catches add strikes the fish around
+// its point (615); auto-hunting choices (605, 617) are passed on, and a player leaves a gambling round
 // (1805; rounds are pushed: 364 type 2, 1802).
 // What happens in a room is told to everyone in it.
 using System.Collections.Generic;

@@ -36,10 +36,7 @@ public class ChallengeTests
 			Assert.Contains("roomNum text=\"" + s.Room.Code + "\"", setter.ShowUntil("[scene 4]", "RoomInfo"));
 
 			OpenChallenge(guesser);
-			guesser.Send("click OfferGoldCoinGame/enter/EnterRoom");
-			guesser.ShowUntil("okBtn", "RoomNumerBoard(Clone)");
-			foreach (char c in s.Room.Code) guesser.Send("click NumItem/num" + c);
-			guesser.Send("click rightPanel/okBtn");
+			PrivateRoomTests.Join(guesser, s.Room.Code, "OfferGoldCoinGame/enter/EnterRoom");
 			for (int i = 0; i < 50 && g.Room == null; i++) Thread.Sleep(100);
 			Assert.Same(s.Room, g.Room);
 
@@ -86,10 +83,7 @@ public class ChallengeTests
 
 			LogonTests.LogOn(servers, player, "vic", p => { });
 			OpenChallenge(player);
-			player.Send("click OfferGoldCoinGame/enter/EnterRoom");
-			player.ShowUntil("okBtn", "RoomNumerBoard(Clone)");
-			foreach (char c in "000000") player.Send("click NumItem/num" + c);
-			player.Send("click rightPanel/okBtn");
+			PrivateRoomTests.Join(player, "000000", "OfferGoldCoinGame/enter/EnterRoom");
 			Assert.Contains("该房间不存在", player.ShowUntil("该房间不存在", "Panel-Compatible"));
 		}
 		servers.Stop();

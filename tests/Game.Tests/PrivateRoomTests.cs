@@ -25,10 +25,10 @@ public class PrivateRoomTests
 		player.Send("click SurePanel/CreateBtn");
 	}
 
-	/// <summary>Types a room code on the keypad and confirms it.</summary>
-	static void Join(PlayerProcess player, string code)
+	/// <summary>Opens the room-code keypad with its enter button, types a room code and confirms it.</summary>
+	public static void Join(PlayerProcess player, string code, string enter = "EnterGame/EnterRoom")
 	{
-		player.Send("click EnterGame/EnterRoom");
+		player.Send("click " + enter);
 		player.ShowUntil("okBtn", "RoomNumerBoard(Clone)");
 		foreach (char c in code) player.Send("click NumItem/num" + c);
 		player.Send("click rightPanel/okBtn");
