@@ -18,8 +18,9 @@ namespace Servers
 		/// <summary>The party jackpot's five levels.</summary>
 		public static readonly int[] Jackpot = { 50000, 20000, 10000, 5000, 2000 };
 		public static readonly int[] Levers = { 1, 2, 3, 4, 5, 10 };
-		/// <summary>Seconds the winner's turntable stays open at most: its spin, then its window's timer.</summary>
-		public const int TurntableLength = 30;
+		/// <summary>Seconds from the 812 until the winner's turntable, left untouched, has closed: its waits
+		/// (0.5 + 1 + 3 + 7 + 1.6), then its window's 6 second timer, and some slack for the client's frames.</summary>
+		public const int TurntableLength = 21;
 		/// <summary>What each bullet in flight cost, by its serial, for paying its hits.</summary>
 		readonly Dictionary<uint, double> bullets = new Dictionary<uint, double>();
 
@@ -295,8 +296,8 @@ namespace Servers
 		}
 
 		/// <summary>The party jackpot drawn for a seated player at a level (1 the highest): the prize is
-		/// paid and billed, and the room's turntable spins to it (812). The new balance follows once the
-		/// winner's turntable has closed, since until then the client shows the prize on top of the old one.</summary>
+		/// billed, and the room's turntable spins to it (812). It is paid, and the new balance sent, once the
+		/// winner's turntable has closed, since the client adds it to the balance it shows until then.</summary>
 		public string WinJackpot(int userId, int level)
 		{
 			lock (world.Lock)
@@ -304,7 +305,11 @@ namespace Servers
 				Player p = world.ById(userId);
 				if (p == null || p.Room == null || p.Seat == Watcher || level < 1 || level > Jackpot.Length) return "no seated player " + userId + " or no level " + level;
 				double prize = Jackpot[level - 1];
-				p.Money += prize;
+				// The client's turntable adds only the latest prize to the balance it shows, so one still unpaid is paid now.
+				p.Money += p.Prize;
+				if (p.Prize > 0 && p.Session != null) Balances(p.Session);
+				p.Prize = prize;
+				long due = p.PrizeDue = world.NowNs() + TurntableLength * 1000000000L;
 				world.Bills.Insert(0, new JsonObject { ["Time"] = world.NowSeconds(), ["UserName"] = p.Nick, ["Rank"] = level, ["Money"] = prize, ["PhotoUrl"] = p.PhotoUrl });
 				Player[] seated = p.Room.Seats.Where(o => o != null).ToArray();
 				JsonObject spin = new JsonObject
@@ -314,7 +319,13 @@ namespace Servers
 					["j"] = new JsonArray(Jackpot.Select(j => (JsonNode)j).ToArray()), ["partbonus"] = 0
 				};
 				foreach (Player o in p.Room.Players) o.Session?.Send((JsonObject)spin.DeepClone());
-				later.Add(new KeyValuePair<long, System.Action>(world.NowNs() + TurntableLength * 1000000000L, () => { if (p.Session != null) Balances(p.Session); }));
+				later.Add(new KeyValuePair<long, System.Action>(due, () =>
+				{
+					if (p.PrizeDue != due) return;
+					p.Money += p.Prize;
+					p.Prize = 0;
+					if (p.Session != null) Balances(p.Session);
+				}));
 				return "jackpot " + prize + " to " + p.Nick;
 			}
 		}

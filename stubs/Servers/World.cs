@@ -20,6 +20,9 @@ namespace Servers
 		public double Cost, Earn;
 		/// <summary>Rocket bomb parts: a whole one is a rocket.</summary>
 		public double Partbonus;
+		/// <summary>A party jackpot prize not yet paid, and when it is due.</summary>
+		public double Prize;
+		public long PrizeDue;
 	}
 
 	public class LiveFish

@@ -99,19 +99,26 @@ public class RoomTests
 	[Fact]
 	public void APartyJackpotSpinsTheTurntableAndAddsThePrize()
 	{
-		ServerSet servers = LogonTests.Servers(10);
+		ServerSet servers = LogonTests.Servers(4);
 		using (PlayerProcess player = new PlayerProcess(servers, "cleo"))
 		{
-			player.Send("speed 10");
+			player.Send("speed 4");
 			Servers.Player me = Seat(servers, player, "cleo");
+			servers.World.KillChance = 0;
 			servers.Game.WinJackpot(me.UserId, 2);
-			Assert.Equal(30000, me.Money);
 			Assert.Contains("Turntable(Clone)", player.ShowUntil("Turntable(Clone)", "Panel-Compatible", 5));
-			Assert.Contains("money text=\"[C0CC83]30000.00[-]\"", player.ShowUntil("C0CC83", "Battery1/Player", 10));
-			// The new balance follows the turntable, so a second draw adds to it.
-			player.ShowUntil("money text=\"30000.00\"", "Battery1/Player", 10);
+			// A shot during the spin is billed on the balance without the prize, which the turntable's close adds.
+			player.Send("touch 640 500");
+			Assert.Contains("money text=\"9999.90\"", player.ShowUntil("money text=\"9999.90\"", "Battery1/Player", 5));
+			Assert.Contains("money text=\"[C0CC83]29999.90[-]\"", player.ShowUntil("C0CC83", "Battery1/Player", 10));
+			Assert.Contains("money text=\"29999.90\"", player.ShowUntil("money text=\"29999.90\"", "Battery1/Player", 10));
+			// A second draw within the spin: the first prize is paid at once, the turntable adds the second.
 			servers.Game.WinJackpot(me.UserId, 5);
-			Assert.Contains("money text=\"[C0CC83]32000.00[-]\"", player.ShowUntil("[C0CC83]32000.00", "Battery1/Player", 10));
+			Thread.Sleep(750);
+			servers.Game.WinJackpot(me.UserId, 4);
+			Assert.Contains("money text=\"[C0CC83]36999.90[-]\"", player.ShowUntil("C0CC83", "Battery1/Player", 10));
+			Assert.Contains("money text=\"36999.90\"", player.ShowUntil("money text=\"36999.90\"", "Battery1/Player", 10));
+			Assert.Equal(36999.9, me.Money, 2);
 		}
 		servers.Stop();
 	}
