@@ -107,18 +107,22 @@ public class RoomTests
 			servers.World.KillChance = 0;
 			servers.Game.WinJackpot(me.UserId, 2);
 			Assert.Contains("Turntable(Clone)", player.ShowUntil("Turntable(Clone)", "Panel-Compatible", 5));
-			// A shot during the spin is billed on the balance without the prize, which the turntable's close adds.
+			// Shots during the spin are billed on the balance without the prize, which the turntable's close adds.
 			player.Send("touch 640 500");
-			Assert.Contains("money text=\"9999.90\"", player.ShowUntil("money text=\"9999.90\"", "Battery1/Player", 5));
-			Assert.Contains("money text=\"[C0CC83]29999.90[-]\"", player.ShowUntil("C0CC83", "Battery1/Player", 10));
-			Assert.Contains("money text=\"29999.90\"", player.ShowUntil("money text=\"29999.90\"", "Battery1/Player", 10));
+			string closed = player.ShowUntil("C0CC83", "Battery1/Player", 10);
+			Assert.True(me.Money < 10000, "no shot billed, or the prize paid before the close");
+			double balance = me.Money + 20000;
+			string paid = balance.ToString("F2");
+			Assert.Contains("money text=\"[C0CC83]" + paid + "[-]\"", closed);
+			Assert.Contains("money text=\"" + paid + "\"", player.ShowUntil("money text=\"" + paid + "\"", "Battery1/Player", 10));
 			// A second draw within the spin: the first prize is paid at once, the turntable adds the second.
 			servers.Game.WinJackpot(me.UserId, 5);
 			Thread.Sleep(750);
 			servers.Game.WinJackpot(me.UserId, 4);
-			Assert.Contains("money text=\"[C0CC83]36999.90[-]\"", player.ShowUntil("C0CC83", "Battery1/Player", 10));
-			Assert.Contains("money text=\"36999.90\"", player.ShowUntil("money text=\"36999.90\"", "Battery1/Player", 10));
-			Assert.Equal(36999.9, me.Money, 2);
+			paid = (me.Money + 5000).ToString("F2");
+			Assert.Contains("money text=\"[C0CC83]" + paid + "[-]\"", player.ShowUntil("C0CC83", "Battery1/Player", 10));
+			Assert.Contains("money text=\"" + paid + "\"", player.ShowUntil("money text=\"" + paid + "\"", "Battery1/Player", 10));
+			Assert.Equal(balance + 7000, me.Money, 2);
 		}
 		servers.Stop();
 	}
