@@ -109,11 +109,12 @@ public class RoomTests
 			Assert.Contains("Turntable(Clone)", player.ShowUntil("Turntable(Clone)", "Panel-Compatible", 5));
 			// Shots during the spin are billed on the balance without the prize, which the turntable's close adds.
 			player.Send("touch 640 500");
-			string closed = player.ShowUntil("C0CC83", "Battery1/Player", 10);
-			Assert.True(me.Money < 10000, "no shot billed, or the prize paid before the close");
+			for (int i = 0; i < 20 && me.Cost == 0; i++) Thread.Sleep(100);
+			Thread.Sleep(1000);
+			Assert.True(me.Money < 10000, "the balance should hold the shot and not yet the prize");
 			double balance = me.Money + 20000;
 			string paid = balance.ToString("F2");
-			Assert.Contains("money text=\"[C0CC83]" + paid + "[-]\"", closed);
+			Assert.Contains("money text=\"[C0CC83]" + paid + "[-]\"", player.ShowUntil("C0CC83", "Battery1/Player", 10));
 			Assert.Contains("money text=\"" + paid + "\"", player.ShowUntil("money text=\"" + paid + "\"", "Battery1/Player", 10));
 			// A second draw within the spin: the first prize is paid at once, the turntable adds the second.
 			servers.Game.WinJackpot(me.UserId, 5);
