@@ -20,7 +20,7 @@ namespace Servers
 		public static readonly int[] Levers = { 1, 2, 3, 4, 5, 10 };
 		/// <summary>Seconds from the 812 until the winner's turntable, left untouched, has closed: its waits
 		/// (0.5 + 1 + 3 + 7 + 1.6), then its window's 6 second timer, and some slack for the client's frames.</summary>
-		public const int TurntableLength = 21;
+		public const int TurntableLength = 24;
 		/// <summary>What each bullet in flight cost, by its serial, for paying its hits.</summary>
 		readonly Dictionary<uint, double> bullets = new Dictionary<uint, double>();
 
