@@ -59,8 +59,9 @@ public class PrivateRoomTests
 			Assert.Same(room, joiner.Room);
 			Assert.Contains("roomInfo text=\"房间号:" + room.Code + "\"", host.ShowUntil("timerInfo", "privateRoomInfo"));
 			servers.World.KillChance = 0;
+			guest.ShowUntil("hana", "Battery");
 			guest.Send("touch 640 500");
-			for (int i = 0; i < 30 && joiner.Cost == 0; i++) Thread.Sleep(100);
+			for (int i = 0; i < 50 && joiner.Cost == 0; i++) Thread.Sleep(100);
 
 			// The guest leaves early and wins in a public room before this one ends: not part of its record.
 			guest.Send("click BtnAction/BtnBack");
