@@ -181,7 +181,7 @@ public class AnnounceView : ViewBase
 
 			if(textInfo != null)
 			{
-				yield return Utils.GetMain().StartCoroutine (PlayMsg(strTempMsg, _defaultStayTime, _fontSize));
+				yield return Utils.GetMain().StartCoroutine (PlayMsg(textInfo, _defaultStayTime, _fontSize));
 			}
 		}
 
@@ -239,11 +239,6 @@ public class AnnounceView : ViewBase
 				yield return new WaitForSeconds(stayTime);
 				countMsgs--;
 			}
-			// Only multi-part messages clear the priority flag; a plain SHOW_MSG leaves it set.
-			if (_bPriorPlay)
-			{
-				_bPriorPlay = false;
-			}
 		}
 		else
 		{
@@ -251,6 +246,11 @@ public class AnnounceView : ViewBase
 			_label.text = text;
 			_label.fontSize = fontSize;
 			yield return new WaitForSeconds(stayTime);
+		}
+		// Both multi-part and plain messages clear the priority flag once shown.
+		if (_bPriorPlay)
+		{
+			_bPriorPlay = false;
 		}
 
 		_playing = false;

@@ -71,6 +71,9 @@ public class HallTests
 			string hall = player.ShowUntil(Word.SEATNOTEMPTY, "NoticeTimed(Clone)");
 			Assert.Contains(Word.SEATNOTEMPTY, hall);
 			Assert.Contains("[scene 1]", hall);
+			// The hall's announcements still come after that plain message.
+			servers.Command("push {\"op\":1304,\"type\":2,\"msg\":\"维护通知\"}");
+			Assert.Contains("【公告】[-]\\n[FFFFFF]维护通知\"", player.ShowUntil("维护通知", "NoticeTimed(Clone)"));
 		}
 		servers.Stop();
 	}

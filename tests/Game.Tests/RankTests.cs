@@ -99,7 +99,7 @@ public class RankTests
 		{
 			LogonTests.LogOn(player);
 			servers.Command("push {\"op\":1304,\"type\":1,\"msg\":\"今晚加倍\"}");
-			Assert.Contains("text=\"今晚加倍\"", player.ShowUntil("今晚加倍", "Panel-Curtain"));
+			Assert.Contains("text=\"\\n[00E4FF]【中奖啦!!!】[-]\\n[FFFFFF]今晚加倍\"", player.ShowUntil("今晚加倍", "Panel-Curtain"));
 			servers.Command("push {\"op\":1304,\"type\":3,\"msg\":\"只在房间\"}");
 			Thread.Sleep(1500);
 			Assert.DoesNotContain("只在房间", player.Show());
