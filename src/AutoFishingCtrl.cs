@@ -110,7 +110,11 @@ public class AutoFishingCtrl : ControlBase, EventManager.EventProcessInterface
 	{
 		AutoFishingInfo info = _model.GetAutoFishingInfo (_playerModel.UserId);
 		Hashtable table = new Hashtable ();
-		table ["fishs"] = info.targetFishList;
+		ArrayList fishIdList = new ArrayList ();
+		for (int i = 0; i < info.targetFishList.Count; ++i) {
+			fishIdList.Add (info.targetFishList[i].id);
+		}
+		table ["fishs"] = fishIdList;
 		// Only fish ids are stored on the device; shoot counts are not kept.
 		PlayerPrefs.SetString ("AutoHunting/FishConfig", MiniJSON.JsonEncode (table));
 	}
