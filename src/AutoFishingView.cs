@@ -306,6 +306,7 @@ public class AutoFishingView : ViewBase
         if (!show)
         {
             HideAll();
+            EventManager.PostEvent(Evt.CMD_DISABLE_CURTAIN, null);
             return;
         }
 
