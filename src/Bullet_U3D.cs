@@ -136,7 +136,7 @@ public class Bullet_U3D : MonoBehaviour {
 
                 // Only the shooter's own client, or the one acting for a robot, reports the hit,
                 // so the server gets one packet per hit.
-                if (_bSelf || _bRobot) {
+                if (_bSelf || (_bRobot && _bAgaent)) {
                     Hashtable packet = new Hashtable();
                     if (_playerModel.SceneId == PlayerScene.SCENE_TOURNAMENT_ROOM) {
                         packet = Packing.Hit(_bullet.serialId, _bullet.liveTime, fish_list, true, _roomModel.Id, -1);
@@ -289,7 +289,7 @@ public class Bullet_U3D : MonoBehaviour {
         if (_playerModel == null) {
             _playerModel = ModelMgr.GetModel<PlayerModel>();
         }
-        if (_bAgaent || _bSelf) {
+        if (_bSelf || (_bRobot && _bAgaent)) {
             if (_playerModel.SceneId == PlayerScene.SCENE_TOURNAMENT_ROOM) {
                 packet = Packing.Hit(_bullet.serialId, _bullet.liveTime, fish_list, true, _roomModel.Id, -1);
             } else {
@@ -343,7 +343,7 @@ public class Bullet_U3D : MonoBehaviour {
                 return;
             }
 
-            if (_bSelf || _bRobot) {
+            if (_bSelf || (_bRobot && _bAgaent)) {
                 Hashtable packet = new Hashtable();
                 if (_playerModel.SceneId == PlayerScene.SCENE_TOURNAMENT_ROOM) {
                     packet = Packing.Hit(_bullet.serialId, _bullet.liveTime, fish_list, true, _roomModel.Id, -1);
@@ -403,6 +403,7 @@ public class Bullet_U3D : MonoBehaviour {
         if (!this._bInit) {
             this._fAngelValue = Utils.Angle(this._lineVect[0], this._lineVect[1], Vector2.up);
         }
+        _bAutoShoot = ControlMgr.GetControl<AutoFishingCtrl>().Running(b.userId);
         if (_bAutoShoot) {
             this._lineVect[0] = SetPos(this._lineVect[0], this._accuTime, _bullet.speed, _fAngelValue);
         }
@@ -427,12 +428,13 @@ public class Bullet_U3D : MonoBehaviour {
         }
     }
     public IEnumerator Explode(Vector3 p) {
-        Explode curExplode = ExplodeManager.GetInstance().GetExplode(bulletType);
+        int explodeType = bulletType;
+        Explode curExplode = ExplodeManager.GetInstance().GetExplode(explodeType);
         curExplode.PlayExplode(p);
         // The explosion is returned to the pool after a fixed 2 seconds, whether or not the bullet
         // has already been recycled.
         yield return new WaitForSeconds(2.0f);
-        ExplodeManager.GetInstance().RecycleExplode(curExplode, bulletType);
+        ExplodeManager.GetInstance().RecycleExplode(curExplode, explodeType);
     }
 
     public void ResetValue(float fAcctureTime, bool bInited) {
