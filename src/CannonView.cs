@@ -682,6 +682,7 @@ public class CannonView : ViewBase
             _removingCannon = true;
             if (id < 0)
             {
+                _removingCannon = false;
                 return;
             }
 
