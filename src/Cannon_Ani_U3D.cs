@@ -105,7 +105,7 @@ public class Cannon_Ani_U3D : MonoBehaviour {
 		ring1Tween.method = UITweener.Method.Linear;
 		
 		{
-			TweenRotation ringTween = TweenRotation.Begin(_goRing1, 1.2f, Quaternion.Euler(0,0,1440f));
+			TweenRotation ringTween = TweenRotation.Begin(_goRing2, 1.2f, Quaternion.Euler(0,0,1440f));
 			ringTween.from = new Vector3(0,0,0);
 			ringTween.to = new Vector3(0,0,1440f);
 			ringTween.method = UITweener.Method.Linear;
