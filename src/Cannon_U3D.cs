@@ -118,9 +118,9 @@ public class Cannon_U3D : MonoBehaviour
 				}
 				return;
 			}
-			// The fire-rate limit applies here only to repeating cannons. The manual branch below
+			// The fire-rate limit applies here to every cannon. The manual branch below
 			// limits every held touch instead.
-			if (this._cannon.shootRepeating && Time.time <= (this._self ? this.nextFire : this.robotFire))
+			if (Time.time <= (this._self ? this.nextFire : this.robotFire))
 			{
 				return;
 			}
