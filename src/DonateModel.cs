@@ -127,7 +127,7 @@ public class DonateModel : ModelBase
     }
 
     /// <summary>
-    /// Keeps items with a count of 0, since only negative counts are dropped; removal waits until
+    /// Drops items with a count of 0 or below; removal waits until
     /// after the loop so enumeration is not broken.
     /// </summary>
     public List<PropGood> GetAllPropGoods()
@@ -136,7 +136,7 @@ public class DonateModel : ModelBase
         List<int> removeItemLst = new List<int>();
         foreach(KeyValuePair<int,PropGood> kv in propGoodsDic)
         {
-            if(propGoodsDic[kv.Key].PropNum < 0)
+            if(propGoodsDic[kv.Key].PropNum <= 0)
             {
                 removeItemLst.Add(kv.Key);
             }
@@ -146,7 +146,7 @@ public class DonateModel : ModelBase
             }
         }
 
-        //移除生命小于0的物品
+        //移除生命小于等于0的物品
         for(int i = 0; i < removeItemLst.Count;++i )
         {
             if(propGoodsDic.ContainsKey(removeItemLst[i]))
