@@ -225,6 +225,7 @@ public class ExcitGameHallView : ViewBase
 			// This always asks for a room with 180 as the fourth argument.
 			Hashtable packet = Packing.CreatePrivateRoom(0,0,0,limitmax,0,2);
 			Utils.GetNetwork().SendPacket(packet);
+			isCanClick = false;
 		}
 	}
 	private void CreateExciteRoomBack(Hashtable tbl)

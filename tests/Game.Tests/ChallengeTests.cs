@@ -31,9 +31,12 @@ public class ChallengeTests
 			Servers.Player s = LogonTests.LogOn(servers, setter, "sam", p => { });
 			Servers.Player g = LogonTests.LogOn(servers, guesser, "tia", p => { });
 			OpenChallenge(setter);
+			// A second tap straight after the first asks for no second room.
+			setter.Send("click OfferGoldCoinGame/enter/CreateRoom");
 			setter.Send("click OfferGoldCoinGame/enter/CreateRoom");
 			for (int i = 0; i < 50 && s.Room == null; i++) Thread.Sleep(100);
 			Assert.Contains("roomNum text=\"" + s.Room.Code + "\"", setter.ShowUntil("[scene 4]", "RoomInfo"));
+			Assert.Single(servers.World.Rooms.Values.Where(r => r.OwnerId == s.UserId));
 
 			OpenChallenge(guesser);
 			PrivateRoomTests.Join(guesser, s.Room.Code, "OfferGoldCoinGame/enter/EnterRoom");
