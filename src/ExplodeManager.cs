@@ -29,7 +29,7 @@ public class ExplodeManager : MonoBehaviour {
     private List<Explode> curExplodeList;
 
     /// <summary>
-    /// Creates a bare object with the component if none exists yet. Start on that object then
+    /// Creates a bare object with the component if none exists yet. Awake on that object then
     /// builds the pools.
     /// </summary>
     public static ExplodeManager GetInstance()
@@ -50,8 +50,8 @@ public class ExplodeManager : MonoBehaviour {
     }
 
 	// Use this for initialization
-	void Start () {
-        // A scene instance whose Start runs replaces whatever instance GetInstance may have
+	void Awake () {
+        // A scene instance whose Awake runs replaces whatever instance GetInstance may have
         // created.
         instance = this;
 
@@ -167,7 +167,8 @@ public class ExplodeManager : MonoBehaviour {
             {
                 for (int i = 0; i < _kvp.Value.Count; i++)
                 {
-                    _kvp.Value[i].FinishExplode();
+                    if (_kvp.Value[i] != null)
+                        _kvp.Value[i].FinishExplode();
                 }
             }
         }
