@@ -74,9 +74,9 @@ public class FishCtrl : ControlBase
 			if (t.ContainsKey("CV3D")) {
 				ary = t["CV3D"] as ArrayList; 
 			}else{
-				return;
+				continue;
 			}
-			if (ary == null) return;
+			if (ary == null) continue;
 
 			for (int i = 0; i < ary.Count; i++)
 			{
