@@ -327,6 +327,22 @@ public class Fish_U3D : MonoBehaviour
 				_fish.curve[i] = Utils.ScreenScale2World(_oldCurve);
 			}
 
+			// A reused component first stops the path thread of the previous fish.
+			if (null != _threadCaulatePos)
+			{
+				lock (_lockObj)
+				{
+					_timePercent = -1;
+				}
+				_threadCaulatePos.Join();
+				_threadCaulatePos = null;
+			}
+			_bStartThread = false;
+			lock (_lockObj)
+			{
+				_timePercent = 0;
+			}
+
 			//当没有启动线程时启动线程
 			if (!_bStartThread)
 			{				
