@@ -571,7 +571,7 @@ public class FlipClock : MonoBehaviour
             }
         }
 
-        if (!inCarry && curNum.integer != aimNum.integer)
+        if (!inCarry && (curNum.integer != aimNum.integer || bufAimNum != curNum.integer))
         {
             KickStart(0, direction);
         }
