@@ -177,13 +177,13 @@ public class GamblingView : ViewBase
 			{
 				continue;
 			}
-			// For a listed winner, the matching entry fills the main panel. Other winner entries
+			// For the first listed winner, the matching entry fills the main panel. Other winner entries
 			// are written to seat index seatId - 1.
 			if (_model.GetWinnerList().IndexOf(competitor.userId) != -1)
 			{
 				foreach (int userId in _model.GetWinnerList())
 				{
-					if (userId == competitor.userId)
+					if (userId == competitor.userId && _model.GetWinnerList().IndexOf(userId) == 0)
 					{
 						_guess.SetplayerName(competitor.name);
 						_guess.SetEarnMoney(competitor.earn);
@@ -195,7 +195,7 @@ public class GamblingView : ViewBase
 						_guess.SetBountCount(_model._BountCounts);
 						_guess.SetHunterKing(_model.ExtraBonous);
 					}
-					else
+					else if (userId == competitor.userId)
 					{
 						int seatId = _competitorModel.GetCompetitor(userId).seatId;
 						index = seatId - 1;
@@ -206,7 +206,7 @@ public class GamblingView : ViewBase
 			}
 			else
 			{
-				_others.SetRecord(++index, competitor, false);
+				_others.SetRecord(competitor.seatId - 1, competitor, false);
 			}
 		}
 		ShowGamblingTable();
@@ -344,7 +344,7 @@ public class GamblingView : ViewBase
 		if(userId != _playerModel.UserId)
 		{
 			Competitor competitor = _competitorModel.GetCompetitor(userId);
-			int index = _playerModel.bOnLookingModel ? competitor.seatId : _competitorCtrl.GetOtherIndex(competitor.seatId);
+			int index = _playerModel.bOnLookingModel ? competitor.seatId - 1 : _competitorCtrl.GetOtherIndex(competitor.seatId);
 			_others.InitRecord(index, competitor.name);
 		}
 	}
