@@ -284,10 +284,14 @@ public class HuntingUI : MonoBehaviour, EventManager.EventProcessInterface
             EventDelegate.Add(tp.onFinished, delegate{
                 statChart.SetActive(false);
                 statChartHide.gameObject.SetActive(true);
+                Destroy(tp);
             });
         }
+        else
+        {
+            Destroy(tp, 0.5f);
+        }
         tp.PlayForward();
-        Destroy(tp, 0.5f);
     }
     /**
      * 显示统计图图标
