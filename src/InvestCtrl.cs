@@ -512,8 +512,8 @@ public class InvestCtrl : ControlBase, EventManager.EventProcessInterface
             Hashtable tmpMap = tbl["Result"] as Hashtable;
             Hashtable tmpMap1 = tmpMap["Data"] as Hashtable;
             int count = int.Parse(tmpMap1["Total"].ToString());
-            // The total is parsed as an int, so a fractional TotalEarn throws and skips the rest.
-            tmpHuntedList.BulletIncomeTotal = int.Parse(tmpMap1["TotalEarn"].ToString());
+            // The total is parsed as a float and rounded to a whole number.
+            tmpHuntedList.BulletIncomeTotal = Mathf.RoundToInt(float.Parse(tmpMap1["TotalEarn"].ToString()));
             if (tmpMap1.ContainsKey("TotalNotRead"))
             {
                 _model.CatchFishNum = int.Parse(tmpMap1["TotalNotRead"].ToString());
