@@ -16,6 +16,7 @@ public class InvestHitDetailCtrl : ControlBase
     /// PageJump does not check it.
     /// </summary>
     private bool _pendingReply;
+    private int _requestSerial;
 
     private const int NUM_OF_ITEMS = 5;
     private int _iNumberOfItems;
@@ -59,16 +60,21 @@ public class InvestHitDetailCtrl : ControlBase
         form.AddField("numperpage", _iNumberOfItems);
         form.AddField("order", "-bulletinfish");
         _pendingReply = true;
+        _requestSerial++;
         Utils.GetMain().StartCoroutine(SendHitDetailRequest(form));
     }
 
     private IEnumerator SendHitDetailRequest(WWWForm form)
     {
 		string url = System.Text.Encoding.Default.GetString(form.data);
+        int serial = _requestSerial;
 
 	    {
             WWW w = new WWW(Config.httpAdress + Config.httpServerAddr + "?" + url);
         yield return w;
+
+        // A reply to a request that a newer one has replaced is dropped.
+        if (serial != _requestSerial) yield break;
 
         // Cleared before the error check so a failed request does not lock paging.
         _pendingReply = false;
