@@ -1207,10 +1207,16 @@ public class InvestView : ViewBase
             // UpdateInvestList.
             totalMoney = totalMoney + (_fishModel.FetchFish(i).cost * 0.1f * betX * _model.FishNumList[i]);
         }
-        // The running total first subtracts num*money and the next line adds it back, so newmMoney
-        // is simply the basket total. The clamp on the following lines then compares that total
-        // with the player's money.
-        totalMoney -= num * money;
+        // The saved count of the fish being edited is taken out of the running total, so
+        // totalMoney holds the other fish and newmMoney is the basket with the new count. The
+        // clamp on the following lines then compares that total with the player's money.
+        for (int i = 0; i < NUM_OF_FISHES; i++)
+        {
+            if (_model.FishNumList[i] > 0 && UIInput.current != null && _manulFishUiItems[i]._lblFishCount == UIInput.current.label)
+            {
+                totalMoney -= _fishModel.FetchFish(i).cost * 0.1f * betX * _model.FishNumList[i];
+            }
+        }
         double newmMoney = num * money + totalMoney;
         int playerMoney = (int)_playerCtrl.GetPlayerMoney();
         if (newmMoney >= playerMoney)                                 // 控制玩家购买鱼的总钱数不会大于他所有经历//
@@ -1363,9 +1369,10 @@ public class InvestView : ViewBase
         {
             return;
         }
-        // This guard uses the unhunted page number for every tab, including buy history and caught
-        // fish.
-        if (_model.CurPageNum <= 1)
+        // This guard uses the page number of the tab that is showing.
+        if ((curTabName == TabName.UNCAPTURED && _model.CurPageNum <= 1)
+            || (curTabName == TabName.BUY_HISTORY && _model.BuyHistory.currPageNum <= 1)
+            || (curTabName == TabName.CAPTURED && _model.HuntedList.currPageNum <= 1))
         {
             return;
         }
@@ -1391,9 +1398,9 @@ public class InvestView : ViewBase
             return;
         }
 
-        // The early return compares the unhunted page fields even on the other tabs, so those tabs
-        // can be blocked by unhunted paging state.
-        if (_model.CurPageNum == _model.TotalPageNum)
+        // The early return compares the unhunted page fields only on the unhunted tab; the other
+        // tabs check their own paging state below.
+        if (curTabName == TabName.UNCAPTURED && _model.CurPageNum == _model.TotalPageNum)
         {
             return;
         }
