@@ -185,9 +185,8 @@ public class LogicSceneSwitch : MonoBehaviour, EventManager.EventProcessInterfac
         if (null == _uiObj[0]) yield break;
         for (int i = 0; i < 3; ++i)
         {
-            // This row comes from the seat id, not the background index used for rotation, so the
-            // seat id must also stay below 4.
-            Vector2 localPos = _cordinates[ModelMgr.GetModel<PlayerModel>().SeatId, i];
+            // This row comes from the background index, the same one used for rotation.
+            Vector2 localPos = _cordinates[_bgIdx, i];
             if (_mirrorNeeded)
             {
                 localPos = new Vector2(localPos.x * -1, localPos.y * -1);
