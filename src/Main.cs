@@ -22,6 +22,7 @@ public class Main : MonoBehaviour
 	private bool _bPlayBGAudio;
 	private float timeAudioPlaying;
 	public int nextId = -1;
+	private bool isDuplicate;
 
 	void OnApplicationQuit() 
 	{
@@ -39,10 +40,13 @@ public class Main : MonoBehaviour
 	}
 	IEnumerator Start()
 	{
-		// Statics survive scene reloads, so a later Main copy stops here and the first one, kept
+		// Statics survive scene reloads, so a later Main copy removes itself here and the first one, kept
 		// by DontDestroyOnLoad, stays in charge.
 		if(gameInitDone)
 		{
+			isDuplicate = true;
+			enabled = false;
+			Destroy(gameObject);
 			yield break;
 		}
 
@@ -336,6 +340,10 @@ public class Main : MonoBehaviour
 
 	void OnDestroy()
 	{
+		if(isDuplicate)
+		{
+			return;
+		}
 		Utils.GetNetwork().CloseConnectTest();
 	}
 }
