@@ -110,7 +110,7 @@ public class MessageModel : ModelBase
 			temp = list[0];
 			for(int i = 0;i < list.Count;i++){
 				for(int j = i;j < list.Count;j++){
-					if(temp.MsgId<=list[j].MsgId){
+					if(list[i].MsgId<=list[j].MsgId){
 						temp = list[i];
 						list[i] = list[j];
 						list[j] = temp;
@@ -119,7 +119,7 @@ public class MessageModel : ModelBase
 			}
 			return list;
 		}
-		return null;
+		return list;
 	}
 	public void DeleteNoticeMessageInfo(int messageId)
     {
