@@ -55,7 +55,7 @@ public class MyCursor : MonoBehaviour
                     _mousposition = Input.GetTouch(0).position;
                     _ray = Obj3DCamera.ScreenPointToRay(_mousposition);
                     RaycastHit hit;
-                    if (Physics.Raycast(_ray, out hit, LayerMask.NameToLayer("3D")))
+                    if (Physics.Raycast(_ray, out hit, Mathf.Infinity, 1 << LayerMask.NameToLayer("3D")))
                     {
                         //点击到的时候
                         if (hit.collider == null || !hit.collider.CompareTag("Fish"))
