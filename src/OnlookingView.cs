@@ -390,7 +390,7 @@ public class OnlookingView : ViewBase
             _removingCannon = true;
             if (id <= 0)
             {
-                // Returns with _removingCannon still true.
+                _removingCannon = false;
                 return;
             }
             if (null == _objBattery[id - 1])
@@ -422,6 +422,7 @@ public class OnlookingView : ViewBase
         catch (System.NullReferenceException ex)
         {
             Debug.LogError("EmptyCannonInfo:" + ex.ToString());
+            _removingCannon = false;
         }
     }
 
@@ -629,7 +630,7 @@ public class OnlookingView : ViewBase
                 Utils.HideAllOtherBrotherNodeGameObject(fx);
             }
 
-            _model.bulletTrueCost[seatNo] = _model.GetCannon(_roomModel.betX).bulletCost * lever;
+            _model.bulletTrueCost[seatNo] = _model.GetCannon(_roomModel.betX).bulletCost * new int[] { 1, 2, 3, 5, 10 }[lever];
             UILabel costLabel2 = _objBattery[seatNo].transform.FindChild("Cost/Label").gameObject.GetComponent<UILabel>();
             // The label uses the bulletCost passed in, truncated to int, not the bulletTrueCost
             // stored just above.
