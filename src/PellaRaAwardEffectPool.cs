@@ -21,15 +21,14 @@ public class PellaRaAwardEffectPool : MonoBehaviour {
 		obj.transform.localRotation = Quaternion.identity;
 		obj.transform.localPosition = Vector3.zero;
 		obj.transform.localPosition = new Vector3 (2.2f, 2.2f, 2.2f);
-		// The new object has no PellaRaAwardEffectPool component added, so this lookup finds
-		// nothing; instance stays null until Start runs on a pooled component.
-		instance = obj.GetComponent<PellaRaAwardEffectPool>();
+		// The pool component is added to the new object; its Awake sets up the singleton.
+		instance = obj.AddComponent<PellaRaAwardEffectPool>();
 		return instance;
 	}
 
 	// Use this for initialization
-	void Start () {
-		// Start re-registers this component as the singleton, overwriting any instance set
+	void Awake () {
+		// Awake re-registers this component as the singleton, overwriting any instance set
 		// earlier.
 		instance = this;
 		if (itemTemple == null) {
