@@ -110,8 +110,8 @@ public class PopUpCoin : MonoBehaviour {
 
 		//播放主金币缓动动画
 		this.mainCoinTweenPos.gameObject.SetActive(true);
-		this.mainCoinTweenPos.from = startPos;
-		this.mainCoinTweenPos.to = _startPos + new Vector3(0, this.mainCoinOffestY, 0);
+		this.mainCoinTweenPos.from = Vector3.zero;
+		this.mainCoinTweenPos.to = new Vector3(0, this.mainCoinOffestY, 0);
 		this.mainCoinTweenPos.duration = this.mainCoinOffestTime;
 		this.mainCoinTweenPos.enabled = true;
 		// The upward hop runs in local space, and the flight to the target switches to world
