@@ -411,8 +411,12 @@ public class PopUpCoinView : ViewBase
     {
         int seatIndex = -1;
         seatIndex = _cannonCtrl.GetOtherSeatNo(userId);
-        // GetOtherSeatNo can return -1 (PopUpNormalCoin checks for it); here there is no such
-        // check, so a -1 seat would index the array out of range.
+        // GetOtherSeatNo can return -1 (PopUpNormalCoin checks for it too); a user without a
+        // seat is skipped.
+        if (seatIndex == -1)
+        {
+            return;
+        }
         if (_tranformMoneyBG[seatIndex] == null)
         {
             // The battery objects are named from 1, so seat index 0 maps to "Battery1". The lookup
