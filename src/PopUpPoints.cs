@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 public class PopUpPoints : MonoBehaviour {
 	private const string NUM_SPRITE_PATH = "Sprites/_UI/numeric_{0}";
@@ -21,12 +22,12 @@ public class PopUpPoints : MonoBehaviour {
 		
 		int iLen = 0;
 		
-		string strMoney = money.ToString();
+		string strMoney = ((decimal)money).ToString(CultureInfo.InvariantCulture);
 		
 		if( fAwardmoney != 0 )
 		{
 			// Gives text such as "120+30". The '+' reuses the leading symbol sprite.
-			strMoney += "+" + fAwardmoney.ToString();
+			strMoney += "+" + ((decimal)fAwardmoney).ToString(CultureInfo.InvariantCulture);
 		}
 		
 		iLen = strMoney.Length;
@@ -64,6 +65,7 @@ public class PopUpPoints : MonoBehaviour {
 		
 		bool isPoint = false;
 		bool isUI = false;
+		float posX = 0f;
 		
 		for(int i = 0; i < iLen; i++)
 		{
@@ -81,7 +83,7 @@ public class PopUpPoints : MonoBehaviour {
 				isPoint = true;
 			}	
 				
-			else if(strMoney[i].CompareTo('+') == 0)
+			else if(strMoney[i].CompareTo('+') == 0 || strMoney[i] == '-')
 			{
 				isUI = true;
 			}
@@ -90,8 +92,8 @@ public class PopUpPoints : MonoBehaviour {
 				isUI = false;
 				isPoint = false;
 				
-				// Any character other than a digit, '.' or '+' gives an index outside the sprite
-				// sheet, such as an exponent or a minus sign from float.ToString.
+				// The amount text holds only digits, '.', '+' and '-', so only digits reach here
+				// and map into the sprite sheet.
 				idx = strMoney[i] - '0';
 			}
 			
@@ -108,9 +110,10 @@ public class PopUpPoints : MonoBehaviour {
 			
 			objChild.name = NUM_SPRITE_NAME + (i + 1);
 
-			// Each glyph sits at a fixed step from the origin by its position, 0.33 per place, or
-			// 0.25 for a point. Glyphs after a point are not moved.
-			objChild.transform.localPosition = new Vector3((isPoint ? 0.25f : 0.33f) * (i + 1),0,0);
+			// Each glyph sits one step right of the previous glyph, 0.33 per place, or
+			// 0.25 for a point.
+			posX += isPoint ? 0.25f : 0.33f;
+			objChild.transform.localPosition = new Vector3(posX,0,0);
 			
 			sr = objChild.AddComponent<SpriteRenderer>();
 			
