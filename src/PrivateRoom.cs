@@ -256,7 +256,7 @@ public class PrivateRoomModel : ModelBase {
 
 	public override void PostInit(){
 		roomInfoList = new List<PrivateRoomInfo> ();
-        roomMulitplys = new List<float>();
+        roomMulitplys = roomMulitplys ?? new List<float>();
 	}
 
     /// <summary>
@@ -278,7 +278,7 @@ public class PrivateRoomModel : ModelBase {
 
     public void DeletePrivateRoom(int roomId)
     {
-        PrivateRoomInfo info =GetPrivateRoomInfoByInvateCode(roomId);
+        PrivateRoomInfo info = roomInfoList.Find(r => r.RoomId == roomId);
         if(info != null){
             roomInfoList.Remove(info);
         }
