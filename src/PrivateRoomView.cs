@@ -500,6 +500,7 @@ public class PrivateRoomView : ViewBase
         {
             _createRoomObj.SetActive(true);
         }
+        surePanel.SetActive(false);
         EventManager.PostEvent(Evt.CMD_ENABLE_CURTAIN);
         Utils.GetMain().StartCoroutine(RestCreatePrivateRoomUI());
     }
