@@ -117,15 +117,14 @@ public class RankView : ViewBase
                 // buttons are pressed.
                 if (_rank == null || !_rank.activeSelf) return;
                 // A rich or profit update only redraws its list if that tab is the one being
-                // shown. Any other combination falls through to the prize list, including a rich
-                // update while the profit tab is shown.
+                // shown. The prize list is only redrawn while the prize tab is shown.
                 if(inRankType == curentType && curentType == RankType.RichRank)
                 {
                     ShowRichRankView();
                 }else if(inRankType == curentType && curentType == RankType.ProfiyRank)
                 {
                     ShowRankView();
-                }else {
+                }else if(curentType == RankType.PrizeRank) {
                     ShowPrizeRank();
                 }
                 break;
@@ -546,7 +545,7 @@ public class RankView : ViewBase
         if (_rank != null)
         {
             GameObject.Destroy(_rank);
-            rankInfoList.Clear();
+            rankInfoList = new List<RankInfo>();
             richRankScrollView = null;
             _rank = null;
             allItemUIList.Clear();
@@ -555,7 +554,7 @@ public class RankView : ViewBase
             prizeRankItemsList.Clear();
             richRankScrollView = null;
             richItemUIList.Clear();
-            rankInfoList.Clear();
+            rankInfoList = new List<RankInfo>();
             // Frees the prefab and avatar textures that nothing references once the panel is
             // destroyed.
             Resources.UnloadUnusedAssets();
