@@ -97,8 +97,9 @@ public class Rx
                                 //if non data package case, let's continue read
                                 if(header._pkgLen == 0)
                                 {
-                                    // With a zero length the callback returns without posting a
-                                    // new receive, so no further reads happen on this socket.
+                                    // With a zero length the header is skipped and a new header
+                                    // read is posted.
+                                    StartRead();
                                     return;
                                 }
                                 Utils.GetNetwork().DisconnectFromServer();
@@ -162,6 +163,9 @@ public class Rx
             }
             if (e is SocketException)
             {
+                //通知主线程连接断开
+                EventManager.PostEvent(Evt.NET_CMD_REMOTE_SERVER_DISCONNECTED, null);
+                UnityEngine.Debug.LogError("[Rx]" + e.ToString());
                 return;
             }
             UnityEngine.Debug.LogError("[Rx]" + e.ToString());
@@ -267,9 +271,10 @@ public class RxSync
                                 //if non data package case, let's continue read
                                 if(header._pkgLen == 0)
                                 {
-                                    // This return ends DoRead, so this connection receives nothing
-                                    // more.
-                                    return;
+                                    // The header is skipped and reading continues with the next
+                                    // header.
+                                    ReadHead();
+                                    break;
                                 }
                                 Utils.GetNetwork().DisconnectFromServer();
                                 return;
@@ -325,14 +330,21 @@ public class RxSync
             }
             catch (Exception e)
             {
-                // Disposal or socket errors end the loop quietly. Any other exception is reported,
-                // and reading continues.
+                // Disposal ends the loop quietly. A socket error ends it too, and posts a disconnect
+                // event unless a stop was asked for, as a local Close also raises one. Any other
+                // exception is reported, and reading continues.
                 if (e is System.ObjectDisposedException)
                 {
                     break;
                 }
                 if (e is SocketException)
                 {
+                    if (!_stopRead)
+                    {
+                        //通知主线程连接断开
+                        EventManager.PostEvent(Evt.NET_CMD_REMOTE_SERVER_DISCONNECTED, null);
+                        UnityEngine.Debug.LogError("[RxSync]" + e.ToString());
+                    }
                     break;
                 }
                 UnityEngine.Debug.LogError("[RxSync]" + e.ToString());
@@ -422,8 +434,13 @@ public class NetConnectTransfer : MonoBehaviour
 
     public void Close()
     {
-        // This only clears the flag, so later sends and pings are skipped.
+        // This clears the flag, so later sends and pings are skipped, and closes the socket,
+        // which ends the blocking receive.
         _isConn = false;
+        if (_sockTransfer != null)
+        {
+            _sockTransfer.Close();
+        }
     }
 
     public int Send(String loginname, String token)
