@@ -100,6 +100,7 @@ public class RxSyncTransfer
                     break;
                 }
                 Debug.LogError("[Rx]" + e.ToString());
+                ReadHead();
             }
         }
     }
@@ -147,7 +148,7 @@ public class RxSyncTransfer
                 Debug.Log("userType:"+ userType);
                 Config.userType = userType;
                 Config.SetConfig();
-                string content = Encoding.UTF8.GetString(data, offset, (data.Length - offset));
+                string content = Encoding.UTF8.GetString(data, offset, ((data == bufferP ? this.offset : data.Length) - offset));
                 XmlDocument doc = new XmlDocument();
                 doc.LoadXml(content);
                 XmlNodeList root = doc.SelectSingleNode("Result").ChildNodes;
