@@ -65,6 +65,11 @@ public class RxTransfer
                                 Debug.LogError("[Rx] app header invalid");
                                 return;
                             }
+                            else if (appHeader._pkgLen == 12)
+                            {
+                                _conn._rxSync.DistributorTrans(new byte[0]);
+                                StartRead();
+                            }
                             else
                             {
                                 StartRead(RxTransferState.READ_PAYLOAD, appHeader._pkgLen-12);
