@@ -112,7 +112,7 @@ public class ScrollBill : MonoBehaviour
             // parent.
             _listBeginLabTime[index].text = _dateTime.AddDays(-(realIndex + 1)).ToString("yyyy/MM/dd");
         }
-        else if (go.transform.parent.name.CompareTo("UIWrapContent1") == 0)
+        else
         {
             _listEndLabTime[index].text = _dateTime.AddDays(-(realIndex + 1)).ToString("yyyy/MM/dd");
         }
