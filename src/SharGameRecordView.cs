@@ -248,11 +248,11 @@ public class SharGameRecordView:ViewBase
         }
 
 
-        if (realyNum > 5)
+        if (realyNum >= 5)
         {
             // Each row past five adds 110 to the background. With 8 rows and a standard height of
             // 600: 330 + 600 = 930, so scale = 1.55 and orthographicSize = 2.88 × 1.55 ≈ 4.46.
-            // With five or fewer rows, scale keeps its previous value.
+            // With five rows, the background returns to the standard height and scale to 1.
             mainBg.height = (int)(((realyNum - standardNum) * 110) + standardHeight);
             mainBg.Update();
             scale = (((realyNum - standardNum) * 110) + standardHeight) / standardHeight;
