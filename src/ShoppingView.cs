@@ -522,10 +522,10 @@ public class ShoppingView : ViewBase
 		
 		
 		
-		// Amount and cost are parsed from the labels, so the price shown on screen is what gets
-		// checked against the player's diamonds.
+		// Amount is parsed from the label and the cost is worked out from it and the unit price,
+		// so a typed quantity is checked against the player's diamonds.
 		int amout = int.Parse(_propNum.text);
-		int cost = int.Parse(_propMoney.text);
+		int cost = _model.CurrentPropGoodItem != null ? amout * _model.CurrentPropGoodItem.GoodItemPrice : int.Parse(_propMoney.text);
 		if (_playerModel.UserDiamonds < cost)
 		{
 			_noticeCtrl.ShowNoticeText("您的钻石不足,请前往商城充值");
