@@ -7,7 +7,7 @@ public class TimerMgt : MonoBehaviour {
     /// Both counters advance by Time.deltaTime each frame, so they stop while Time.timeScale is 0.
     /// </summary>
     static float _runningTime;
-    static float _serverTime;
+    static double _serverTime;
     static long _timeStampDeltaWithServer = 0;
 
 	void Start () {
