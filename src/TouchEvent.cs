@@ -211,7 +211,7 @@ public class TouchEvent : MonoBehaviour
                 _fxDistance = _mousposition.x;
                 ray = _obj3DCamera.ScreenPointToRay(_mousposition);
 
-                if (Physics.Raycast(ray, out hitInfo, LayerMask.NameToLayer("3D")))
+                if (Physics.Raycast(ray, out hitInfo, Mathf.Infinity, 1 << LayerMask.NameToLayer("3D")))
                 {
                     if (hitInfo.collider != null && hitInfo.collider.CompareTag("FishScene"))
                     {
