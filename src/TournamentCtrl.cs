@@ -51,13 +51,17 @@ public class TournamentCtrl : ControlBase
 		{
 			if(x.serverId < y.serverId)
 				return -1;
+			if(x.serverId > y.serverId)
+				return 1;
 		}
 		else
 		{
 			if(x.startTime < y.startTime)
 				return -1;
+			if(x.startTime > y.startTime)
+				return 1;
 		}
-		return 1;
+		return 0;
 	}
 
 	/// <summary>
@@ -98,6 +102,7 @@ public class TournamentCtrl : ControlBase
 			r.win = int.Parse(t["bonus"].ToString());
 			_model.rankList.Add(r);
 		}
+		_model.RankUpdate();
 	}
 
 	public void GetMatchInfo(Hashtable tbl)
@@ -162,6 +167,7 @@ public class TournamentCtrl : ControlBase
 		}
 		SortMatchs(_model.match1List, Word.TOURNAMENT_NAME1);
 		SortMatchs(_model.match2List, Word.TOURNAMENT_NAME2);
+		_model.MatchUpdate();
 	}
 
 	/// <summary>
