@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Collections;
+using System.Globalization;
 
 using UnityEngine;
 public class TurnTableRotation : MonoBehaviour {
@@ -29,13 +30,15 @@ public class TurnTableRotation : MonoBehaviour {
             yield return new WaitForSeconds(0.1f);
         }
       //主逻辑
+        if (popUpPoints != null) Destroy(popUpPoints);
+        _listNumberSr.Clear();
         popUpPoints = new GameObject();
         popUpPoints.name = "popUpPoints";
         popUpPoints.layer = LayerMask.NameToLayer("Default");
         popUpPoints.transform.parent = this.transform;
         // One sprite per character of the float's text, placed 0.34 units apart starting 0.34
         // right of the anchor at x = -1. A '.' uses sprite 11 and digits start on sprite 0.
-        numString = _fNum.ToString();
+        numString = _fNum.ToString(CultureInfo.InvariantCulture);
         int numCounter = numString.Length;
         bool bIsPoint = false;
 
