@@ -15,6 +15,7 @@ public class ViewBase : UnityEngine.Object, EventManager.EventProcessInterface
 	private List<int> _sceneLevelList;
 	private int _sceneLevel;
 	private bool _mainWindow;
+	private bool _registered;
 	
 	public ViewBase ()
 	{
@@ -58,10 +59,15 @@ public class ViewBase : UnityEngine.Object, EventManager.EventProcessInterface
 	{
 		Type t = this.GetType();
 		ViewMgr.Register (t, this);
+		_registered = true;
 	}
 	
 	private void UnRegisterSelf()
 	{
+		if(!_registered)
+		{
+			return;
+		}
 		Type t = this.GetType();
 		ViewMgr.UnRegister (t);
 	}
