@@ -13,9 +13,9 @@ public class Word
        public const string GMAE_NAME =             "渔乐厅";
        /// <summary>
        /// The square-bracket pairs are NGUI colour markup, and [-] restores the previous colour.
-       /// Here both arguments are joined inside the opening bracket.
+       /// Here {0} is the colour inside the opening bracket and {1} the text after it.
        /// </summary>
-       public const string ROOM_INFO_ID =               "[{0}{1}][-]";
+       public const string ROOM_INFO_ID =               "[{0}]{1}[-]";
        /// <summary>
        /// {0} is the colour and {1} the text. For example, Format(ROOM_INFO_MULTIPLIER, "ff0000",
        /// "10") gives "[ff0000]10[-]".
