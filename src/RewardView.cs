@@ -79,7 +79,7 @@ public class RewardView : ViewBase
                     _labTotalReaward.moneySignSprite.gameObject.SetActive(true);
 
                 int total = _gameModel.GetTotalReward(isFishingJoy);
-                // Totals of up to 8 digits get a 9-digit clock, longer ones an 8-digit clock.
+                // width is the spacing of each digit: 9 for totals of up to 8 digits, 8 for longer ones.
                 _labTotalReaward.width = total.ToString().Length <= 8 ? 9 : 8;
                 Utils.GetMain().StartCoroutine(_labTotalReaward.FlipStart(total));
                 break;
