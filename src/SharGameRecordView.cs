@@ -219,7 +219,7 @@ public class SharGameRecordView:ViewBase
     private void AdjustRecordUI(int realyNum)
     {
         int currntNum = recordList.Count;
-        realyNum = realyNum >= 5 ? realyNum : 5;
+        realyNum = realyNum >= standardNum ? realyNum : standardNum;
 
         if (realyNum > currntNum)
         {
@@ -248,7 +248,7 @@ public class SharGameRecordView:ViewBase
         }
 
 
-        if (realyNum >= 5)
+        if (realyNum >= standardNum)
         {
             // Each row past five adds 110 to the background. With 8 rows and a standard height of
             // 600: 330 + 600 = 930, so scale = 1.55 and orthographicSize = 2.88 × 1.55 ≈ 4.46.
