@@ -33,7 +33,7 @@ public class Packing
     /// queued on the main connection.
     /// </summary>
     public static Hashtable LeaveTransRequest(string account ){
-        Utils.GetNetworkTransfer().SendPacketTrans_HunterReq(account);
+        Utils.GetNetworkTransfer().SendPacketTrans_HunterLeaveReq(account);
         return null;
     }
 

@@ -545,7 +545,7 @@ public class NetworkTransfer
         return _connTransfer.Send(loginName, token);
     }
 
-    public int SendPacketTrans_HunterReq(string loginName)
+    public int SendPacketTrans_HunterLeaveReq(string loginName)
     {
         // The packet actually sent here is chosen by Send_Req_Leave.
         return _connTransfer.Send_Req_Leave(loginName);
