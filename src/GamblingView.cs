@@ -177,8 +177,8 @@ public class GamblingView : ViewBase
 			{
 				continue;
 			}
-			// For the first listed winner, the matching entry fills the main panel. Other winner entries
-			// are written to seat index seatId - 1.
+			// For the first listed winner, the matching entry fills the main panel. Other winners'
+			// entries are written to seat index seatId - 1.
 			if (_model.GetWinnerList().IndexOf(competitor.userId) != -1)
 			{
 				foreach (int userId in _model.GetWinnerList())
