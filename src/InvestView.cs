@@ -1198,7 +1198,10 @@ public class InvestView : ViewBase
         double totalMoney = 0;
         for (int i = 0; i < NUM_OF_FISHES; i++)
         {
-            if (_model.FishNumList[i] <= 0)
+            // The fish being edited is left out, so totalMoney holds the other fish and newmMoney
+            // is the basket with the new count. The clamp on the following lines then compares
+            // that total with the player's money.
+            if (_model.FishNumList[i] <= 0 || (UIInput.current != null && _manulFishUiItems[i]._lblFishCount == UIInput.current.label))
             {
                 continue;
             }
@@ -1206,16 +1209,6 @@ public class InvestView : ViewBase
             // must stay equal to the price shown on each fish label and the one used in
             // UpdateInvestList.
             totalMoney = totalMoney + (_fishModel.FetchFish(i).cost * 0.1f * betX * _model.FishNumList[i]);
-        }
-        // The saved count of the fish being edited is taken out of the running total, so
-        // totalMoney holds the other fish and newmMoney is the basket with the new count. The
-        // clamp on the following lines then compares that total with the player's money.
-        for (int i = 0; i < NUM_OF_FISHES; i++)
-        {
-            if (_model.FishNumList[i] > 0 && UIInput.current != null && _manulFishUiItems[i]._lblFishCount == UIInput.current.label)
-            {
-                totalMoney -= _fishModel.FetchFish(i).cost * 0.1f * betX * _model.FishNumList[i];
-            }
         }
         double newmMoney = num * money + totalMoney;
         int playerMoney = (int)_playerCtrl.GetPlayerMoney();
