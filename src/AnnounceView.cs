@@ -191,11 +191,14 @@ public class AnnounceView : ViewBase
 
 	private IEnumerator PlayMsg(string text, int stayTime, int fontSize, bool bPlusMsgs = false)
 	{
-		// The label already shows this text, so the repeat is skipped, but this also resets
-		// _playing even if another message holds it.
+		// The label already shows this text, so the repeat is skipped; _playing stays with the
+		// message that holds it, and the priority flag is cleared when nothing is playing.
 		if (_label.text == text)
 		{
-			_playing = false;
+			if (!_playing)
+			{
+				_bPriorPlay = false;
+			}
 			yield break;
 		}
 

@@ -71,6 +71,12 @@ public class HallTests
 			string hall = player.ShowUntil(Word.SEATNOTEMPTY, "NoticeTimed(Clone)");
 			Assert.Contains(Word.SEATNOTEMPTY, hall);
 			Assert.Contains("[scene 1]", hall);
+			// The same message again, once the first has gone, is skipped (a window closed re-arms the hall's entry).
+			for (int i = 0; i < 30 && player.Show("Panel-Curtain").Contains("NoticeTimed(Clone)"); i++) Thread.Sleep(200);
+			player.Send("click Button - shopping");
+			player.Send("click Btn_Exit");
+			player.Send("click EnterGameBtn");
+			Thread.Sleep(1000);
 			// The hall's announcements still come after that plain message.
 			servers.Command("push {\"op\":1304,\"type\":2,\"msg\":\"维护通知\"}");
 			Assert.Contains("【公告】[-]\\n[FFFFFF]维护通知\"", player.ShowUntil("维护通知", "NoticeTimed(Clone)"));
