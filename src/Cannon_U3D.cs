@@ -109,7 +109,7 @@ public class Cannon_U3D : MonoBehaviour
 				{
 					ViewMgr.GetView<HallView>().ShowConfirmNotice(Word.QUIT_AutoHunting, new EventDelegate(delegate()
 					{
-						this._autoFishingCtrl.QuitAutoHuntingMode(-1);
+						this._autoFishingCtrl.QuitAutoHuntingMode();
 						ViewMgr.GetView<HallView>().CloseConfirmNotice();
 					}), new EventDelegate(delegate()
 					{
@@ -474,7 +474,7 @@ public class Cannon_U3D : MonoBehaviour
 		else if (num3 > 0)
 		{
 			num3--;
-			this._cannonCtrl.SetBulletLever(this._UserId, num3);
+			this._cannonCtrl.SetBulletLever(this._UserId, this._cannonModel.FetchCannonLeverNs()[num3]);
 		}
 		else if (this._autoFishingCtrl.Running(this._UserId))
 		{

@@ -31,6 +31,20 @@ public class RoomTests
 			Assert.True(me.Cost > 0, "auto-fishing fired nothing");
 			Assert.Contains("\"fishs\":[4,3,2,1,0]", System.Uri.UnescapeDataString(System.IO.File.ReadAllText(System.IO.Path.Combine(player.DataDir, "PlayerPrefs.txt"))));
 
+			// A tap on the sea asks to leave auto mode, and its OK leaves it; then it is started again.
+			player.Send("touch 640 500");
+			player.ShowUntil("Button - Apply", "NoticeConfirm(Clone)");
+			player.Send("click NoticeConfirm(Clone)/Button - Apply");
+			Thread.Sleep(1500);
+			double stopped = me.Cost;
+			Thread.Sleep(3000);
+			Assert.Equal(stopped, me.Cost);
+			player.Send("click BtnAutoFish");
+			for (int i = 20; i < 25; i++) player.Send("click Item " + i);
+			player.Send("click ChooseTarget/Button - Quit");
+			for (int i = 0; i < 60 && me.Cost == stopped; i++) Thread.Sleep(250);
+			Assert.True(me.Cost > stopped, "auto-fishing did not start again");
+
 			player.Send("click BtnAutoFish");
 			player.Send("click Button - CancelAutoHunt");
 			player.Send("click Button_Yes");
