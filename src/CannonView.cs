@@ -132,9 +132,9 @@ public class CannonView : ViewBase
 
     protected override void LevelQuit()
     {
-        // Cleanup runs only when the active scene is build index 2, the same scene the event
+        // Cleanup runs only when the level being left is build index 2, the same scene the event
         // handler accepts.
-        if (SceneManager.GetActiveScene().buildIndex == 2)
+        if (LevelInitDone)
         {
             // Setting _giveUp makes any SafeSetCannonInfo still waiting for cannon data exit
             // instead of building a seat after leaving.

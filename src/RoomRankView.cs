@@ -52,8 +52,8 @@ public class RoomRankView : ViewBase
     }
     protected override void LevelQuit()
     {
-        // Competitors are cleared only when the level loaded at quit time is the game room.
-        if (Application.loadedLevel == (int)LevelEnum.GAME_ROOM)
+        // Competitors are cleared only when the level being left is the game room.
+        if (LevelInitDone)
         {
             _competitorCtrl.Clear();
         }

@@ -149,6 +149,20 @@ public class RoomTests
 		using (PlayerProcess player = new PlayerProcess(servers, "gil"))
 		{
 			Servers.Player me = Seat(servers, player, "gil");
+			// One who sat with gil is not on the table once gil has left and come back alone.
+			Servers.Player hal;
+			using (PlayerProcess other = new PlayerProcess(servers, "hal"))
+			{
+				hal = Seat(servers, other, "hal");
+				player.ShowUntil("hal", "Battery");
+				player.Send("click BtnAction/BtnBack");
+				player.ShowUntil("Button - Apply", "NoticeConfirm(Clone)");
+				player.Send("click NoticeConfirm(Clone)/Button - Apply");
+				player.ShowUntil("EnterGameBtn");
+			}
+			for (int i = 0; i < 50 && hal.Room != null; i++) Thread.Sleep(100);
+			player.Send("click EnterGameBtn");
+			player.ShowUntil("gil", "Battery1/Player");
 			// The README's lines: a round opens, its winners are named, the fishing scene ends it with
 			// each player's cost and earn.
 			const string round = "push {\"op\":364,\"type\":2,\"sceneId\":5,\"clientSceneId\":0,\"startTime\":0,\"endTime\":0,\"users\":[]}";
@@ -160,6 +174,7 @@ public class RoomTests
 				servers.Command("push {\"op\":1802,\"winnerList\":[" + me.UserId + "],\"ExtraBonus\":" + bout * 50 + "}");
 				string table = player.ShowUntil("UILabel-BounusValue", "Gambling(Clone)");
 				Assert.Contains("UILabel-Name text=\"gil\"", table);
+				Assert.DoesNotContain("hal", table);
 				Assert.Contains("UILabel-BounusValue text=\"+" + bout * 50 + ".00\"", table);
 				Assert.Contains("UILabel-BoutCount text=\"" + bout + "\"", table);
 				// The second shows the cost and earn the first's end brought.
