@@ -234,9 +234,9 @@ public class GamblingView : ViewBase
 			int index = -1;
 			if(_playerModel.bOnLookingModel)
 			{
-				// Onlookers use the raw seat id. Seated players map the seat through
+				// Onlookers use row seatId - 1. Seated players map the seat through
 				// GetOtherIndex.
-				index = competitor.seatId;
+				index = competitor.seatId - 1;
 			}
 			else
 			{
@@ -254,7 +254,7 @@ public class GamblingView : ViewBase
 			else
 			{
 				int seatId = _competitorModel.GetCompetitor(userId).seatId;
-				int index = _competitorCtrl.GetOtherIndex(seatId);
+				int index = _playerModel.bOnLookingModel ? seatId - 1 : _competitorCtrl.GetOtherIndex(seatId);
 				_others.SetHunterKing(index,_model.ExtraBonous);
 			}
 		}
