@@ -179,7 +179,7 @@ public class AutoFishingCtrl : ControlBase, EventManager.EventProcessInterface
         // In a tournament room the room id goes in the packet; elsewhere -1 is sent.
         if(_playerModel.SceneId == PlayerScene.SCENE_TOURNAMENT_ROOM)
 		{					
-			table = Packing.AutoHuntingSet (null, null,true, GetModel<RoomModel>().Id, -1);
+			table = Packing.AutoHuntingSet (null, null,true, -1, GetModel<RoomModel>().Id);
 		}
 		else
 		{            
@@ -257,7 +257,7 @@ public class AutoFishingCtrl : ControlBase, EventManager.EventProcessInterface
         Hashtable table = new Hashtable();
         if(_playerModel.SceneId == PlayerScene.SCENE_TOURNAMENT_ROOM)
         {
-			table = Packing.AutoHuntingSet (fishIdList, shootTotalList, true, GetModel<RoomModel>().Id, -1);
+			table = Packing.AutoHuntingSet (fishIdList, shootTotalList, true, -1, GetModel<RoomModel>().Id);
         }
         else if (serialId != 0)
         {
