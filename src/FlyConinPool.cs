@@ -18,8 +18,8 @@ public class FlyConinPool : MonoBehaviour
     public FlyConinPool() { }
 
 	/// <summary>
-	/// Lazily creates the panel under "UI Root". Start, which fills the list and loads the prefab,
-	/// runs only on a later frame, so GetPopCoin returns null until then.
+	/// Lazily creates the panel under "UI Root". Awake fills the list and loads the prefab when
+	/// the component is added, so GetPopCoin works at once.
 	/// </summary>
 	public static FlyConinPool GetFlyCoinPool()
 	{
@@ -38,7 +38,7 @@ public class FlyConinPool : MonoBehaviour
 
         return instance;
     }
-	private void Start()
+	private void Awake()
 	{
 		flyCoinPanel = GameObject.Find("UI Root/Panel-FlyCoin").transform;
 		coinAsset = Resources.Load<GameObject>("Prefabs/FX/PopCoin");

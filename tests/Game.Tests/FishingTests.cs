@@ -32,6 +32,8 @@ public class FishingTests
 			}
 			Assert.True(me.Cost > 0, "no shot reached the server");
 			Assert.True(me.Earn > 0, "no shot caught a fish");
+			// The room's first catch flies its coins.
+			Assert.Contains("PopCoin(Clone)", player.ShowUntil("PopCoin(Clone)", "Panel-FlyCoin", 3));
 			Assert.Equal(0, System.Math.Round(me.Cost / 0.2, 6) % 1);
 			Assert.Equal(start - me.Cost + me.Earn, me.Money, 3);
 			Assert.Contains("money text=\"" + me.Money.ToString("F2") + "\"", player.ShowUntil(me.Money.ToString("F2"), "Battery1/Player"));
