@@ -265,13 +265,6 @@ public class HuntingCtrl : ControlBase, EventManager.EventProcessInterface
                                             _network.SendPacket(tableSendBombList);
                                         }
                                     }
-
-                                    // This sits inside the per-fish loop. Every hit fish in a
-                                    // freezing result calls the 3 second freeze again.
-                                    if (bFreezing)
-                                    {
-                                        this.GetControl<ActiveFishCtrl>().FrozeFishOnScreen(3f);
-                                    }
                                 }
                                 else
                                 {
@@ -280,6 +273,11 @@ public class HuntingCtrl : ControlBase, EventManager.EventProcessInterface
                                     this.GetControl<ActiveFishCtrl>().AddDeadActiveFish(fsId);
                                 }
 
+                            }
+                            // A freezing result freezes the screen once, for 3 seconds.
+                            if (bFreezing)
+                            {
+                                this.GetControl<ActiveFishCtrl>().FrozeFishOnScreen(3f);
                             }
                         }
 
