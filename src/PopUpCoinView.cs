@@ -271,14 +271,13 @@ public class PopUpCoinView : ViewBase
         // no effect here.
         if (fishType >= pellaRaType && fishType != 50)
         {
+            // Pellara and boss fish without a seat number are skipped.
+            if (otherSeatNo == -1)
+            {
+                return;
+            }
             if (fishType < bossFishType)
             {
-                // Pellara without a seat number are skipped; boss fish below pass the seat on
-                // even when it is -1.
-                if (otherSeatNo == -1)
-                {
-                    return;
-                }
                 // Types 14 to 19 request the big effect with the final flag true, which the
                 // constant name ties to screen shaking; 10 to 13 pass false.
                 if (fishType >= shakFishType)
@@ -477,6 +476,7 @@ public class PopUpCoinView : ViewBase
             sprite.sortingLayerName = "Default";
 
             bool dot = false;
+            float posX = 0f;
             for (int i = 0; i < length; i++)
             {
                 int index = 0;
@@ -492,12 +492,10 @@ public class PopUpCoinView : ViewBase
 
                 numObject = NGUITools.AddChild(Node);
                 numObject.name = "numeric_" + (i+1);
-                // Once a '.' has been seen, that glyph and every later one use the tighter 0.31
-                // spacing instead of 0.35.
-                if(dot)
-                numObject.transform.localPosition = new Vector3(0.31f * (i + 1), 0, 0.1f);
-                else
-                numObject.transform.localPosition = new Vector3(0.35f * (i + 1), 0, 0.1f);
+                // Each glyph sits one step right of the previous one; once a '.' has been seen,
+                // that glyph and every later one use the tighter 0.31 step instead of 0.35.
+                posX += dot ? 0.31f : 0.35f;
+                numObject.transform.localPosition = new Vector3(posX, 0, 0.1f);
 
                 sprite = numObject.AddComponent<SpriteRenderer>();
                 sprite.sprite = numericNumbers[index];
