@@ -1391,9 +1391,11 @@ public class HuntingView : ViewBase
             }
             else
             {
-
-                // When the cooldown ends only the state is reset; the fill amount stays at its
-                // last value.
+                // When the cooldown ends the state is reset and the button is full again.
+                if (_ChangeSpeedBg != null)
+                {
+                    _ChangeSpeedBg.fillAmount = 1;
+                }
                 _enmChangeCDTime = eChangeCDTime.NormalSpeedShoot;
             }
         }
