@@ -174,11 +174,11 @@ public class Fish_U3D : MonoBehaviour
 	//匹配鱼的速度和时间相等
 	public void MathcFishSpeed(float fishTTL)
 	{
-		// The computed speed is not used; the animator always gets 0.8.
+		// The animator gets the speed computed from the type's rate and the TTL.
 		float speed = _fishModel.fishAnimateRate[_fish.typeId] * fishTTL / _MinTTL;
         if (_anim)
         {
-            _anim.SetFloat("speed", 0.8f);
+            _anim.SetFloat("speed", speed);
         }
 	}
 
