@@ -620,9 +620,9 @@ public class OnlookingView : ViewBase
             string goCannonName = "CannonNode/CannonBase/" + _model.GetNameByBetX(_roomModel.betX) + "(Clone)";
             GameObject goCannon = _objBattery[seatNo].transform.FindChild(goCannonName).gameObject;
             UISprite sprCannon = goCannon.transform.Find("Parts/Up").GetComponent<UISprite>();
-            // Characters from index 7 on are the digit after "gun_top_"; the sprite and effect are
+            // The character at index 8 is the digit after "gun_top_"; the sprite and effect are
             // swapped only when the level digit changes.
-            if (!sprCannon.spriteName.Substring(7, 1).Equals((lever + 1).ToString()))
+            if (!sprCannon.spriteName.Substring(8, 1).Equals((lever + 1).ToString()))
             {
                 sprCannon.spriteName = "gun_top_" + (lever + 1).ToString();
 
