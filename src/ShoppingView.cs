@@ -58,6 +58,7 @@ public class ShoppingView : ViewBase
 
 	private string _strPayParam;
 	private GameObject _loadingObj;
+	private Coroutine _closeLoadingCurtin;
 
 	public ShoppingView()
 	{
@@ -258,9 +259,8 @@ public class ShoppingView : ViewBase
 		case Evt.CMD_PAY_RETURN_UNITY:
 			if(_loadingObj!=null)
 			{
-				// This passes a new iterator instance rather than the one started in DoWeChatPay,
-				// so the overlay is also hidden directly on the next line.
-				Utils.GetMain().StopCoroutine(CloseLoadingCurtin());   
+				// Stops the fallback that DoWeChatPay started, and hides the overlay at once.
+				Utils.GetMain().StopCoroutine(_closeLoadingCurtin);   
 				_loadingObj.gameObject.SetActive(false);
 			}
 			break;
@@ -294,6 +294,7 @@ public class ShoppingView : ViewBase
 
 		_BtnBgTran.localPosition = new Vector3(_BtnBgTran.localPosition.x, _propBtn.transform.localPosition.y);
 		_goodsObj.SetActive(false);
+		_coinsObj.SetActive(false);
 		if (_allPropGoodUIList != null && _allPropGoodUIList.Count > 0)
 		{
 			SetPropGoodSelected(_allPropGoodUIList[0].propGoodId);
@@ -382,7 +383,7 @@ public class ShoppingView : ViewBase
 		_loadingObj.gameObject.SetActive(true);
 		_ctrl.RequestGoodsID(indexGoodID);
 		//增加协程报错处理，如果8秒后没返回，则关闭加载界面
-		Utils.GetMain().StartCoroutine(CloseLoadingCurtin());
+		_closeLoadingCurtin = Utils.GetMain().StartCoroutine(CloseLoadingCurtin());
 	}
 	/// <summary>
 	/// Fallback that hides the loading overlay after 8 seconds if no payment reply arrived.

@@ -31,8 +31,11 @@ public class ShopTests
 			Assert.Equal(20, me.Diamonds);
 
 			// The props tab: a nuclear bomb for 20 diamonds goes to the bag; the next finds too few.
+			// The coins tab, then the props tab, shows the props alone.
+			player.Send("click coinBtn");
 			player.Send("click propBtn");
 			Assert.Contains("name text=\"核弹\"", player.ShowUntil("核弹", "PropGoods/propGoodInfo"));
+			Assert.DoesNotContain("GoldCoins", player.Show("ShopMall(Clone)"));
 			player.Send("click buyBtn");
 			Assert.Contains("diamon text=\"0\"", player.ShowUntil("diamon text=\"0\"", "1-Top-PlayerInfo(Clone)"));
 			Assert.Equal(1, me.Bag[GameServer.NuclearBomb]);
