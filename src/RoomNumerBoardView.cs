@@ -62,6 +62,7 @@ public class RoomNumerBoardView : ViewBase
         this.SetSceneLevel(1);
         EventManager.RegisterEvent(Evt.CMD_SHOW_ROOM_NUMER_KEYBOARD, this);
         EventManager.RegisterEvent(Evt.CMD_DISABLE_CURTAIN, this);
+        EventManager.RegisterEvent(Evt.WINDOW_CLOSE, this);
     }
 
     protected override void LevelInit()
@@ -80,8 +81,6 @@ public class RoomNumerBoardView : ViewBase
                     ShowKeyBoardPanel(info);
                 }
                 break;
-            // This event is never registered in this view, so this branch only runs if it is
-            // delivered some other way.
             case Evt.WINDOW_CLOSE:
                 HideKeyBoardPanel();
                 break;
@@ -233,8 +232,11 @@ public class RoomNumerBoardView : ViewBase
     {
         if (currentEnterInfo != null && currentEnterInfo.callBack != null)
         {
-            // The callback's return value is not used; the keypad closes whatever it returns.
-            currentEnterInfo.callBack(keyBoardStr);
+            // A rejected input (false) keeps the keypad open with its digits.
+            if (!currentEnterInfo.callBack(keyBoardStr))
+            {
+                return;
+            }
         }
 
         keyBoardStr = string.Empty;

@@ -117,7 +117,11 @@ public class PrivateRoomTests
 			Assert.Equal(100, owner.Room.MinLimit);
 
 			OpenPanel(guest);
-			Join(guest, "000000");
+			// Five digits are refused: the keypad stays open with them, and a sixth sends the code.
+			Join(guest, "00000");
+			Assert.Contains("value4 text=\"0\"", guest.ShowUntil("okBtn", "RoomNumerBoard(Clone)"));
+			guest.Send("click NumItem/num0");
+			guest.Send("click rightPanel/okBtn");
 			Assert.Contains("该房间不存在", guest.ShowUntil("该房间不存在", "Panel-Compatible"));
 			// A notice showing keeps the next one back: it lasts 3 s.
 			Thread.Sleep(3500);
