@@ -129,7 +129,7 @@ public class PrivateRoomCtrl : ControlBase, EventManager.EventProcessInterface
                         int seatNum = int.Parse(tmpHt["seatnum"].ToString());
                         int emptySeatNum = int.Parse(tmpHt["emptyseatnum"].ToString());
                         int minLimit = int.Parse(tmpHt["minlimit"].ToString());
-                        float charge = (float.Parse(tmpHt["charge"].ToString()) + 0.001f);
+                        float charge = (float.Parse(tmpHt["charge"].ToString()) + 0.0001f);
                         string tmp = Utils.NoRoundEx(charge.ToString(), 3);
                         charge = float.Parse(tmp);
 

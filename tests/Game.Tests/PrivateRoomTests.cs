@@ -68,6 +68,8 @@ public class PrivateRoomTests
 			guest.ShowUntil("Button - Apply", "NoticeConfirm(Clone)");
 			guest.Send("click NoticeConfirm(Clone)/Button - Apply");
 			guest.ShowUntil("BackHallBtn", "1-Top-Base(Clone)");
+			// The room is listed with no fee.
+			Assert.Contains("serviceCharge text=\"无\"", guest.ShowUntil("serviceCharge", "PrivateRoomPanel(Clone)"));
 			guest.Send("click BackHallBtn");
 			guest.ShowUntil("EnterGameBtn");
 			guest.Send("click EnterGameBtn");
