@@ -211,9 +211,7 @@ public class PrivateRoomView : ViewBase
         if (minMoneyWrapContent == null)
         {
             minMoneyWrapContent = _content.transform.FindChild("minMoney/minMoneyContent/UIGrid/warpContent").GetComponent<UIWrapContent>();
-            // This checks the multiplier wrap content, not minMoney. The handler is assigned
-            // whenever the multiplier wrap was found.
-            if (mutiplyWrapContent != null)
+            if (minMoneyWrapContent != null)
             {
                 minMoneyWrapContent.onInitializeItem = OnMinMoneyUpdateItem;
             }
