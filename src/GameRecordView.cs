@@ -256,8 +256,8 @@ public class GameRecordView : ViewBase
                         _iconKuangSprite.spriteName = "head_me";
                         break;
                 }
-                // recordIndex is zero-based. Index 3 is shown as rank 4.
-                _rankNumLabel.text = (_gameRecordList[i].recordIndex+1).ToString();
+                // recordIndex is the 1-based place, shown as it is.
+                _rankNumLabel.text = _gameRecordList[i].recordIndex.ToString();
                 //头像
                 UITexture _headTex = recordList[i].transform.FindChild("playerInfo/Icon").GetComponent<UITexture>();
                 AsyncImageDownload.GetInstance().SetAsyncImage(_gameRecordList[i].headUrl,_headTex);
@@ -362,7 +362,7 @@ public class GameRecordView : ViewBase
         _myRecordObj.gameObject.SetActive(isShow);
         if(isShow)
         {
-            _myRecordObj.transform.FindChild("recordIndex").GetComponent<UILabel>().text = (gameRecord.recordIndex+1).ToString();
+            _myRecordObj.transform.FindChild("recordIndex").GetComponent<UILabel>().text = gameRecord.recordIndex.ToString();
             UITexture _myHeadTex = _myRecordObj.transform.FindChild("Icon").GetComponent<UITexture>();
             AsyncImageDownload.GetInstance().SetAsyncImage(gameRecord.headUrl,_myHeadTex);
             _myRecordObj.transform.FindChild("name").GetComponent<UILabel>().text = gameRecord.userName;
