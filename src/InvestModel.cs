@@ -28,7 +28,7 @@ public class InvestModel : ModelBase
 	public float PreOrderValue;
 	private List<int> _fishNumList = new List<int>(new int[20]);
 	public int FishNums;
-	public int FishSumValue;
+	public float FishSumValue;
 	public List<FishBeyondMax> FishBeyondMax = new List<FishBeyondMax>();
 	public FishRTInfo FishRTInfoV = new FishRTInfo();
 	public Dictionary<int, List<Unhunted>> UnhuntedList = new Dictionary<int, List<Unhunted>>();

@@ -404,8 +404,8 @@ public class InvestView : ViewBase
                                 Utils.GetMain().StopCoroutine(_corutineHideReaded[k]);
                             }
                             // The flag is on for rows the player has not read yet. The coroutine
-                            // waits zero seconds even though 3 is passed, and the tween then waits
-                            // 1 second and fades over 1.5 seconds.
+                            // waits the 3 seconds passed, and the tween then waits 1 second and
+                            // fades over 1.5 seconds.
                             _corutineHideReaded[k] = Utils.GetMain().StartCoroutine(HideGameobject(uiHuntedList[k].UnReadFlg.gameObject, 3));
                         }
                         else
@@ -601,7 +601,7 @@ public class InvestView : ViewBase
 
     private IEnumerator HideGameobject(GameObject obj, float timeoff = 0)
     {
-        yield return new WaitForSeconds(0);
+        yield return new WaitForSeconds(timeoff);
         if (obj != null && obj.activeSelf)
         {
             TweenAlpha tween = obj.GetComponent<TweenAlpha>();
@@ -1250,10 +1250,9 @@ public class InvestView : ViewBase
         EventManager.PostEvent(Evt.CMD_UPDATE_HALL_INVEST_FISH_NUM, null);
         _model.FishNumList = fish;
         EventManager.PostEvent(Evt.CMD_UPDATE_HALL_INVEST_REALTOTALMONEY, null);
-        // The sum is truncated to an int, so fractional prices (cost*betX*0.1, e.g. 1*1*0.1 = 0.1)
-        // are dropped from FishSumValue. The zero check and the balance check in PopUpBuyConfirm
-        // see this truncated value.
-        _model.FishSumValue = (int)totalMony;
+        // The sum keeps its fraction (cost*betX*0.1, e.g. 1*1*0.1 = 0.1), so the zero check and
+        // the balance check in PopUpBuyConfirm see the total that is shown.
+        _model.FishSumValue = totalMony;
         EventManager.PostEvent(Evt.CMD_UPDATE_HALL_INVEST_FISH_SUM_VALUE, null);
         for (int i = 0; i < NUM_OF_FISHES; i++)                 // 每一个填数字的地方如果条数为0就没有黄色底//
         {

@@ -47,6 +47,11 @@ public class InvestTests
 			poor.ShowUntil("Button - Confirm", "BuyFish");
 			poor.Send("click ChooseRoom/Room1");
 			Assert.Contains("FishMoney text=\"$0.2\"", poor.ShowUntil("$0.2", "UIGrid/Item19"));
+			// A basket under one coin is a choice: Confirm asks to buy it.
+			poor.Send("input UIGrid/Item19/Input Field 1");
+			poor.Send("click Button - Confirm");
+			Assert.Contains("UIButton_No", poor.ShowUntil("UIButton_No", "Notice_Invest_Confirm(Clone)"));
+			poor.Send("click Notice_Invest_Confirm(Clone)/UIButton_No");
 			poor.Send("click ChooseRoom/Room3");
 			poor.Send("input UIGrid/Item19/Input Field 1000");
 			string item = poor.ShowUntil("value=", "UIGrid/Item19");
