@@ -317,19 +317,14 @@ public class InvestHitDetailView : ViewBase
                 ShowHeaderDisplay("没有被击中记录或鱼编号错误，请重试！");
                 return;
             }
-            // A non-numeric value or one above the uint range throws, and the empty catch swallows
-            // it.
+            // A non-numeric value or one above the uint range throws, and the catch shows the
+            // not-found prompt. A query that is sent shows the loading prompt until the reply.
             uint sn = UInt32.Parse(_uilSearchInput.text);
+            ShowHeaderDisplay("数据获取中......");
             _ctrl.QueryNewHitDetail(sn, false, NUM_OF_ITEMS, true);
         }
         catch
         {
-            
-        }
-        finally
-        {
-            // Runs after every parse attempt, including a valid query. The error prompt therefore
-            // shows and the rows are hidden until the update event replaces them.
             ShowHeaderDisplay("没有被击中记录或鱼编号错误，请重试！");
         }
     }
