@@ -61,8 +61,8 @@ public class Calendar : MonoBehaviour
 		if(objRightSessionPanel == null){
 			objRightSessionPanel = transform.gameObject.transform.FindChild("sessionChoice/RightSessionPanel").gameObject;
 		}
-		// Config.buyFish_onOff picks which index view is shown. With any value other than 1,
-		// ScrollViewIndex2 is activated while the wrap is still looked up under ScrollViewIndex.
+		// Config.buyFish_onOff picks which index view is shown, and the wrap is looked up under
+		// the view that is shown.
 		if(Config.buyFish_onOff == 1){
 			if(_bChoiceType){
 				objRightSessionPanel.transform.FindChild("ScrollViewType").gameObject.SetActive(true);
@@ -81,7 +81,7 @@ public class Calendar : MonoBehaviour
 			}else{
 				objRightSessionPanel.transform.FindChild("ScrollViewType").gameObject.SetActive(false);
 				objRightSessionPanel.transform.FindChild("ScrollViewIndex2").gameObject.SetActive(true);
-				SessineRightWrap = objRightSessionPanel.transform.FindChild("ScrollViewIndex/UIGrid/UIWrapContent2").gameObject;
+				SessineRightWrap = objRightSessionPanel.transform.FindChild("ScrollViewIndex2/UIGrid/UIWrapContent2").gameObject;
 			}
 		}
 		if(SessineRightWrap != null){
