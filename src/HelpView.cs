@@ -57,8 +57,7 @@ public class HelpView : ViewBase
                 HideHelp();
                 break;
             case Evt.EXIT_CURRENT:
-                // HideHelp always clears the pause flag, so exiting only calls it while the panel
-                // is visible.
+                // Exiting calls HideHelp only while the panel is visible.
                 if (_goHelpIns != null && _goHelpIns.activeSelf)
                 {
                     HideHelp();
@@ -201,12 +200,11 @@ public class HelpView : ViewBase
         {
             return;
         }
-        Config.pause = false;
-       
-        // The curtain is disabled only when the panel was actually shown. This keeps it paired
-        // with the enable in ShowHelp.
+        // The pause is cleared and the curtain disabled only when the panel was actually shown.
+        // This keeps them paired with ShowHelp, so a pause set elsewhere stays.
         if (_goHelpIns.activeSelf)
         {
+            Config.pause = false;
             EventManager.PostEvent(Evt.CMD_DISABLE_CURTAIN);
             _goHelpIns.SetActive(false);
         }
