@@ -149,10 +149,10 @@ public class OnlookingView : ViewBase
 
             case Evt.AUTOHUNTING_TOGGLELOCKSHOOT:
                 bool bStartLockShoot = (bool)param;
-                // The index is fixed at 0, so the bound check never returns and the lock indicator
-                // always targets the "Battery0" node.
-                int tmpCannonNodeIdx = 0;
-                if (tmpCannonNodeIdx > 2)
+                // Battery nodes are numbered from 1 while seats are numbered from 0, as in
+                // CannonView.
+                int tmpCannonNodeIdx = _ctrl.GetSelfSeatNo() + 1;
+                if (tmpCannonNodeIdx > CANONCOUNT)
                 {
                     return;
                 }
@@ -160,9 +160,8 @@ public class OnlookingView : ViewBase
                 GameObject btLockRadia = GameObject.Find("UI Root/Panel-UI/Window-MultiHunting/Battery/").transform.FindChild(goName).gameObject;
                 btLockRadia.SetActive((bool)param);
 
-                // Finding a missing child returns null and .gameObject throws before this null
-                // check is reached.
-                GameObject lockState = btLockRadia.transform.parent.Find("AutoFishLog").gameObject;
+                // AutoFishLog sits two levels above Canon_LockRadia, under the Battery node.
+                GameObject lockState = btLockRadia.transform.parent.parent.Find("AutoFishLog").gameObject;
                 if (null != lockState)
                 {
                     if (bStartLockShoot)
