@@ -76,9 +76,10 @@ public class LogicSceneSwitch : MonoBehaviour, EventManager.EventProcessInterfac
         switch (evt)
         {
             case Evt.ROOM_BG_NO_UPDATE:
-                // Store the background index before InitData runs, since InitData reads it to pick
-                // layout rows.
+                // InitData reads the background index to pick layout rows, so it runs again
+                // with the new one.
                 _bgIdx = (int)param;
+                InitData();
                 break;
             case Evt.LOGIC_SCENCE_SWITCH_START:
                 // The party bonus is stopped only when no switch is already marked in progress.
